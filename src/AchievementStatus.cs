@@ -1,0 +1,6 @@
+public enum AchievementStatus
+{
+    Pending = 0,
+    Completed = 1,
+    Claimed = 2
+}

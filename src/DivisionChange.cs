@@ -1,0 +1,6 @@
+public enum DivisionChange
+{
+    Demotion = -1,
+    Remain = 0,
+    Promotion = 1
+}

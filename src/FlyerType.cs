@@ -1,0 +1,4 @@
+public enum FlyerType
+{
+    Coins, Gems, Rubies
+}

@@ -1,0 +1,7 @@
+public struct GenerationRules
+{
+    public int normalAmount;
+    public int normalValue;
+    public int extraAmount;
+    public int extraValue;
+}

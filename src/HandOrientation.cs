@@ -1,0 +1,4 @@
+public enum HandOrientation
+{
+    Left = 1, Right, Top, Bot
+}

@@ -1,0 +1,6 @@
+public enum HomeTutorialEnum
+{
+    Lineup=1,
+    Recruit,
+    Skills,
+}

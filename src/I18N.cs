@@ -1,0 +1,131 @@
+using SimpleJSON;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Replaces the text of a legacy Text or a TextMeshProUGUI on the same object with the entry for
+/// section and key.
+/// </summary>
+public class I18N : MonoBehaviour
+{
+	public string section;
+
+	public string key;
+
+	/// <summary>
+	/// Optional suffix joined after the translation with a single space.
+	/// </summary>
+	private string Text;
+
+	/// <summary>
+	/// Optional prefix joined before the translation with a single space.
+	/// </summary>
+	private string PreviousText;
+
+	public void ExternalStart()
+	{
+		Start();
+	}
+
+	/// <summary>
+	/// When a legacy Text is present, the TextMeshProUGUI branch is never taken. With no key, the
+	/// object's name is used as the key.
+	/// </summary>
+	private void Start()
+	{
+		string text = null;
+		Text component = GetComponent<Text>();
+		if (component != null)
+		{
+			text = ((key == null || key == string.Empty) ? I18NDictionary.Get(section, base.gameObject.name) : I18NDictionary.Get(section, key));
+			if (text != null)
+			{
+				// The literal string "null" leaves the current label text in place, while the
+				// prefix and suffix are still applied.
+				if (text != "null")
+				{
+					component.text = text;
+				}
+			}
+			else
+			{
+				Debug.LogWarning("I18N Error in " + base.gameObject.name + " Parent: " + base.transform.parent.name);
+				// The label's current text is sent as the fallback. The backend call is skipped
+				// when key is null, which happens when the name was used instead.
+				SendTextToBackend(section, key, component.text);
+			}
+			// Because each call builds on the current text, a repeated call after a failed lookup
+			// adds the prefix and suffix a second time.
+			if (PreviousText != null)
+			{
+				component.text = PreviousText + " " + component.text;
+			}
+			if (Text != null)
+			{
+				component.text = component.text + " " + Text;
+			}
+		}
+		else
+		{
+			TextMeshProUGUI component2 = GetComponent<TextMeshProUGUI>();
+			if (component2 != null)
+			{
+				text = ((key == null || key == string.Empty) ? I18NDictionary.Get(section, base.gameObject.name) : I18NDictionary.Get(section, key));
+				if (text != null)
+				{
+					if (text != "null")
+					{
+						component2.text = text;
+					}
+				}
+				else
+				{
+					Debug.LogWarning("I18N Error in " + base.gameObject.name + " Parent: " + base.transform.parent.name);
+					SendTextToBackend(section, key, component2.text);
+				}
+				if (PreviousText != null)
+				{
+					component2.text = PreviousText + " " + component2.text;
+				}
+				if (Text != null)
+				{
+					component2.text = component2.text + " " + Text;
+				}
+			}
+		}
+	}
+
+	public void setKey(string key)
+	{
+		this.key = key;
+		Start();
+	}
+
+	public void setKey(string key, string text)
+	{
+		this.key = key;
+		Text = text;
+		Start();
+	}
+
+	/// <summary>
+	/// Prefix and suffix stay stored and are applied again by every later setKey or ExternalStart
+	/// call.
+	/// </summary>
+	public void setKey(string previousText, string key, string text)
+	{
+		this.key = key;
+		PreviousText = previousText;
+		Text = text;
+		Start();
+	}
+
+	public static void SendTextToBackend(string section, string key, string fallback = null)
+	{
+		if (Config.sendNewTextsToBackend && fallback != null && section != null && key != null)
+		{
+			UtilsServices.SetNewText(section, key, fallback);
+		}
+	}
+}

@@ -1,0 +1,6 @@
+public enum NavigationType
+{
+    none = 0,
+    link,
+    section
+}

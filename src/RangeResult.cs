@@ -1,0 +1,5 @@
+public struct RangeResult
+{
+    public int value;
+    public int amount;
+}

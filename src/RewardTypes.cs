@@ -1,0 +1,11 @@
+public enum RewardTypes
+{
+	Stars,
+    Coins,
+    Gems,
+    Runes,
+    FreeTournamentAccess,
+    RandomCard,
+    Player,
+    gacha
+}

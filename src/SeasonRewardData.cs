@@ -1,0 +1,22 @@
+/*
+ * Parses one division entry from the server: its league number, the raw reward node, and one
+ * RewardFTB for each element of the reward array, kept in the same order.
+ */
+using UnityEngine;
+using SimpleJSON;
+
+public class SeasonRewardData
+{
+    public int division;
+    public JSONNode rewardData;
+    public RewardFTB[] rewards;
+
+    public SeasonRewardData(JSONNode data)
+    {
+        division = data["league"].AsInt;
+        rewardData = data["reward"];
+        rewards = new RewardFTB[data["reward"].Count];
+        for (int i = 0; i < rewards.Length; i++)
+            rewards[i] = new RewardFTB(data["reward"][i]);
+    }
+}

@@ -1,0 +1,71 @@
+/*
+ * Sends the season-reward claim to the server and handles the reply. ReceiveReward shows a spinner
+ * and posts an empty form to the Rewards service with the action collectSeasonReward. The callback
+ * always removes the spinner, and only on a good status does it close the prize screen and report
+ * the received rewards to analytics.
+ */
+using UnityEngine;
+using SimpleJSON;
+using SimpleJSONExtensions;
+
+public static class ServicesSeasonReward 
+{
+	private static string service = "Rewards";
+
+	//ReceiveReward===============================
+	public static void ReceiveReward()
+	{
+        UIOverlayManager.CreateTimedSpinner(0);
+        WWWForm form = new WWWForm();
+		string action = "collectSeasonReward";
+		Services.instance.GetService(service, action, form, ReceiveRewardCB);
+	}
+
+	public static void ReceiveRewardCB(JSONNode response)
+	{
+        UIOverlayManager.DestroySpinner();
+        if (!Services.IsCorrectStatus(response["status"].AsInt))
+		{	
+            Debug.Log("ReceiveRewardCB en ServicesSeasonReward.cs no ha recibido una respuesta correcta. Este mensaje esta mientras no vaya en backend");
+            // On a bad status the prize screen stays open and nothing is reported.
+            return;
+		}
+		SeasonPrizeController.instance.Hide();
+        AnaliticasSeasonReward(response);
+	}
+
+    public static void AnaliticasSeasonReward(JSONNode data) 
+    {
+        if (data == null || data["Rewards"]["received_reward"].Count == 0) 
+            return;
+
+        int quantityCoin = 0;
+        int quantityGem = 0;
+        int quantityCard = 0;
+        // Types 1, 2 and 3 map to the coin, gem and runasCobradas values. Each match overwrites
+        // the last, so two type-1 entries of 100 and 50 report 50. League, coins, gems and card
+        // count come from User.instance as they stand when the callback runs.
+        for (int i = 0; i < data["Rewards"]["received_reward"].Count; i++)
+        {
+            if (data["Rewards"]["received_reward"][i]["type"].AsInt == 1)
+                quantityCoin = data["Rewards"]["received_reward"][i]["quantity"].AsInt;
+            if (data["Rewards"]["received_reward"][i]["type"].AsInt == 2)
+                quantityGem = data["Rewards"]["received_reward"][i]["quantity"].AsInt;
+            if (data["Rewards"]["received_reward"][i]["type"].AsInt == 3)
+                quantityCard = data["Rewards"]["received_reward"][i]["quantity"].AsInt;
+        }
+
+        AnalyticsFTB.Event_Get_Price_End_Season(
+            novedades:          data["Rewards"]["received_reward"].Count,
+            division:           User.instance.league, 
+            legend:             (User.instance.league == 0) ? true : false,
+            igbCobrado:         quantityCoin,
+            igbFinal:           User.instance.coins, 
+            numCartas:          User.instance.collection.Count, 
+            cardCobrada:        0,
+            gemasFinales:       User.instance.gems, 
+            gemasCobradas:      quantityGem,
+            runasCobradas:      quantityCard
+        );
+    }
+}

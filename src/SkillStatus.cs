@@ -1,0 +1,7 @@
+public enum SkillStatus
+{
+    Available = 1,
+    Equipped,
+    Cooldown,
+    Unavailable
+}

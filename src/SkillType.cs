@@ -1,0 +1,11 @@
+public enum SkillType
+{
+    BlackHole = 1,
+    BoostFlip,
+    ComboFlip,
+    Equals,
+    HideNumbers,
+    ProtectFlip,
+    ShieldBreak
+
+}

@@ -1,0 +1,4 @@
+public enum SpecialRule
+{
+    NONE, FAST_MATCH, BLOCK_MATCH, BONUS_MATCH, CHAIN_MATCH
+}

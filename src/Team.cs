@@ -1,0 +1,7 @@
+public enum Team
+{
+    Catay= 1,
+    Imperium,
+    Nortens,
+    Nubis,
+}

@@ -1,0 +1,6 @@
+public enum TournamentRound 
+{
+    quarterFinals,
+    semiFinals,
+    final
+}

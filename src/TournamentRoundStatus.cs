@@ -1,0 +1,6 @@
+public enum TournamentRoundStatus
+{
+    notPlayed,
+    lost,
+    won
+}

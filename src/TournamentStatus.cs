@@ -1,0 +1,7 @@
+public enum TournamentStatus
+{
+    unregistered,
+    picking,
+    started,
+    finished
+}

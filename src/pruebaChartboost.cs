@@ -1,0 +1,30 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Test hooks for Chartboost ads, each wired to a button.
+/// </summary>
+public class pruebaChartboost : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	public void moreGames()
+	{
+		ChartboostPRINOTRA.ShowMoreGames();
+	}
+
+	public void intersitial()
+	{
+		ChartboostPRINOTRA.ShowIntersitial();
+	}
+
+
+}
