@@ -1,5 +1,5 @@
 /*
- * Reads one achievement entry from JSON into plain fields, with one RewardFTB for each element of
+ * Reads one achievement entry from JSON into plain fields, with one RewardPRINOTRA for each element of
  * its reward array.
  */
 using UnityEngine;
@@ -13,7 +13,7 @@ public class AchievementData
     public int goal;
     public string title;
     public AchievementStatus status;
-    public RewardFTB[] rewards;
+    public RewardPRINOTRA[] rewards;
     public JSONNode rewardData;
     public bool noProgress;
 
@@ -30,10 +30,10 @@ public class AchievementData
         noProgress = data["descendiente"].AsInt == 1;
 
         rewardData = data["reward"];
-        rewards = new RewardFTB[data["reward"].Count];
+        rewards = new RewardPRINOTRA[data["reward"].Count];
         for(int i = 0; i < rewards.Length; ++i)
         {
-            rewards[i] = new RewardFTB(data["reward"][i]);
+            rewards[i] = new RewardPRINOTRA(data["reward"][i]);
         }
 
 

@@ -703,30 +703,30 @@ public class AnalyticsFTB : MonoBehaviour
             Debug.Log("Event_Division_Down");
         }
     }
-    public static void Event_Get_Price_End_Season(int prize, int Division_Number_Price_End_Season, bool Legend_Division, int Coins_Won_Number, int Coins_User_Number, int Warriors_User_Number, int Warriors_Won_Number, int Crystals_User_number, int Crystals_Won_Number, int Runas_Won_Number)
+    public static void Event_Get_Price_End_Season(int novedades, int division, bool legend, int igbCobrado, int igbFinal, int numCartas, int cardCobrada, int gemasFinales, int gemasCobradas, int runasCobradas)
     {
         // The bool becomes text: true sends "Legend", false keeps string.Empty, so Legend_Division
         // is never a boolean in the data.
         string Legend_Div = string.Empty;
-        if (Legend_Division) { Legend_Div = "Legend"; }
+        if (legend) { Legend_Div = "Legend"; }
         // All ten values go out in one event; prize and Division_Number_Price_End_Season are
         // passed straight through with no lookup here.
         FirebaseAnalytics.LogEvent("Achievement_Get_Price_End_Season",
-        new Parameter("prize", prize),
-        new Parameter("Division_Number_Price_End_Season", Division_Number_Price_End_Season),
+        new Parameter("prize", novedades),
+        new Parameter("Division_Number_Price_End_Season", division),
         new Parameter("Legend_Division", Legend_Div),
-        new Parameter("Coins_Won_Number", Coins_Won_Number),
-        new Parameter("Coins_User_Number", Coins_User_Number),
-        new Parameter("Warriors_User_Number", Warriors_User_Number),
-        new Parameter("Warriors_Won_Number", Warriors_Won_Number),
-        new Parameter("Crystals_User_number", Crystals_User_number),
-        new Parameter("Crystals_Won_Number", Crystals_Won_Number),
-        new Parameter("Runas_Won_Number", Runas_Won_Number)
+        new Parameter("Coins_Won_Number", igbCobrado),
+        new Parameter("Coins_User_Number", igbFinal),
+        new Parameter("Warriors_User_Number", numCartas),
+        new Parameter("Warriors_Won_Number", cardCobrada),
+        new Parameter("Crystals_User_number", gemasFinales),
+        new Parameter("Crystals_Won_Number", gemasCobradas),
+        new Parameter("Runas_Won_Number", runasCobradas)
         );
         if (log)
         {
-            Debug.LogError("Event_Get_Price_End_Season: Coins: " + Coins_Won_Number +
-                    " GEMS: " + Crystals_Won_Number + " RUNAS: " + Runas_Won_Number);
+            Debug.LogError("Event_Get_Price_End_Season: Coins: " + igbCobrado +
+                    " GEMS: " + gemasCobradas + " RUNAS: " + runasCobradas);
         }
     }
     public static void Event_Begin_Season_Message(int Division_begin_Season, int Coins_User_Number, int Warriors_User_Number, int Crystals_Number)

@@ -1,4 +1,3 @@
-using Core.Managers;
 using UnityEngine;
 
 public class BackControlManager : MonoBehaviour

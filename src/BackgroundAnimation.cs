@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Core.Managers;
 
 /// <summary>
 /// Fades in the background and pops in the holder whenever the object is enabled, except while a

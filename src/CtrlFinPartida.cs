@@ -68,8 +68,6 @@ public class CtrlFinPartida : MonoBehaviour {
 	public static void LoadLegend(int result, int flips, int rankVar, bool disconnection, Transform canvasOverlay, int gems = 0, int cardsExp = 0){
 		GameObject panelScreen = (GameObject)Instantiate(Resources.Load("UI/Prefabs/FinalGame/FinalScreenLegend"));
 		panelScreen.transform.SetParent(canvasOverlay, false);
-		// The rankVar argument is not forwarded; zero is passed in its place, so the legend screen
-		// always animates a zero rank change.
-		panelScreen.GetComponent<FinalScreenLegend>().SetData(result, flips, 0, disconnection, cardsExp, gems);
+		panelScreen.GetComponent<FinalScreenLegend>().SetData(result, flips, rankVar, disconnection, cardsExp, gems);
 	}
 }

@@ -64,7 +64,7 @@ public class DailyBonusViewCoins : DailyBonusView {
 	}
 
 	public void CoinsDoubleReward(){
-		Home.AddRewards(0,data.gemsArray[data.currentBonusIndex],0);
+		Home.AddRewards(data.gemsArray[data.currentBonusIndex],0,0);
 		UnityAdsFTB.instance.ShowAd("rewardedVideo", UnityAdsType.DOUBLE_DAILY_REWARDS_COINS);
 	}
 }

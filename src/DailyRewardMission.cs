@@ -10,7 +10,7 @@ public class DailyRewardMission {
 	public int type;
 	public int quantityRequired;
 	public int quantity;
-	public RewardFTB reward;
+	public RewardPRINOTRA reward;
 	public bool isSpecial;
 	public bool primeraVez;
 	public bool recogida;
@@ -26,7 +26,7 @@ public class DailyRewardMission {
 		this.type = data["type"].AsInt;
 		this.quantityRequired = data["quantity_required"].AsInt;
 		this.quantity = data["quantity"].AsInt;
-		this.reward = new RewardFTB(data["reward"]);
+		this.reward = new RewardPRINOTRA(data["reward"]);
 		this.isSpecial = data["is_special"].AsBool;
 		this.primeraVez = data["first_time"].AsBool;
 		// The server sends "collected" as an integer, so only the value 1 counts as collected.

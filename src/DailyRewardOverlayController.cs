@@ -356,6 +356,7 @@ public class DailyRewardOverlayController : MonoBehaviour {
 		SoundMenu.instance.ReduceMusicVolume(-1);
 		
 		UIOverlayManager.CreateTimedSpinner();
+		DoReplaceSlot(slot);
 
 		SoundMenu.instance.RestoreMusicVolume();
 	}

@@ -23,7 +23,7 @@ public class DailyRewardsManager {
     /// <summary>
     /// Si se han completado todas, que premio nos llevaremos
     /// </summary>
-    public RewardFTB finalReward;
+    public RewardPRINOTRA finalReward;
 
     public const int EMPTY_PLAYER_ID = -1;
 
@@ -44,7 +44,7 @@ public class DailyRewardsManager {
 				this.missions.Add(new DailyRewardMission(miss));
 			}
 			// finalReward is only set when missions exist; otherwise it stays null.
-			this.finalReward = new RewardFTB(data["final_reward"]);
+			this.finalReward = new RewardPRINOTRA(data["final_reward"]);
 		}
 		// The server sends remaining seconds, converted here to absolute local times.
 		this.nextDay = DateTime.Now.AddSeconds(data["next_day"].AsDouble);

@@ -33,7 +33,7 @@ public class EqualsSkill : Skill
 							neighbours[i].getPlayerToken().owner.scorePoint(1);
 						}
 
-						if (neighbours[j].getPlayerToken().owner != token.owner && !neighbours[i].getPlayerToken().wasFlippedThisTurn)
+						if (neighbours[j].getPlayerToken().owner != token.owner && !neighbours[j].getPlayerToken().wasFlippedThisTurn)
 						{
 							neighbours[j].getPlayerToken().Flip(token.owner == GameManager.instance.userPlayer, token.getData().Team);
 							neighbours[j].getPlayerToken().owner.scorePoint(1);

@@ -1,4 +1,3 @@
-using Core.Managers;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;

@@ -85,7 +85,7 @@ public class FinalScreenTournament : MonoBehaviour
         PaintReward();
     }
 
-    public void addRewardToContainer(GameObject parent, RewardFTB reward)
+    public void addRewardToContainer(GameObject parent, RewardPRINOTRA reward)
     {
         if (reward.type == RewardTypes.FreeTournamentAccess)
         {
@@ -117,8 +117,8 @@ public class FinalScreenTournament : MonoBehaviour
 
     public void PaintReward()
     {
-        List<RewardFTB> listReward = Tournament.GetRewards(Tournament.numWins);
-        foreach (RewardFTB reward in listReward)
+        List<RewardPRINOTRA> listReward = Tournament.GetRewards(Tournament.numWins);
+        foreach (RewardPRINOTRA reward in listReward)
         {
             addRewardToContainer(grid, reward);
         }

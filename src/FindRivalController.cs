@@ -1,6 +1,5 @@
 using UnityEngine.SceneManagement;
 using System.Collections;
-using Pixelplacement;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;

@@ -185,7 +185,7 @@ public class GachaView : MonoBehaviour
         }
         else
         {
-            UnityAdsPRINOTRA.instance.ShowAd("rewardedVideo", UnityAdsType.FREE_GACHA);
+            UnityAdsFTB.instance.ShowAd("rewardedVideo", UnityAdsType.FREE_GACHA);
         }
     }
 

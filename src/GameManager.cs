@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using DG.Tweening;
-using UI.Slider;
 using TMPro;
 using SimpleJSON;
 
@@ -416,6 +415,7 @@ public class GameManager : MonoBehaviour
         remotePlayer.SetUsername(GetRandomName());
         remotePlayer.SetUserID("0");
         remotePlayer.SetDivision(Random.Range(20,userPlayer.GetDivision()));
+        remotePlayer.LoadLineUp();
     }
 
     /// <summary>

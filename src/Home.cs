@@ -160,11 +160,13 @@ public class Home : MonoBehaviour
         if (shouldOpenSeasonRewardOverlay && !shouldLoadArenaSection)
         {
             UIOverlayManager.OpenSeasonRewardOverlay();
+            shouldOpenSeasonRewardOverlay = false;
         }
 
         if (hasJustReachedLegend && !shouldLoadArenaSection)
         {
             UIOverlayManager.OpenLegendReachedOverlay();
+            hasJustReachedLegend = false;
         }
 
         SceneLoadingManager sceneLoadingManager = SceneLoadingManager.instance;
@@ -335,10 +337,10 @@ public class Home : MonoBehaviour
 
     private void Start()
     {
-        ChartboostPRINOTRA.ShowIntersitial();
+        ChartboostFTB.ShowIntersitial();
 
-        PRINOTRARateMyAppWrapper.instance.SetPlacement("Iniciar");
-        PRINOTRARateMyAppWrapper.instance.AskForReview();
+        FTBRateMyAppWrapper.instance.SetPlacement("Iniciar");
+        FTBRateMyAppWrapper.instance.AskForReview();
 
         EstadoAnteriorBotonAmigos();
         PhotonManager.instance.Init();
@@ -353,20 +355,20 @@ public class Home : MonoBehaviour
 
         isAccountOpen = false;
 
-        AnalyticsPRINOTRA.Log_Home();
+        AnalyticsFTB.Log_Home();
 
         // The initial coin, player and crystal events are sent only on the first Home start on
         // this device; the key then stays at 1.
         if (PlayerPrefs.GetInt("EventosIniciales") == 0)
         {
-            AnalyticsPRINOTRA.Event_Initial_Coins(User.instance.coins, User.instance.coins);
-            AnalyticsPRINOTRA.Event_Initial_Players(User.instance.collection.Count, User.instance.collection.Count);
-            AnalyticsPRINOTRA.Onboarding_Initial_Crystals(User.instance.gems, User.instance.gems);
+            AnalyticsFTB.Event_Initial_Coins(User.instance.coins, User.instance.coins);
+            AnalyticsFTB.Event_Initial_Players(User.instance.collection.Count, User.instance.collection.Count);
+            AnalyticsFTB.Onboarding_Initial_Crystals(User.instance.gems, User.instance.gems);
             PlayerPrefs.SetInt("EventosIniciales", 1);
         }
 
         CheckLegend();
-        AnalyticsPRINOTRA.userID();
+        AnalyticsFTB.userID();
         CheckSeasonReward();
 
         // The first Home start only marks the key, so neither daily bonus appears on that first
@@ -525,15 +527,15 @@ public class Home : MonoBehaviour
             }
         }
 
-        UIOverlayManager.SeasonRewardMessage(coins, gems, runes);
+        UIOverlayManager.SeasonRewardMessage(0, coins);
         // League 0 is the legend tier, so the legend rank is sent in place of the league.
         if (User.instance.league > 0)
         {
-            AnalyticsPRINOTRA.Event_Begin_Season_Message(User.instance.league, User.instance.coins, User.instance.collection.Count, User.instance.gems);
+            AnalyticsFTB.Event_Begin_Season_Message(User.instance.league, User.instance.coins, User.instance.collection.Count, User.instance.gems);
         }
         else
         {
-            AnalyticsPRINOTRA.Event_Begin_Season_Message(User.instance.legendRank, User.instance.coins, User.instance.collection.Count, User.instance.gems);
+            AnalyticsFTB.Event_Begin_Season_Message(User.instance.legendRank, User.instance.coins, User.instance.collection.Count, User.instance.gems);
         }
     }
 
@@ -804,9 +806,9 @@ public class Home : MonoBehaviour
             // login then succeeds.
             if (PlayerPrefs.GetInt("Conectado") == 0)
             {
-                AnalyticsPRINOTRA.Event_FB_Connect(0);
+                AnalyticsFTB.Event_FB_Connect(0);
                 PlayerPrefs.SetInt("Conectado", 1);
-                AppsFlyerPRINOTRA.facebook_login();
+                AppsFlyerFTB.facebook_login();
             }
 
             // FindObjectOfType returns null when no profile overlay is in the scene, and this line
@@ -1104,12 +1106,12 @@ public class Home : MonoBehaviour
         if (notifiedTotalFriends)
             return;
 
-        AnalyticsPRINOTRA.Event_Total_Friends_At_game(
+        AnalyticsFTB.Event_Total_Friends_At_game(
             User.instance.league,
             totalFriendsRegistered
         );
 
-        AnalyticsPRINOTRA.Event_Total_Friends(
+        AnalyticsFTB.Event_Total_Friends(
             User.instance.league,
             totalFriends
         );
@@ -1222,7 +1224,7 @@ public class Home : MonoBehaviour
         }
     }
 
-    public static void AddRewards(int coins, int gems, int runes)
+    public static void AddRewards(int coins = 0, int gems = 0, int runes = 0)
     {
         // Rewards accumulate across calls until TriggerRewards spends them; two AddRewards calls
         // of 10 and 5 coins hand 15 coins to the fliers in one go.

@@ -29,9 +29,9 @@ public class HomeOfferOverlay : MonoBehaviour
 	public static bool UneVezPorSesion = true;
 
 
-	public static FTBProduct Rightproduct;
+	public static PRINOTRAProduct Rightproduct;
 
-	public static FTBProduct Leftproduct;
+	public static PRINOTRAProduct Leftproduct;
 
 	private static int discount;
 	/// <summary>
@@ -176,7 +176,7 @@ public class HomeOfferOverlay : MonoBehaviour
         if (data == null)
             return;
 
-        RewardFTB _reward = new RewardFTB();
+        RewardPRINOTRA _reward = new RewardPRINOTRA();
         _reward.type = (RewardTypes)data["type"].AsInt;
         if (_reward.type == RewardTypes.FreeCoinAfterWin || _reward.type == RewardTypes.Coins)
             _reward.type = RewardTypes.Coins;
@@ -205,7 +205,7 @@ public class HomeOfferOverlay : MonoBehaviour
 		}
 	}
 
-	public void addRewardToContainer(GameObject parent, RewardFTB reward)
+	public void addRewardToContainer(GameObject parent, RewardPRINOTRA reward)
 	{
 		if (reward.type == RewardTypes.FreeTournamentAccess)
 			return;
@@ -233,7 +233,7 @@ public class HomeOfferOverlay : MonoBehaviour
             Payments.instance.BuyProduct(Leftproduct, BuyOfferRealMoneyCallback ,false);
 	}
 
-	void BuyOfferRealMoneyCallback(FTBProduct product, JSONNode response)
+	void BuyOfferRealMoneyCallback(PRINOTRAProduct product, JSONNode response)
 	{
 		if (!Services.IsCorrectStatus(response["status"].AsInt))
 		{

@@ -5,7 +5,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using FTBSchema;
 
 public class LegendReachedOverlay : MonoBehaviour
 {

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using TMPro;
-using Game;
 
 public class LoadingScreenSingleton: MonoBehaviour {
 	public static LoadingScreenSingleton instance;

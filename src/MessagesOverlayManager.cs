@@ -7,7 +7,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using FTBSchema;
 
 public class Message {
 	public enum MessageType {
@@ -90,4 +89,109 @@ public class MessageUI : MonoBehaviour
 			MessagesOverlayManager.instance.Hide ();
 		}
 	}
+}
+
+/// <summary>
+/// The messages overlay: Show/Hide open and close it; it then shows either the empty view or one
+/// MessageUI row per message added, with the image of the message's type.
+/// </summary>
+public class MessagesOverlayManager : MonoBehaviour
+{
+    public static MessagesOverlayManager instance;
+
+    public static MessagesOverlayManager Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = FindObjectOfType<MessagesOverlayManager>();
+            }
+            return instance;
+        }
+    }
+
+    public GameObject mainHolder;
+    public GameObject withMessagesSection;
+    public GameObject withoutMessagesSection;
+    public Transform messagesHolder;
+    public GameObject messagePrefab;
+
+    public Sprite newsImage;
+    public Sprite newCardsImage;
+    public Sprite offerImage;
+    public Sprite newEventImage;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    void Update()
+    {
+        if (mainHolder.activeSelf && Input.GetKeyDown(KeyCode.Escape) && BackControlManager.CanProcessEscapeButton())
+        {
+            Hide();
+        }
+    }
+
+    /// <summary>
+    /// Opening the list counts the messages as read, so the Home badge goes.
+    /// </summary>
+    public void Show()
+    {
+        ClearMessages();
+        BackControlManager.SetPopupActive(true);
+        mainHolder.SetActive(true);
+        Home.pendingMessages = 0;
+        Home.UpdateBadges();
+    }
+
+    public void Hide()
+    {
+        mainHolder.SetActive(false);
+        ClearMessages();
+        BackControlManager.SetPopupActive(false);
+    }
+
+    public void SetOverlayWithMessages()
+    {
+        withMessagesSection.SetActive(true);
+        withoutMessagesSection.SetActive(false);
+    }
+
+    public void SetOverlayWithoutMessages()
+    {
+        withMessagesSection.SetActive(false);
+        withoutMessagesSection.SetActive(true);
+    }
+
+    public void AddMessage(SimpleJSON.JSONNode node)
+    {
+        GameObject row = Instantiate(messagePrefab, messagesHolder);
+        row.GetComponent<MessageUI>().Init(node);
+    }
+
+    public Sprite GetImageByMessageType(int type)
+    {
+        switch ((Message.MessageType)type)
+        {
+            case Message.MessageType.newCards:
+                return newCardsImage;
+            case Message.MessageType.offer:
+                return offerImage;
+            case Message.MessageType.newEvent:
+                return newEventImage;
+            default:
+                return newsImage;
+        }
+    }
+
+    void ClearMessages()
+    {
+        for (int i = 0; i < messagesHolder.childCount; i++)
+        {
+            Destroy(messagesHolder.GetChild(i).gameObject);
+        }
+    }
 }

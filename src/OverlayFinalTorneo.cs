@@ -22,7 +22,7 @@ public class OverlayFinalTorneo : MonoBehaviour
     /// Status 0 is a first-round loss and shows the no-reward panel; 1, 2 and 3 each show a medal
     /// and reward. Any other value leaves the overlay as it is in the scene.
     /// </summary>
-    public void Init(int finalStatusTournament, RewardFTB reward)
+    public void Init(int finalStatusTournament, RewardPRINOTRA reward)
     {
         switch (finalStatusTournament)
         {
@@ -52,7 +52,7 @@ public class OverlayFinalTorneo : MonoBehaviour
         descripcion.text = string.Empty;
     }
 
-    void ConfigureWinnerAtFinal(RewardFTB reward)
+    void ConfigureWinnerAtFinal(RewardPRINOTRA reward)
     {
 
         ImagenesTorneo container = TournamentController.instance.imagesContainer;
@@ -66,7 +66,7 @@ public class OverlayFinalTorneo : MonoBehaviour
         ConfigureReward(reward);
     }
 
-    void ConfigureLoseAtFinal(RewardFTB reward)
+    void ConfigureLoseAtFinal(RewardPRINOTRA reward)
     {
 
         ImagenesTorneo container = TournamentController.instance.imagesContainer;
@@ -78,7 +78,7 @@ public class OverlayFinalTorneo : MonoBehaviour
         ConfigureReward(reward);
     }
 
-    void ConfigureLoseAtSemifinal(RewardFTB reward)
+    void ConfigureLoseAtSemifinal(RewardPRINOTRA reward)
     {
 
         ImagenesTorneo container = TournamentController.instance.imagesContainer;
@@ -90,7 +90,7 @@ public class OverlayFinalTorneo : MonoBehaviour
         ConfigureReward(reward);
     }
 
-    void ConfigureReward(RewardFTB reward)
+    void ConfigureReward(RewardPRINOTRA reward)
     {
         // Shows the pack count as "X" and the quantity, so a quantity of 3 shows "X3".
         string numPacks = "X" + reward.GetQuantity();

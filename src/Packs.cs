@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using FTBSchema;
 using SimpleJSON;
 
 using VoxelBusters.NativePlugins;
@@ -116,7 +115,7 @@ public class Packs : MonoBehaviour
 			// The pack quantity comes from the name of the label's parent object: a parent named
 			// Button5 gives 5. int.Parse throws on any other name shape, which ends the loop.
 			int cantidadPacks = int.Parse(item_Text.transform.parent.name.Replace("Button", string.Empty));
-			FTBProduct product = paymentsManager.GetProductByType(Payments.TypeProduct.PackPremium, cantidadPacks);
+			PRINOTRAProduct product = paymentsManager.GetProductByType(Payments.TypeProduct.PackPremium, cantidadPacks);
 			item_Text.text = product.GetLocalizedPrice();
 		}	
 	}
@@ -172,11 +171,11 @@ public class Packs : MonoBehaviour
 	/// </summary>
 	public void BuyProduct(int packs)
 	{
-		FTBProduct product = paymentsManager.GetProductByType(estoyEnPremium ? Payments.TypeProduct.PackPremium : Payments.TypeProduct.Pack, packs);
+		PRINOTRAProduct product = paymentsManager.GetProductByType(estoyEnPremium ? Payments.TypeProduct.PackPremium : Payments.TypeProduct.Pack, packs);
 		paymentsManager.BuyProduct(product, BuyPackRealMoneyCB, false);
 	}
 	
-	void BuyPackRealMoneyCB(FTBProduct temporalProduct, JSONNode response)
+	void BuyPackRealMoneyCB(PRINOTRAProduct temporalProduct, JSONNode response)
 	{
 		// The page is read when the callback runs, so the packs go to whichever kind is shown when
 		// the payment completes. Example: 3 pending basic packs plus a 5-pack product leaves 8.

@@ -10,7 +10,7 @@ public class Payments : MonoBehaviour
     /// <summary>
     /// The numbers match the backend "tipo" value cast in PRINOTRAProduct.
     /// </summary>
-    public enum TypeProduct { Gems = 4, PackPremium = 3, Tournament = 1, Offer = 2 }
+    public enum TypeProduct { Gems = 4, PackPremium = 3, Tournament = 1, Offer = 2, Pack = 5 }
     public List<string> paymentsBundles;
 
     public static Payments instance = null;
@@ -178,8 +178,8 @@ public class Payments : MonoBehaviour
 
     private void NotifyPaymentEvents(PRINOTRAProduct productBought, BillingTransaction transactionProductBought, string revenue)
     {
-        AppsFlyerPRINOTRA.Purchased(productBought.Price, productBought.GetCurrencyCode(), revenue);
-        AnalyticsPRINOTRA.product_buyed(transactionProductBought.TransactionIdentifier, productBought.GetBillingProduct().ProductIdentifier, productBought.Price, 1, productBought.GetCurrencyCode(), productBought.GetTypeProduct());
+        AppsFlyerFTB.Purchased(productBought.Price, productBought.GetCurrencyCode(), revenue);
+        AnalyticsFTB.product_buyed(transactionProductBought.TransactionIdentifier, productBought.GetBillingProduct().ProductIdentifier, productBought.Price, 1, productBought.GetCurrencyCode(), productBought.GetTypeProduct());
 
         double revenueInDouble = 0;
         double.TryParse(revenue, out revenueInDouble);
@@ -195,7 +195,7 @@ public class Payments : MonoBehaviour
         }
         else
         {
-            AppsFlyerPRINOTRA.FirstTimeDepositor();
+            AppsFlyerFTB.FirstTimeDepositor();
         }
     }
 

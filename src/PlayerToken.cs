@@ -241,7 +241,7 @@ public class PlayerToken : MonoBehaviour
         thisCell.marcoBonus.SetActive(false);
         ShowBonus();
 
-        if(data.skill == SkillType.BookFlipSkill)
+        if(data.skill == (int)SkillType.ComboFlip)
         {
             BoardManager.instance.postFlipWait = true;
         }

@@ -23,7 +23,7 @@ public class PopupOverlay : MonoBehaviour
     public Button btnCoins, btnMoney;
 
     //Este producto se utiliza solo para el overlay del torneo.
-    private FTBProduct temporalProduct;
+    private PRINOTRAProduct temporalProduct;
 
     public GameObject lockedBlock;
     public Text lockedMessage;
@@ -96,7 +96,7 @@ public class PopupOverlay : MonoBehaviour
 
     private void ConfigureRewards()
     {
-        List<RewardFTB> rewards = Tournament.GetRewardList();
+        List<RewardPRINOTRA> rewards = Tournament.GetRewardList();
         recompensa1.text = rewards[0].GetQuantity() + " " + rewards[0].GetName();
         recompensa2.text = rewards[1].GetQuantity() + " " + rewards[1].GetName();
         recompensa3.text = rewards[2].GetQuantity() + " " + rewards[2].GetName();
@@ -134,7 +134,7 @@ public class PopupOverlay : MonoBehaviour
         UnityEngine.GameObject.Destroy(gameObject);
     }
 
-    public void ProcessFinishProductBought(FTBProduct product, SimpleJSON.JSONNode response)
+    public void ProcessFinishProductBought(PRINOTRAProduct product, SimpleJSON.JSONNode response)
     {
         ServicesTournament.GetInstance().RegisterWithPaymentCB(response);
     }

@@ -97,7 +97,7 @@ public class ProfileOverlayManager : MonoBehaviour
             UpdateFacebookButtons();
         }
 
-        AnalyticsPRINOTRA.Log_Profile();
+        AnalyticsFTB.Log_Profile();
     }
 
     private void OnDisable()

@@ -32,7 +32,7 @@ public class RateNuevo : MonoBehaviour {
 
 	public void MasTarde(){
 		// Every exit path destroys the prompt, so it cannot be reused after a choice.
-		PRINOTRARateMyAppWrapper.instance.MasTarde ();
+		FTBRateMyAppWrapper.instance.MasTarde ();
 		Destroy (gameObject);
 	}
 
@@ -43,7 +43,7 @@ public class RateNuevo : MonoBehaviour {
 	}
 
 	public void IrARate() {
-		PRINOTRARateMyAppWrapper.instance.Valorar ();
+		FTBRateMyAppWrapper.instance.Valorar ();
 		Destroy (gameObject);
 	}
 

@@ -131,7 +131,7 @@ public class RecruitController : MonoBehaviour
         // background.
         bgInitialPos.y += 15;
 
-        AnalyticsPRINOTRA.Log_Recruit();
+        AnalyticsFTB.Log_Recruit();
     }
 
     public void OnEnable()

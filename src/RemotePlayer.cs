@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Opponent on the remote side of the match. It is either driven by network plays through
-/// PlayRemotely or, once StartBot sets playAsBot, by the acz chooser on a timer.
+/// PlayRemotely or, once StartBot sets playAsBot, by the botAI chooser on a timer.
 /// </summary>
 public class RemotePlayer : Player {
     public GameObject cardPrefab;
@@ -43,7 +43,7 @@ public class RemotePlayer : Player {
 
     public void LoadTutorialAI() {
         PlayerToken newPlayerToken = Instantiate(BoardManager.instance.tokenPrefabs[0]).GetComponent<PlayerToken>();
-        this.acz = new TutorialBotAI(newPlayerToken);
+        this.botAI = new TutorialBotAI(newPlayerToken);
     }
 
     /// <summary>
@@ -77,8 +77,7 @@ public class RemotePlayer : Player {
 
         if (IsBot()) {
             if (PhotonManager.isTournamentMatch) {
-                // The returned count is discarded, so tournament bots still draw 5 cards here.
-                GetNumCardsToDrawBot();
+                numCartas = GetNumCardsToDrawBot();
             }
         }
 
@@ -138,7 +137,7 @@ public class RemotePlayer : Player {
         Cell carta = null;
         // The chooser reports no play by leaving either out value null; both must be set for a
         // card to be placed.
-        acz.ChoosePlay(handCards, out cd, out carta);
+        botAI.ChoosePlay(handCards, out cd, out carta);
 
         if (cd == null || carta == null) {
             gameManager.EndTurn();

@@ -80,7 +80,7 @@ public class RewardOverlayController : MonoBehaviour
       RewardUI[] rewardUIArr = rewardsHolder.GetComponentsInChildren<RewardUI>();
       foreach (RewardUI rewardUI in rewardUIArr)
       {
-         RewardFTB reward = rewardUI.reward;
+         RewardPRINOTRA reward = rewardUI.reward;
          // Only coins, gems and runes are credited here; items of any other type are skipped.
          if (reward.type == RewardTypes.Coins)
          {

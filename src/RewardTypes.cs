@@ -7,5 +7,6 @@ public enum RewardTypes
     FreeTournamentAccess,
     RandomCard,
     Player,
-    gacha
+    gacha,
+    FreeCoinAfterWin
 }

@@ -1,6 +1,6 @@
 /*
  * Parses one division entry from the server: its league number, the raw reward node, and one
- * RewardFTB for each element of the reward array, kept in the same order.
+ * RewardPRINOTRA for each element of the reward array, kept in the same order.
  */
 using UnityEngine;
 using SimpleJSON;
@@ -9,14 +9,14 @@ public class SeasonRewardData
 {
     public int division;
     public JSONNode rewardData;
-    public RewardFTB[] rewards;
+    public RewardPRINOTRA[] rewards;
 
     public SeasonRewardData(JSONNode data)
     {
         division = data["league"].AsInt;
         rewardData = data["reward"];
-        rewards = new RewardFTB[data["reward"].Count];
+        rewards = new RewardPRINOTRA[data["reward"].Count];
         for (int i = 0; i < rewards.Length; i++)
-            rewards[i] = new RewardFTB(data["reward"][i]);
+            rewards[i] = new RewardPRINOTRA(data["reward"][i]);
     }
 }

@@ -10,6 +10,7 @@ public static class ServicesAchievements
 {
     static string service = "Logros";
     static Action<JSONNode> acg = null;
+    static int claimedGroup;
 
     public static void ReceiveReward(int id)
     {
@@ -17,6 +18,7 @@ public static class ServicesAchievements
         UIOverlayManager.CreateTimedSpinner(0);
         WWWForm form = new WWWForm();
         form.AddField("group", id);
+        claimedGroup = id;
 
         string function = "collectReward";
         Services.instance.GetService(service, function, form, ReceiveRewardCB);
@@ -32,11 +34,17 @@ public static class ServicesAchievements
             // A failed status is only logged. The list is still cleared and rebuilt below.
             Debug.Log("ReceiveRewardCB  en ServicesAchievement.cs no ha recibido una respuesta correcta. Este mensaje esta mientras no vaya en backend");
         }
+        else
+        {
+            for (int i = 0; i < AchievementsController.lastResponseData.Count; i++)
+                if (AchievementsController.lastResponseData[i]["group"].AsInt == claimedGroup)
+                    AchievementsController.lastResponseData[i]["status"] = ((int)AchievementStatus.Claimed).ToString();
+        }
 
         AchievementsController controller = AchievementsController.instance;
         controller.ClearList();
-        // Init rebuilds from lastResponseData, which this callback does not update, and does
-        // nothing if that value is null.
+        // Init rebuilds from lastResponseData, where a successful claim has marked the group
+        // Claimed, and does nothing if that value is null.
         controller.Init();
     }
 }

@@ -115,6 +115,7 @@ public static class ServicesDailyRewards {
 			User user = User.instance;
 			// Final coins are read from the old data before it is replaced below.
 			int newCoins = user.dailyRewardsData.GetFinalReward();
+			user.coins += newCoins;
 			UserHeaderInfo.instance.UpdateCoins();
 
 			var playerId = user.dailyRewardsData.GetPlayerRewardID();
@@ -129,7 +130,7 @@ public static class ServicesDailyRewards {
 			// Replacing the data sends the new-mission metrics for whatever the response brings.
 			User.instance.dailyRewardsData = new DailyRewardsManager(response);
 
-			RewardFTB reward_to_send = new RewardFTB(response["final_reward"]);
+			RewardPRINOTRA reward_to_send = new RewardPRINOTRA(response["final_reward"]);
 			
 			if(reward_to_send.GetTypeReward() == RewardTypes.Coins){
 				AnalyticsFTB.Event_Get_Prize_Missions(User.instance.league,reward_to_send.quantity, 0, 0);

@@ -6,7 +6,6 @@
  */
 using UnityEngine;
 using SimpleJSON;
-using SimpleJSONExtensions;
 
 public static class ServicesSeasonReward 
 {

@@ -11,9 +11,9 @@ public class ShopGemItem : MonoBehaviour
 	public TMP_Text price;
 	public TMP_Text bonus;
 	public TMP_Text amount;
-	FTBProduct product;
+	PRINOTRAProduct product;
 
-	public void Init(FTBProduct prod)
+	public void Init(PRINOTRAProduct prod)
 	{
 		product = prod;
 

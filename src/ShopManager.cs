@@ -56,8 +56,8 @@ public class ShopManager : MonoBehaviour
 
 	private static List<OfferItem> items;
 	private static int discount;
-	public static FTBProduct Rightproduct;
-	public static FTBProduct Leftproduct;
+	public static PRINOTRAProduct Rightproduct;
+	public static PRINOTRAProduct Leftproduct;
 	public static eOfferType type;
 
 	[Header("GEMS")]
@@ -127,7 +127,7 @@ public class ShopManager : MonoBehaviour
 	public LayoutElement secondBlocker;
 
 	private ShopManager.eOfferType activeOfferType;
-	private static Action<FTBProduct, JSONNode> aei;
+	private static Action<PRINOTRAProduct, JSONNode> aei;
 	#endregion
 
 	/// <summary>
@@ -219,11 +219,11 @@ public class ShopManager : MonoBehaviour
 	}
 	public static void BuyGems(int id_product)
 	{
-		FTBProduct t = Payments.instance.GetProductByID(id_product);
+		PRINOTRAProduct t = Payments.instance.GetProductByID(id_product);
 		Payments.instance.BuyProduct(t, BuyGemsRealMoneyCB, false);
 	}
 
-	private static void BuyGemsRealMoneyCB(FTBProduct temporalProduct, JSONNode response)
+	private static void BuyGemsRealMoneyCB(PRINOTRAProduct temporalProduct, JSONNode response)
 	{
 		AnalyticsFTB.EventClickProductButtonToBuy(temporalProduct.GetPacks(), User.instance.league);
 		AnalyticsFTB.Payment_Buyed_Crystals(User.instance.league, temporalProduct.GetPacks());
@@ -238,8 +238,8 @@ public class ShopManager : MonoBehaviour
 		if (!Payments.instance.HasProducts())
 			return;
 
-		List<FTBProduct> list = Payments.instance.GetProductListByType(Payments.TypeProduct.Gems);
-		FTBProduct t;
+		List<PRINOTRAProduct> list = Payments.instance.GetProductListByType(Payments.TypeProduct.Gems);
+		PRINOTRAProduct t;
 		int i = 0;
 		// Swap sort: after every swap it restarts from the start, and it stops once one full pass
 		// finds no pair out of order.
@@ -522,7 +522,7 @@ public class ShopManager : MonoBehaviour
 			return;
 		}
 
-		RewardFTB rew = new RewardFTB();
+		RewardPRINOTRA rew = new RewardPRINOTRA();
 		rew.type = (RewardTypes)(data["type"].AsInt);
 		
 		// Reward types for the left grids are kept as sent.
@@ -543,7 +543,7 @@ public class ShopManager : MonoBehaviour
 	/// Free tournament access rewards never get an icon. Special offer icons are drawn wider, 2.5
 	/// against 1.5.
 	/// </summary>
-	public void addRewardToContainer(GameObject parent, RewardFTB reward)
+	public void addRewardToContainer(GameObject parent, RewardPRINOTRA reward)
 	{
 		if (reward.type == RewardTypes.FreeTournamentAccess)
 		{	
@@ -585,7 +585,7 @@ public class ShopManager : MonoBehaviour
 	/// On success the server sends back the next offer, which replaces the stored one and restarts
 	/// the timer from its timer field in seconds before the panels are rebuilt.
 	/// </summary>
-	private void BuyOfferRealMoneyCallback(FTBProduct product, JSONNode response)
+	private void BuyOfferRealMoneyCallback(PRINOTRAProduct product, JSONNode response)
 	{
 		if (!Services.IsCorrectStatus(response["status"].AsInt))
 		{

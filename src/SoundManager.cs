@@ -9,6 +9,7 @@ public class SoundManager : MonoBehaviour {
     public AudioSource[] effects;
     public AudioSource[] musics;
     public static SoundManager instance = null;
+    public enum SoundFx { BUTTON_TAPPED, SHOW_NEW_CARD }
     private AudioSource audioSource;
 
 

@@ -3,30 +3,6 @@ using System.Collections.Generic;
 using System;
 using SimpleJSON;
 
-public enum TournamentStatus
-{
-    unregistered,
-    finished,
-    picking,
-    started
-}
-
-public enum TournamentRound
-{
-    quarterFinals = 0,
-    semiFinals,
-    finals,
-    location
-}
-
-public enum TournamentRoundStatus
-{
-    notPlayed,
-    victory,
-    defeat,
-    draw
-}
-
 public class Tournament
 {
     public static TournamentStatus status = TournamentStatus.unregistered;
@@ -34,10 +10,11 @@ public class Tournament
     public static TournamentRoundStatus roundStatus = TournamentRoundStatus.notPlayed;
     public static List<KeyValuePair<int, CardData>> lineup = new List<KeyValuePair<int, CardData>>();
 
-    private static List<KeyValuePair<int[], List<RewardFTB>>> rewardsList =
-        new List<KeyValuePair<int[], List<RewardFTB>>>();
+    private static List<KeyValuePair<int[], List<RewardPRINOTRA>>> rewardsList =
+        new List<KeyValuePair<int[], List<RewardPRINOTRA>>>();
 
-    public static List<RewardFTB> currentRewards = new List<RewardFTB>();
+    public static List<RewardPRINOTRA> currentRewards = new List<RewardPRINOTRA>();
+    private static List<RewardPRINOTRA> rewardList = new List<RewardPRINOTRA>();
     public static List<int[]> randomOptions = new List<int[]>();
 
     public static int numWins = 0;
@@ -54,7 +31,7 @@ public class Tournament
     {
         // The reward tiers are rebuilt from rewardsData, not from data, so rewardsData must be set
         // before Init is called.
-        rewardsList = new List<KeyValuePair<int[], List<RewardFTB>>>();
+        rewardsList = new List<KeyValuePair<int[], List<RewardPRINOTRA>>>();
 
         foreach (JSONNode wins in rewardsData.Childs)
         {
@@ -65,16 +42,16 @@ public class Tournament
             interval[0] = Int32.Parse(wins["from"].Value);
             interval[1] = Int32.Parse(wins["to"].Value);
 
-            List<RewardFTB> rewards_ = new List<RewardFTB>();
+            List<RewardPRINOTRA> rewards_ = new List<RewardPRINOTRA>();
             // Por cada conjunto de victorias, hay una lista de recompensas que añadimos
             foreach (JSONNode reward in wins["reward"].Childs)
             {
                 // Obtenemos el tipo de recompensa y la cantidad
-                RewardFTB newReward = new RewardFTB(reward);
+                RewardPRINOTRA newReward = new RewardPRINOTRA(reward);
                 rewards_.Add(newReward);
             }
 
-            rewardsList.Add(new KeyValuePair<int[], List<RewardFTB>>(interval, rewards_));
+            rewardsList.Add(new KeyValuePair<int[], List<RewardPRINOTRA>>(interval, rewards_));
         }
 
         // With null data only the reward tiers are loaded, and the player's tournament state is
@@ -141,15 +118,16 @@ public class Tournament
 
     public static void AddReward(RewardTypes rt, int cantidad)
     {
+        rewardList.Add(new RewardPRINOTRA(rt, cantidad));
     }
 
     /// <summary>
     /// Returns the first tier whose inclusive range holds kWins. With no match it returns an empty
     /// list, not null; for example, with tiers 0-2 and 3-5, 4 wins gives the second tier.
     /// </summary>
-    public static List<RewardFTB> GetRewards(int kWins)
+    public static List<RewardPRINOTRA> GetRewards(int kWins)
     {
-        List<RewardFTB> rewards = new List<RewardFTB>();
+        List<RewardPRINOTRA> rewards = new List<RewardPRINOTRA>();
 
         // Iteramos con cada uno de los intervalos de victorias posibles
         for (int i = 0; i < rewardsList.Count; i++)
@@ -175,12 +153,12 @@ public class Tournament
         return rewards;
     }
 
-    public static List<RewardFTB> GetRewardList()
+    public static List<RewardPRINOTRA> GetRewardList()
     {
-        return null;
+        return rewardList;
     }
 
-    public static List<KeyValuePair<int[], List<RewardFTB>>> GetRewardsList()
+    public static List<KeyValuePair<int[], List<RewardPRINOTRA>>> GetRewardsList()
     {
         return rewardsList;
     }

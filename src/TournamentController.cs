@@ -102,6 +102,7 @@ public class TournamentController : MonoBehaviour
     {
         // The collection is copied before sorting so the user's own collection keeps its order.
         localCollection = new List<KeyValuePair<int, CardData>>(User.instance.collection.ToList());
+        localLineUp = new List<KeyValuePair<int, CardData>>(Tournament.lineup);
         // SortLists also chooses between the welcome animation and filling the lineup directly, so
         // it must run before the path state is drawn.
         SortLists();
@@ -435,7 +436,7 @@ public class TournamentController : MonoBehaviour
         servicesTournament.ReceiveReward();
     }
 
-    public void RewardOverlay(RewardFTB reward)
+    public void RewardOverlay(RewardPRINOTRA reward)
     {
         UIOverlayManager.CrearOverlayFinTorneo(GetNumWins(), reward, rewardsParent);
     }

@@ -73,8 +73,8 @@ public static class UIOverlayManager
 
         overlayFTB.SetTitle(title);
         overlayFTB.SetMessage(message);
-        // cancelCallback is accepted but never passed to the overlay here.
         overlayFTB.SetCallBack(acceptCallback);
+        overlayFTB.SetCancelCallBack(cancelCallback);
 
         return overlayFTB;
     }
@@ -205,7 +205,7 @@ public static class UIOverlayManager
         newGameObject.transform.SetParent(GetMainCanvasOverlay(), false);
     }
 
-    public static void CrearOverlayFinTorneo(int finalStatusTournament, RewardFTB reward, Transform parent)
+    public static void CrearOverlayFinTorneo(int finalStatusTournament, RewardPRINOTRA reward, Transform parent)
     {
         GameObject newGameObject = (GameObject)(GameObject.Instantiate(Resources.Load("UI/Prefabs/OverlayFinalTorneo")));
         // Uses the caller's parent instead of the shared overlay canvas.

@@ -82,7 +82,7 @@ public class UserPlayer : Player
 		if (afkPlayCounter <= GameManager.maxAfkTurns)
 		{
 			CardUI card = hand.GetRandomCard().card;
-			hand.gameManager.GetBoardManager().PlayCard(card, alvilin.choosePlayForUser(card));
+			hand.gameManager.GetBoardManager().PlayCard(card, botAI.choosePlayForUser(card));
 		}
 		else
 		{

@@ -263,11 +263,11 @@ public class VisionFichas : MonoBehaviour
         UIOverlayManager.CreateTokenFacebookScreenshoot(tokenListId);
         if (User.instance.league > 0)
         {
-            AnalyticsPRINOTRA.Event_Shared_pack_opened(User.instance.league);
+            AnalyticsFTB.Event_Shared_pack_opened(User.instance.league);
         }
         else
         {
-            AnalyticsPRINOTRA.Event_Shared_pack_opened(User.instance.legendRank);
+            AnalyticsFTB.Event_Shared_pack_opened(User.instance.legendRank);
         }
         // The review prompt is delayed 1.5s so it appears after the share screenshot overlay.
         Invoke("waitForAskForReview", 1.5f);
@@ -275,8 +275,8 @@ public class VisionFichas : MonoBehaviour
 
     private void waitForAskForReview()
     {
-        PRINOTRARateMyAppWrapper.instance.SetPlacement("compartir_sobre");
-        PRINOTRARateMyAppWrapper.instance.AskForReview();
+        FTBRateMyAppWrapper.instance.SetPlacement("compartir_sobre");
+        FTBRateMyAppWrapper.instance.AskForReview();
     }
 
     /// <summary>

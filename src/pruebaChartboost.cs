@@ -18,12 +18,12 @@ public class pruebaChartboost : MonoBehaviour {
 
 	public void moreGames()
 	{
-		ChartboostPRINOTRA.ShowMoreGames();
+		ChartboostFTB.ShowMoreGames();
 	}
 
 	public void intersitial()
 	{
-		ChartboostPRINOTRA.ShowIntersitial();
+		ChartboostFTB.ShowIntersitial();
 	}
 
 

@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Collection screen: one page of cards per tribe through CollectionPage (page index i shows the
+/// cards of team i + 1; the last page shows the cards of several tribes), with the count of the
+/// cards the user owns.
+/// </summary>
+public class CollectionController : MonoBehaviour
+{
+    public static CollectionController instance;
+
+    public GameObject cardPrefab;
+    public ScrollRect scroll;
+    public CollectionPage page;
+    public TMP_Text ownedText;
+
+    public int currentPage = 0;
+
+    /// <summary>
+    /// The user's cards, highest rarity first, then highest level, then by name.
+    /// </summary>
+    private List<KeyValuePair<int, CardData>> localList = new List<KeyValuePair<int, CardData>>();
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    void OnEnable()
+    {
+        recarga();
+    }
+
+    /// <summary>
+    /// Rebuilds the list and the current page, after a sale or when the screen opens.
+    /// </summary>
+    public void recarga()
+    {
+        BuildAndSortLocalList();
+        FillPageCurrent();
+    }
+
+    public void BuildAndSortLocalList()
+    {
+        localList = User.instance.collection
+            .OrderByDescending(kvp => kvp.Value.Rarity)
+            .ThenByDescending(kvp => kvp.Value.level)
+            .ThenBy(kvp => kvp.Value.Name)
+            .ToList();
+        ownedText.text = localList.Count + " / " + CardRepository.Instance.cards.Count;
+    }
+
+    public void FillPageCurrent()
+    {
+        page.FillPage((Team)currentPage);
+    }
+
+    /// <summary>
+    /// Tribe tab: 0 to 3 are the four tribes, 4 the cards of several tribes.
+    /// </summary>
+    public void SelectPage(int pageIndex)
+    {
+        currentPage = pageIndex;
+        FillPageCurrent();
+    }
+}

@@ -1,0 +1,235 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// The scenes the code loads, as the engine builds them: per scene its root objects and
+/// components, and only the layout that the code reaches by position (board cells, token prefabs
+/// per rarity, hand slots, a token's weapons, the tutorial's sequences). Everything else is left
+/// to the engine's blank placeholders.
+/// </summary>
+public static class SceneSetup
+{
+    private static readonly List<Component> built = new List<Component>();
+
+    [RuntimeInitializeOnLoadMethod]
+    public static void Register()
+    {
+        SceneManager.sceneBuilders["Loading"] = () => Build(Loading);
+        SceneManager.sceneBuilders["Home"] = () => Build(Home);
+        SceneManager.sceneBuilders["Game"] = () => Build(() => Match(false));
+        SceneManager.sceneBuilders["Tutorial"] = () => Build(() => Match(true));
+        SceneManager.sceneBuilders["Selection"] = () => Build(() => Roots(typeof(albumController), typeof(SelectionTutorial), typeof(CanvasOverlayManager)));
+        SceneManager.sceneBuilders["Torneo"] = () => Build(() => Roots(typeof(TournamentController), typeof(CanvasOverlayManager), typeof(UserHeaderInfo)));
+        SceneManager.sceneBuilders["Friends"] = () => Build(() => Roots(typeof(FriendManager), typeof(CanvasOverlayManager)));
+    }
+
+    private static void Build(Action scene)
+    {
+        built.Clear();
+        scene();
+        Link();
+    }
+
+    private static void Loading()
+    {
+        Roots(typeof(Services), typeof(SceneLoadingManager), typeof(PushServiceManager), typeof(Payments), typeof(SoundManager),
+            typeof(SoundMenu), typeof(DivisionManager), typeof(FacebookFacade), typeof(RarityDontDestroy), typeof(RemoteImageRepository),
+            typeof(UnityAdsFTB), typeof(FTBRateMyAppWrapper), typeof(AnalyticsFTB), typeof(LoadingScreenSingleton));
+        Make("PhotonManager", null, typeof(PhotonManager), typeof(NetworkManager));
+        Roots(typeof(LoadingController));
+    }
+
+    private static void Home()
+    {
+        Home home = (Home)Make("Home", null, typeof(Home)).GetComponent<Home>();
+        Roots(typeof(TabBarManager), typeof(UserHeaderInfo), typeof(Banner), typeof(HomeAdsPlacementManager), typeof(HomeTutorialsManager),
+            typeof(CanvasOverlayManager), typeof(OverlayManager), typeof(FliersController), typeof(AchievementsController),
+            typeof(SeasonRewardOverlayController), typeof(SeasonPrizeController), typeof(MessagesOverlayManager), typeof(NotEnoughResourcesView),
+            typeof(ExitGameOverlay), typeof(UIManager), typeof(CollectionOverlayController), typeof(ArenaInscriptionController),
+            typeof(ProfileOverlayManager), typeof(CardUIHelper));
+        Make("DailyRewardOverlay", null, typeof(DailyRewardOverlayController)).SetActive(false);
+        home.homeSection = Make("homeSection", null);
+        home.lineupSection = Section("lineupSection", typeof(LineupController));
+        home.collectionSection = Section("collectionSection");
+        home.collectionAlbumsSection = Section("collectionAlbumsSection", typeof(CollectionController));
+        home.shopSection = Section("shopSection", typeof(ShopManager), typeof(Packs));
+        home.arenaSection = Section("arenaSection", typeof(ArenaController));
+        home.recruitSection = Section("recruitSection", typeof(RecruitController));
+        home.gachaSection = Section("gachaSection", typeof(GachaProgressView));
+        home.FriendsSection = Section("FriendsSection");
+    }
+
+    /// <summary>
+    /// The match scene ("Game", or "Tutorial" with the tutorial's subclasses and sequences).
+    /// </summary>
+    private static void Match(bool tutorial)
+    {
+        GameManager gm = (GameManager)Make("GameManager", null, tutorial ? typeof(TutorialGameManager) : typeof(GameManager), typeof(DoubleCoin))
+            .GetComponent<GameManager>();
+        BoardManager board = (BoardManager)Make("Board", null, tutorial ? typeof(TutorialBoardManager) : typeof(BoardManager), typeof(SpecialRulesCellManager))
+            .GetComponent<BoardManager>();
+        UserPlayer user = (UserPlayer)Make("UserPlayer", null, typeof(UserPlayer)).GetComponent<UserPlayer>();
+        RemotePlayer rival = (RemotePlayer)Make("RemotePlayer", null, tutorial ? typeof(TutorialRemotePlayer) : typeof(RemotePlayer))
+            .GetComponent<RemotePlayer>();
+        GameObject handObject = Make("Hand", null, tutorial ? typeof(TutorialHandManager) : typeof(HandManager));
+        HandManager hand = handObject.GetComponent<HandManager>();
+        Roots(typeof(NetworkUIManager), typeof(FindRivalController), typeof(HeaderInfoManager), typeof(VsUIManager), typeof(CtrlMoneda),
+            typeof(EmojiMenuController), typeof(LightManager), typeof(PlaysAnimationManager), typeof(SoundGameManager), typeof(OptionsManager),
+            typeof(CanvasOverlayManager), typeof(CardUIHelper));
+        gm.userPlayer = user;
+        gm.remotePlayer = rival;
+        gm.board = board;
+        gm.userTimeBar = (TimeBar)Make("UserTimeBar", null, typeof(TimeBar)).GetComponent<TimeBar>();
+        gm.rivalTimeBar = (TimeBar)Make("RivalTimeBar", null, typeof(TimeBar)).GetComponent<TimeBar>();
+        board.gameManager = gm;
+        board.cellList = new Cell[12];
+        for (int i = 0; i < 12; i++)
+        {
+            Cell cell = (Cell)Make("Cell" + i, board.transform, typeof(Cell)).GetComponent<Cell>();
+            cell.row = i / 3;
+            cell.column = i % 3;
+            cell.marcoBonus = Make("marcoBonus", cell.transform);
+            Make("BackSpand", cell.marcoBonus.transform);
+            Make("Background", cell.marcoBonus.transform);
+            board.cellList[i] = cell;
+        }
+        board.tokenPrefabs = new PlayerToken[5];
+        for (int r = 0; r < 5; r++)
+        {
+            board.tokenPrefabs[r] = TokenPrefab(r + 1);
+        }
+        user.hand = hand;
+        hand.gameManager = gm;
+        hand.handPositions = new RectTransform[5];
+        for (int i = 0; i < 5; i++)
+        {
+            hand.handPositions[i] = (RectTransform)Make("HandSlot" + i, handObject.transform).transform;
+        }
+        hand.cardPrefab = CardPrefab();
+        rival.cardPrefab = hand.cardPrefab.gameObject;
+        if (tutorial)
+        {
+            ((TutorialHandManager)hand).posicionesTutorial = new List<RectTransform>(hand.handPositions);
+            TutorialSequenceManager sequences = (TutorialSequenceManager)Make("Sequences", null, typeof(TutorialSequenceManager))
+                .GetComponent<TutorialSequenceManager>();
+            Type[] order = { typeof(InitSequence), typeof(WelcomeSequence), typeof(HandSequence), typeof(DrawSequence), typeof(DragDropSequence),
+                typeof(FlipSequence), typeof(BotSecondPlaySequence) };
+            sequences.sequences = new SequenceBase[order.Length];
+            for (int i = 0; i < order.Length; i++)
+            {
+                GameObject step = Make(order[i].Name, sequences.transform, order[i]);
+                step.SetActive(i == 0);
+                sequences.sequences[i] = (SequenceBase)step.GetComponent(order[i]);
+            }
+            ((TutorialGameManager)gm).tutorialSequenceManager = sequences;
+        }
+    }
+
+    /// <summary>
+    /// A token prefab of one rarity: a PlayerToken whose four weapons per tribe are children
+    /// (the sword with a child, each katana in its own holder).
+    /// </summary>
+    private static PlayerToken TokenPrefab(int rarity)
+    {
+        string path = "SceneSetup/Token" + rarity;
+        GameObject prefab = Resources.Load<GameObject>(path);
+        PlayerToken token = prefab.GetComponent<PlayerToken>();
+        token.espadasImperium = new List<GameObject>();
+        token.katanas = new List<GameObject>();
+        token.hachas = new List<GameObject>();
+        token.lanzas = new List<GameObject>();
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject sword = Asset(path + "/Sword" + i, prefab.transform);
+            Asset(path + "/Sword" + i + "/Blade", sword.transform);
+            token.espadasImperium.Add(sword);
+            token.katanas.Add(Asset(path + "/Katana" + i + "/Katana", Asset(path + "/Katana" + i, prefab.transform).transform));
+            token.hachas.Add(Asset(path + "/Axe" + i, prefab.transform));
+            token.lanzas.Add(Asset(path + "/Spear" + i, prefab.transform));
+        }
+        return token;
+    }
+
+    /// <summary>
+    /// The card prefab of the hand and the rival: a controller whose card view is its child, so
+    /// each copy has its own.
+    /// </summary>
+    private static IngameCardController CardPrefab()
+    {
+        GameObject prefab = Resources.Load<GameObject>("SceneSetup/Card");
+        IngameCardController card = prefab.GetComponent<IngameCardController>();
+        card.card = Asset("SceneSetup/Card/CardUI", prefab.transform).GetComponent<CardUI>();
+        card.cardPrefab = Resources.Load<GameObject>("SceneSetup/CardUI").GetComponent<CardUI>();
+        return card;
+    }
+
+    private static GameObject Asset(string path, Transform parent)
+    {
+        GameObject asset = Resources.Load<GameObject>(path);
+        asset.transform.SetParent(parent);
+        return asset;
+    }
+
+    /// <summary>
+    /// A blank placeholder object in the scene holding the given components.
+    /// </summary>
+    private static GameObject Make(string name, Transform parent, params Type[] components)
+    {
+        GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("SceneSetup/Blank"), parent);
+        go.name = name;
+        foreach (Type t in components)
+        {
+            built.Add(go.AddComponent(t));
+        }
+        return go;
+    }
+
+    private static GameObject Section(string name, params Type[] components)
+    {
+        GameObject go = Make(name, null);
+        go.SetActive(false);
+        foreach (Type t in components)
+        {
+            built.Add(go.AddComponent(t));
+        }
+        return go;
+    }
+
+    private static void Roots(params Type[] components)
+    {
+        foreach (Type t in components)
+        {
+            Make(t.Name, null, t);
+        }
+    }
+
+    /// <summary>
+    /// A component field left empty whose type is a base class of exactly one built component
+    /// (GameManager for TutorialGameManager, ...) gets that component, as the scene file would set it.
+    /// </summary>
+    private static void Link()
+    {
+        foreach (Component c in built)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.GetValue(c) != null
+                        || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+                    {
+                        continue;
+                    }
+                    Component match = built.FindAll(b => f.FieldType.IsInstanceOfType(b)).Count == 1 ? built.Find(b => f.FieldType.IsInstanceOfType(b)) : null;
+                    if (match != null && match.GetType() != f.FieldType)
+                    {
+                        f.SetValue(c, match);
+                    }
+                }
+            }
+        }
+    }
+}

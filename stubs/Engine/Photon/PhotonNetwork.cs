@@ -1,0 +1,310 @@
+// Stand-in for Photon PUN classic's PhotonNetwork: a local stand-in of the multiplayer service; callbacks arrive as messages on SendMonoMessageTargets a frame later; random joins fail, created rooms stay with one player, events reach nobody, friends are offline.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Hashtable = ExitGames.Client.Photon.Hashtable;
+
+public static class PhotonNetwork
+{
+    public delegate void EventCallback(byte eventCode, object content, int senderId);
+
+    public static EventCallback OnEventCall;
+    public static HashSet<GameObject> SendMonoMessageTargets;
+    public static string gameVersion;
+    public static bool autoJoinLobby = true;
+    // A plain flag here: callbacks are delivered whatever its value.
+    public static bool isMessageQueueRunning = true;
+    public static List<FriendInfo> Friends;
+    public static NetworkingPeer networkingPeer = new NetworkingPeer();
+    public static PhotonPlayer player = new PhotonPlayer();
+    public static Room room;
+
+    private static bool isConnected;
+    private static bool ready;
+    private static bool insideLobby;
+    private static PhotonHandler handler;
+    private static List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
+    private static int tick;
+
+    public static bool connected
+    {
+        get { return isConnected; }
+    }
+
+    public static bool connectedAndReady
+    {
+        get { return isConnected && ready; }
+    }
+
+    public static bool inRoom
+    {
+        get { return room != null; }
+    }
+
+    public static string playerName
+    {
+        get { return player.name; }
+        set { player.name = value; }
+    }
+
+    public static PhotonPlayer[] otherPlayers
+    {
+        get { return new PhotonPlayer[0]; }
+    }
+
+    public static bool ConnectToRegion(CloudRegionCode region, string gameVersion)
+    {
+        if (isConnected)
+        {
+            return false;
+        }
+        PhotonNetwork.gameVersion = gameVersion;
+        if (handler == null)
+        {
+            GameObject go = new GameObject("PhotonMono");
+            UnityEngine.Object.DontDestroyOnLoad(go);
+            handler = go.AddComponent<PhotonHandler>();
+        }
+        Enqueue(() =>
+        {
+            isConnected = true;
+            networkingPeer.Server = ServerConnection.MasterServer;
+            Send("OnConnectedToPhoton", null);
+            Enqueue(ReachMaster);
+        });
+        return true;
+    }
+
+    private static void ReachMaster()
+    {
+        if (!isConnected)
+        {
+            return;
+        }
+        ready = true;
+        if (autoJoinLobby)
+        {
+            insideLobby = true;
+            Send("OnJoinedLobby", null);
+        }
+        else
+        {
+            Send("OnConnectedToMaster", null);
+        }
+    }
+
+    private static bool CanCallOnMaster()
+    {
+        return isConnected && ready && networkingPeer.Server == ServerConnection.MasterServer;
+    }
+
+    public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
+    {
+        if (!CanCallOnMaster())
+        {
+            return false;
+        }
+        ready = false;
+        Enqueue(() =>
+        {
+            room = new Room(roomName ?? Guid.NewGuid().ToString(), roomOptions);
+            player.ID = 1;
+            networkingPeer.Server = ServerConnection.GameServer;
+            insideLobby = false;
+            ready = true;
+            Send("OnCreatedRoom", null);
+            Send("OnJoinedRoom", null);
+        });
+        return true;
+    }
+
+    // Nobody else has rooms here, so joining-or-creating always creates.
+    public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
+    {
+        return CreateRoom(roomName, roomOptions, typedLobby);
+    }
+
+    public static bool JoinRoom(string roomName)
+    {
+        return FailOnMaster("OnPhotonJoinRoomFailed", new object[] { (short)32758, "Game does not exist" });
+    }
+
+    public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
+    {
+        return FailOnMaster("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" });
+    }
+
+    private static bool FailOnMaster(string callback, object[] codeAndMsg)
+    {
+        if (!CanCallOnMaster())
+        {
+            return false;
+        }
+        ready = false;
+        Enqueue(() =>
+        {
+            ready = true;
+            Send(callback, codeAndMsg);
+        });
+        return true;
+    }
+
+    public static bool LeaveRoom(bool becomeInactive = true)
+    {
+        if (room == null)
+        {
+            return false;
+        }
+        ready = false;
+        Enqueue(() =>
+        {
+            room = null;
+            player.ID = -1;
+            networkingPeer.Server = ServerConnection.MasterServer;
+            Send("OnLeftRoom", null);
+            // As PUN does, the client goes back to the master server (and the lobby).
+            Enqueue(ReachMaster);
+        });
+        return true;
+    }
+
+    public static bool JoinLobby()
+    {
+        if (!CanCallOnMaster())
+        {
+            return false;
+        }
+        Enqueue(() =>
+        {
+            insideLobby = true;
+            Send("OnJoinedLobby", null);
+        });
+        return true;
+    }
+
+    public static bool LeaveLobby()
+    {
+        if (!isConnected || !insideLobby)
+        {
+            return false;
+        }
+        Enqueue(() =>
+        {
+            insideLobby = false;
+            Send("OnLeftLobby", null);
+        });
+        return true;
+    }
+
+    // Everyone is reported offline.
+    public static bool FindFriends(string[] friendsToFind)
+    {
+        if (!isConnected || networkingPeer.Server == ServerConnection.GameServer || friendsToFind == null)
+        {
+            return false;
+        }
+        string[] names = (string[])friendsToFind.Clone();
+        Enqueue(() =>
+        {
+            Friends = names.Select(n => new FriendInfo { Name = n }).ToList();
+            Send("OnUpdatedFriendList", null);
+        });
+        return true;
+    }
+
+    // Nobody else is in the room, so the event reaches nobody.
+    public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
+    {
+        return inRoom && eventCode < 200;
+    }
+
+    public static void Disconnect()
+    {
+        if (handler == null)
+        {
+            Clear();
+            return;
+        }
+        Enqueue(() =>
+        {
+            if (!isConnected)
+            {
+                return;
+            }
+            Clear();
+            Send("OnDisconnectedFromPhoton", null);
+        });
+    }
+
+    private static void Clear()
+    {
+        isConnected = false;
+        ready = false;
+        insideLobby = false;
+        room = null;
+        player.ID = -1;
+        networkingPeer.Server = ServerConnection.NameServer;
+    }
+
+    private static void Enqueue(Action a)
+    {
+        queue.Add(new KeyValuePair<int, Action>(tick, a));
+    }
+
+    // Called by the handler each frame: runs what was asked before this frame's turn.
+    internal static void Dispatch()
+    {
+        tick++;
+        KeyValuePair<int, Action>[] due = queue.Where(q => q.Key < tick).ToArray();
+        queue.RemoveAll(q => q.Key < tick);
+        foreach (KeyValuePair<int, Action> q in due)
+        {
+            q.Value();
+        }
+    }
+
+    // The handler is gone (Engine.Reset): start over disconnected.
+    internal static void HandlerDestroyed()
+    {
+        queue.Clear();
+        Clear();
+        Friends = null;
+        handler = null;
+    }
+
+    private static void Send(string method, object arg)
+    {
+        IEnumerable<GameObject> targets = SendMonoMessageTargets;
+        if (targets == null)
+        {
+            targets = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Select(m => m.gameObject).Distinct();
+        }
+        foreach (GameObject go in targets.ToArray())
+        {
+            if (go != null)
+            {
+                go.SendMessage(method, arg, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+    }
+}
+
+public class NetworkingPeer
+{
+    public ServerConnection Server { get; internal set; } = ServerConnection.NameServer;
+}
+
+// The hidden object that delivers the callbacks each frame.
+public class PhotonHandler : MonoBehaviour
+{
+    private void Update()
+    {
+        PhotonNetwork.Dispatch();
+    }
+
+    private void OnDestroy()
+    {
+        PhotonNetwork.HandlerDestroyed();
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for Photon PUN classic's Room: the joined room (its name, one player, visibility).
+public class Room
+{
+    public string name;
+    public int playerCount = 1;
+    public bool visible;
+
+    internal Room(string name, RoomOptions options)
+    {
+        this.name = name;
+        visible = options == null || options.isVisible;
+    }
+}

@@ -1,0 +1,60 @@
+// Stand-in for UnityEngine's Animator: stores parameters and the last state played (no state machine runs).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        private readonly HashSet<string> triggers = new HashSet<string>();
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        public float speed { get; set; } = 1f;
+
+        // The state last passed to Play, by name or by hash.
+        public string playedState { get; private set; }
+        public int playedStateHash { get; private set; }
+
+        public void SetBool(string name, bool value) { bools[name] = value; }
+        public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
+        public void SetInteger(string name, int value) { ints[name] = value; }
+        public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
+        public void SetFloat(string name, float value) { floats[name] = value; }
+        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
+        public void SetTrigger(string name) { triggers.Add(name); }
+        public void ResetTrigger(string name) { triggers.Remove(name); }
+
+        public void Play(string stateName) { Play(stateName, -1, 0f); }
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            playedState = stateName;
+            playedStateHash = StringToHash(stateName);
+        }
+
+        public void Play(int stateNameHash, int layer, float normalizedTime)
+        {
+            playedState = null;
+            playedStateHash = stateNameHash;
+        }
+
+        public static int StringToHash(string name)
+        {
+            return name.GetHashCode();
+        }
+
+        public void StopPlayback()
+        {
+        }
+
+        public void Rebind()
+        {
+            bools.Clear();
+            ints.Clear();
+            floats.Clear();
+            triggers.Clear();
+        }
+    }
+}

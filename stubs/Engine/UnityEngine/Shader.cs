@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine's Shader: a named shader asset.
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+    }
+}

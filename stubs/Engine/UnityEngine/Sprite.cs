@@ -1,0 +1,29 @@
+// Stand-in for UnityEngine's Sprite: a rectangle of a texture.
+namespace UnityEngine
+{
+    public class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+        public Vector2 pivot { get; private set; }
+
+        public Sprite()
+        {
+            texture = new Texture2D();
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return Create(texture, rect, pivot, 100f);
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            Sprite sprite = new Sprite();
+            sprite.texture = texture;
+            sprite.rect = rect;
+            sprite.pivot = pivot;
+            return sprite;
+        }
+    }
+}

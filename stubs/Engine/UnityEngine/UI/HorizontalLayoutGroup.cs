@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.UI's HorizontalLayoutGroup: lays children in a row (no layout is computed).
+namespace UnityEngine.UI
+{
+    public class HorizontalLayoutGroup : LayoutGroup
+    {
+    }
+}

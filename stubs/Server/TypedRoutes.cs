@@ -1,0 +1,285 @@
+// Stand-in for the game server's calls behind the typed Services methods: login, matches, packs, shop, tournament, settings.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace Server
+{
+    public partial class GameServer
+    {
+        int keys;
+
+        void AddTypedRoutes()
+        {
+            On("Users/login", (p, f) => Ok(new JsonObject { ["Users"] = Login(p) }));
+            On("Users/reload", (p, f) =>
+            {
+                p.TutorialDone |= Int(f, "tutorialDone") == 1;
+                return Ok(new JsonObject { ["Users"] = Login(p) });
+            });
+            On("Users/logout", (p, f) => Ok(new JsonObject()));
+            On("Users/changeLanguage", (p, f) =>
+            {
+                p.Language = Field(f, "language", "en");
+                return Ok(new JsonObject { ["Users"] = new JsonObject { ["texts"] = Catalogue.Texts() } });
+            });
+            On("Users/tutorialDone", (p, f) =>
+            {
+                if (!p.TutorialsDone.Contains(Int(f, "tutorial")))
+                {
+                    p.TutorialsDone.Add(Int(f, "tutorial"));
+                }
+                return Ok(new JsonObject());
+            });
+            On("Users/storeDeviceToken", (p, f) => { p.DeviceToken = Field(f, "token", ""); return Ok(new JsonObject()); });
+            On("Users/deepLinks", (p, f) => Ok(new JsonObject()));
+            On("Utils/setNewText", (p, f) => Ok(new JsonObject()));
+            On("ADS/getUserActiveADS", (p, f) => Ok(new JsonObject { ["ADS"] = Ads() }));
+
+            // Matches: the bot's line-up is three cards per tribe from the catalogue.
+            On("Matches/getRival", (p, f) =>
+            {
+                bool commons = Int(f, "cardsComun") == 1;
+                var ids = new List<int>();
+                for (int t = 1; t <= 4; t++)
+                {
+                    ids.AddRange(Catalogue.Cards.Where(c => c.Team == t.ToString() && (c.Rarity == 1 || (!commons && c.Rarity == 2))).Select(c => c.Id).Take(3));
+                }
+                var players = new JsonArray(ids.Select(id => (JsonNode)new JsonObject { ["id"] = id, ["level"] = 1 }).ToArray());
+                return Ok(new JsonObject { ["Matches"] = new JsonObject { ["players"] = players, ["name"] = "Rival Bot", ["rules"] = new JsonObject() } });
+            });
+            On("Matches/initialize", (p, f) => Ok(new JsonObject { ["key"] = "match-" + p.Id + "-" + (++keys) }));
+            On("Matches/storeResult", (p, f) =>
+            {
+                int local = Int(f, "local_score"), away = Int(f, "away_score");
+                bool won = local > away && Int(f, "abandonado") == 0;
+                p.MatchesPlayed++;
+                p.CountMission(1, 1);
+                p.CountMission(3, local);
+                p.Coins += local * 2 + (won ? 20 : local == away ? 10 : 0);
+                if (won)
+                {
+                    p.MatchesWon++;
+                    p.CountMission(2, 1);
+                    p.Stars++;
+                }
+                else if (local < away && p.Stars > 0)
+                {
+                    p.Stars--;
+                }
+                return Ok(new JsonObject
+                {
+                    ["Matches"] = new JsonObject
+                    {
+                        ["gems"] = won ? 1 : 0, ["card_exp"] = 1, ["coins"] = p.Coins, ["league"] = p.League, ["stars"] = p.Stars, ["legendRank"] = 0,
+                        ["coins_limit_reached"] = 0, ["coins_limit_just_reached"] = 0,
+                    },
+                });
+            });
+
+            // Shop, packs, skills, line-up
+            On("Shop/buyCoins", (p, f) =>
+            {
+                var item = Catalogue.CoinItemById(Int(f, "id"));
+                if (item == null)
+                {
+                    return Status(3, "unknown item");
+                }
+                if (p.Gems < (int)item["precio_gemas"])
+                {
+                    return Status(2, "not enough gems");
+                }
+                p.Gems -= (int)item["precio_gemas"];
+                p.Coins += (int)item["coins"] + (int)item["extra"];
+                return Ok(new JsonObject { ["Shop"] = new JsonObject { ["coins"] = p.Coins, ["gems"] = p.Gems } });
+            });
+            On("Packs/buyPack", (p, f) => BuyPack(p, false));
+            On("Packs/buyPremiumPack", (p, f) => BuyPack(p, true));
+            On("Packs/openPack", (p, f) => OpenPack(p, false));
+            On("Packs/openPackPremium", (p, f) => OpenPack(p, true));
+            On("Skills/buyCooldown", (p, f) =>
+            {
+                if (p.Gems < 10)
+                {
+                    return Status(2, "not enough gems");
+                }
+                p.Gems -= 10;
+                return Ok(new JsonObject { ["Skills"] = new JsonObject { ["gems"] = p.Gems, ["skills"] = Catalogue.Skills() } });
+            });
+            On("Coleccion/storeSelection", (p, f) =>
+            {
+                int n = Math.Clamp(Int(f, "lineup"), 1, 3);
+                var ids = Field(f, "players", "").Split(',', StringSplitOptions.RemoveEmptyEntries).Select(s => int.TryParse(s, out int v) ? v : 0).Where(p.Cards.ContainsKey).ToList();
+                p.LineUps[n - 1].Clear();
+                p.LineUps[n - 1].AddRange(ids);
+                p.ActiveLineUp = n;
+                foreach (string pair in Field(f, "skills", "").Split(',', StringSplitOptions.RemoveEmptyEntries))
+                {
+                    string[] kv = pair.Split(':');
+                    if (kv.Length == 2 && int.TryParse(kv[0], out int id) && int.TryParse(kv[1], out int skill) && p.Cards.ContainsKey(id))
+                    {
+                        p.Cards[id].Skill = skill;
+                    }
+                }
+                return Ok(new JsonObject());
+            });
+
+            // Real money: a reference is reserved; a purchase is never confirmed here (billing answers unpaid).
+            On("InAPPPurchases/insertTemporalPayment", (p, f) => Ok(new JsonObject { ["InAPPPurchases"] = new JsonObject { ["referencia"] = "ref-" + p.Id + "-" + (++keys) } }));
+            On("InAPPPurchases/buyProduct", (p, f) => Status(-6001, "payment not valid"));
+
+            // Tournament: three wins to the title, one loss out.
+            On("Tournament/getData", (p, f) => Ok(new JsonObject { ["Tournament"] = p.TournamentJson() }));
+            On("Tournament/register", (p, f) =>
+            {
+                if (p.TournamentStatus == 1 || p.TournamentStatus == 2)
+                {
+                    return Status(3, "already registered");
+                }
+                bool free = Int(f, "free") == 1 && p.FreeTournament;
+                if (!free && p.Coins < Catalogue.TournamentPrice)
+                {
+                    return Status(2, "not enough coins");
+                }
+                if (free)
+                {
+                    p.FreeTournament = false;
+                }
+                else
+                {
+                    p.Coins -= Catalogue.TournamentPrice;
+                }
+                p.TournamentStatus = 2;
+                p.TournamentWins = p.TournamentLosses = p.TournamentRoundStatus = 0;
+                p.TournamentLineUp.Clear();
+                p.TournamentLineUp.AddRange(p.LineUps[p.ActiveLineUp - 1]);
+                return Ok(new JsonObject { ["Tournament"] = p.TournamentJson(), ["coins"] = p.Coins });
+            });
+            On("Tournament/startMatch", (p, f) => Ok(new JsonObject { ["key"] = "tmatch-" + p.Id + "-" + (++keys) }));
+            On("Tournament/endMatch", (p, f) =>
+            {
+                if (p.TournamentStatus != 2)
+                {
+                    return Status(3, "not registered");
+                }
+                bool won = Int(f, "local_score") > Int(f, "away_score") && Int(f, "abandonado") == 0;
+                p.TournamentRoundStatus = won ? 2 : 1;
+                if (won)
+                {
+                    p.TournamentWins++;
+                }
+                else
+                {
+                    p.TournamentLosses++;
+                }
+                if (p.TournamentWins >= 3 || p.TournamentLosses >= 1)
+                {
+                    p.TournamentStatus = 3;
+                }
+                return Ok(new JsonObject { ["Tournament"] = p.TournamentJson(), ["gems"] = won ? 1 : 0, ["card_exp"] = 1 });
+            });
+            On("Tournament/getReward", (p, f) =>
+            {
+                if (p.TournamentStatus != 3)
+                {
+                    return Status(3, "tournament not finished");
+                }
+                var tier = Catalogue.TournamentRewards().Last(t => int.Parse((string)t["from"]) <= p.TournamentWins);
+                var reward = tier["reward"][0].DeepClone();
+                p.Give(reward);
+                p.TournamentStatus = 0;
+                var node = p.TournamentJson();
+                node["reward"] = reward;
+                return Ok(new JsonObject { ["Tournament"] = node, ["coins"] = p.Coins, ["gems"] = p.Gems, ["runes"] = p.Runes });
+            });
+        }
+
+        static JsonObject Ads()
+        {
+            return new JsonObject { ["config_ads_gacha_videos"] = 0, ["config_ads_mission_videos"] = 0, ["config_ads_recover_star"] = 0, ["config_ads_daily_coins"] = 0 };
+        }
+
+        JsonObject BuyPack(PlayerState p, bool premium)
+        {
+            int price = premium ? Catalogue.PremiumPackPrice : Catalogue.PackPrice;
+            if (p.Coins < price)
+            {
+                return Status(2, "not enough coins");
+            }
+            p.Coins -= price;
+            if (premium)
+            {
+                p.PendingPacksPremium++;
+            }
+            else
+            {
+                p.PendingPacks++;
+            }
+            return Ok(new JsonObject { ["Packs"] = new JsonObject { ["coins"] = p.Coins, ["pendingPacks"] = p.PendingPacks, ["pendingPacksPremium"] = p.PendingPacksPremium } });
+        }
+
+        // Five cards (premium: the first of rarity 3 or more), added to the collection.
+        JsonObject OpenPack(PlayerState p, bool premium)
+        {
+            if ((premium ? p.PendingPacksPremium : p.PendingPacks) <= 0)
+            {
+                return Status(3, "no pack to open");
+            }
+            if (premium)
+            {
+                p.PendingPacksPremium--;
+            }
+            else
+            {
+                p.PendingPacks--;
+            }
+            p.PacksOpened++;
+            var cards = new JsonArray();
+            for (int i = 0; i < 5; i++)
+            {
+                int id = p.RandomCard(p.RollRarity(premium && i == 0 ? 3 : 1));
+                p.AddCard(id);
+                cards.Add(id);
+            }
+            return Ok(new JsonObject { ["Packs"] = new JsonObject { ["players"] = cards, ["pendingPacks"] = p.PendingPacks, ["pendingPacksPremium"] = p.PendingPacksPremium } });
+        }
+
+        JsonObject Login(PlayerState p)
+        {
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            var config = Catalogue.Config();
+            foreach (var kv in Ads())
+            {
+                config[kv.Key] = kv.Value.DeepClone();
+            }
+            var user = new JsonObject
+            {
+                ["id"] = p.Id, ["name"] = p.Name, ["idFB"] = "", ["pais"] = "ES", ["registerDate"] = now - 86400,
+                ["coins"] = p.Coins, ["gems"] = p.Gems, ["runes"] = p.Runes,
+                ["league"] = p.League, ["maxLeague"] = p.MaxLeague, ["stars"] = p.Stars, ["legendRank"] = 0,
+                ["season_start"] = now - 86400 * 3, ["season_end"] = now + 86400 * 11, ["season_next"] = now + 86400 * 12, ["seasonReward"] = "0",
+                ["pendingPacks"] = p.PendingPacks, ["pendingPacksPremium"] = p.PendingPacksPremium, ["franchise"] = 1,
+                ["lineup_active"] = p.ActiveLineUp, ["isPayer"] = 0, ["free_tournament"] = p.FreeTournament ? 1 : 0, ["bot_matches"] = 0,
+                ["coins_limit_reached"] = 0, ["coins_limit_just_reached"] = 0, ["tutorial_done"] = p.TutorialDone ? 1 : 0,
+                ["tutorials"] = new JsonArray(p.TutorialsDone.Select(x => (JsonNode)x).ToArray()), ["offer"] = null, ["pending_gacha"] = null,
+            };
+            var lineups = new JsonArray();
+            foreach (var l in p.LineUps)
+            {
+                lineups.Add(new JsonArray(l.Select(id => (JsonNode)id).ToArray()));
+            }
+            var achievements = p.AchievementsJson();
+            return new JsonObject
+            {
+                ["session"] = p.Session, ["user"] = user, ["config"] = config, ["cards"] = Catalogue.CardsJson(),
+                ["collection"] = p.CollectionJson(), ["lineups"] = lineups, ["skills"] = Catalogue.Skills(), ["texts"] = Catalogue.Texts(),
+                ["products"] = Catalogue.Products(), ["tournament"] = p.TournamentJson(), ["achievements"] = achievements,
+                ["season_rewards"] = Catalogue.SeasonRewards(), ["season_time_left"] = 86400 * 11, ["coins_shop"] = Catalogue.CoinsShop(),
+                ["daily_bonus_coins"] = new JsonObject { ["bonus"] = new JsonArray(100, 150, 200, 250, 300, 400, 500), ["current"] = (int)(now / 86400 % 7) },
+                ["daily_bonus_gems"] = null, ["daily_rewards"] = p.MissionsData(),
+                ["pending_achievements"] = achievements.Count(a => (int)a["status"] == 1), ["pending_messages"] = Catalogue.News().Count,
+            };
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game as the host does: the server stand-in on a free loopback port, a fresh device
+// (its own data folder), "Loading" opened and the loop stepped until the given scene runs.
+public abstract class GameRun : IDisposable
+{
+    protected static readonly Server.GameServer server = StartServer();
+
+    static Server.GameServer StartServer()
+    {
+        var s = new Server.GameServer();
+        Services.serverUrl = s.Start().TrimEnd('/');
+        return s;
+    }
+
+    protected GameRun()
+    {
+        Engine.Reset();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        User.instance = new User();
+    }
+
+    protected Server.PlayerState Player => server.Player(SystemInfo.deviceUniqueIdentifier);
+
+    // Starts the game; with tutorialDone the server's player has finished the tutorial, so Home opens.
+    protected void Start(bool tutorialDone = true)
+    {
+        if (tutorialDone)
+        {
+            Player.TutorialDone = true;
+        }
+        Engine.Start("Loading");
+        string scene = tutorialDone ? "Home" : "Tutorial";
+        Assert.True(Engine.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == scene, 30), "scene " + scene);
+        Engine.RunSeconds(2);
+    }
+
+    protected static T Live<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectOfType<T>();
+    }
+
+    protected static bool RunUntil(Func<bool> cond, float seconds = 60)
+    {
+        return Engine.RunUntil(cond, seconds);
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+    }
+}
