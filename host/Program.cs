@@ -27,6 +27,7 @@ public static class Program
             lines.Add("quit");
         }) { IsBackground = true }.Start();
 
+        Assembly.Load("Game");
         Engine.Start("Loading");
         var clock = Stopwatch.StartNew();
         long frames = 0;
@@ -71,6 +72,7 @@ public static class Program
         {
             case "wait":
                 Engine.RunSeconds(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture));
+                Console.WriteLine("[host] game time " + Time.time.ToString("0.0") + " s, scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
                 break;
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));

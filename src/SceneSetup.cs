@@ -21,8 +21,8 @@ public static class SceneSetup
         SceneManager.sceneBuilders["Home"] = () => Build(Home);
         SceneManager.sceneBuilders["Game"] = () => Build(() => Match(false));
         SceneManager.sceneBuilders["Tutorial"] = () => Build(() => Match(true));
-        SceneManager.sceneBuilders["Selection"] = () => Build(() => Roots(typeof(albumController), typeof(SelectionTutorial), typeof(CanvasOverlayManager)));
-        SceneManager.sceneBuilders["Torneo"] = () => Build(() => Roots(typeof(TournamentController), typeof(CanvasOverlayManager), typeof(UserHeaderInfo)));
+        SceneManager.sceneBuilders["Selection"] = () => Build(() => CardArt(typeof(albumController), typeof(SelectionTutorial), typeof(CanvasOverlayManager)));
+        SceneManager.sceneBuilders["Torneo"] = () => Build(() => CardArt(typeof(TournamentController), typeof(CanvasOverlayManager), typeof(UserHeaderInfo)));
         SceneManager.sceneBuilders["Friends"] = () => Build(() => Roots(typeof(FriendManager), typeof(CanvasOverlayManager)));
     }
 
@@ -44,12 +44,14 @@ public static class SceneSetup
 
     private static void Home()
     {
-        Home home = (Home)Make("Home", null, typeof(Home)).GetComponent<Home>();
         Roots(typeof(TabBarManager), typeof(UserHeaderInfo), typeof(Banner), typeof(HomeAdsPlacementManager), typeof(HomeTutorialsManager),
-            typeof(CanvasOverlayManager), typeof(OverlayManager), typeof(FliersController), typeof(AchievementsController),
+            typeof(CanvasOverlayManager), typeof(OverlayManager), typeof(AchievementsController),
             typeof(SeasonRewardOverlayController), typeof(SeasonPrizeController), typeof(MessagesOverlayManager), typeof(NotEnoughResourcesView),
             typeof(ExitGameOverlay), typeof(UIManager), typeof(CollectionOverlayController), typeof(ArenaInscriptionController),
-            typeof(ProfileOverlayManager), typeof(CardUIHelper));
+            typeof(ProfileOverlayManager));
+        CardArt();
+        Make("FliersController", null, typeof(FliersController), typeof(ObjectPooler), typeof(Ranges));
+        Home home = (Home)Make("Home", null, typeof(Home)).GetComponent<Home>();
         Make("DailyRewardOverlay", null, typeof(DailyRewardOverlayController)).SetActive(false);
         home.homeSection = Make("homeSection", null);
         home.lineupSection = Section("lineupSection", typeof(LineupController));
@@ -67,18 +69,27 @@ public static class SceneSetup
     /// </summary>
     private static void Match(bool tutorial)
     {
-        GameManager gm = (GameManager)Make("GameManager", null, tutorial ? typeof(TutorialGameManager) : typeof(GameManager), typeof(DoubleCoin))
-            .GetComponent<GameManager>();
-        BoardManager board = (BoardManager)Make("Board", null, tutorial ? typeof(TutorialBoardManager) : typeof(BoardManager), typeof(SpecialRulesCellManager))
+        BoardManager board = (BoardManager)Make("Board", null, tutorial ? typeof(TutorialBoardManager) : typeof(BoardManager))
             .GetComponent<BoardManager>();
         UserPlayer user = (UserPlayer)Make("UserPlayer", null, typeof(UserPlayer)).GetComponent<UserPlayer>();
         RemotePlayer rival = (RemotePlayer)Make("RemotePlayer", null, tutorial ? typeof(TutorialRemotePlayer) : typeof(RemotePlayer))
             .GetComponent<RemotePlayer>();
         GameObject handObject = Make("Hand", null, tutorial ? typeof(TutorialHandManager) : typeof(HandManager));
         HandManager hand = handObject.GetComponent<HandManager>();
-        Roots(typeof(NetworkUIManager), typeof(FindRivalController), typeof(HeaderInfoManager), typeof(VsUIManager), typeof(CtrlMoneda),
-            typeof(EmojiMenuController), typeof(LightManager), typeof(PlaysAnimationManager), typeof(SoundGameManager), typeof(OptionsManager),
-            typeof(CanvasOverlayManager), typeof(CardUIHelper));
+        Roots(typeof(NetworkUIManager), typeof(HeaderInfoManager), typeof(CtrlMoneda), typeof(EmojiMenuController), typeof(LightManager),
+            typeof(PlaysAnimationManager), typeof(SoundGameManager), typeof(OptionsManager), typeof(CanvasOverlayManager));
+        GameObject finder = Make("FindRivalController", null, typeof(FindRivalController), typeof(AnimationEventTimer));
+        finder.GetComponent<AnimationEventTimer>().message = "AnimationFinished";
+        finder.SetActive(false);
+        VsUIManager vs = (VsUIManager)Make("VsUIManager", null, typeof(VsUIManager)).GetComponent<VsUIManager>();
+        vs.maskUser = Picture("maskUser", vs.transform);
+        vs.maskRival = Picture("maskRival", vs.transform);
+        vs.gameObject.SetActive(false);
+        CardArt();
+        Fill(Built<FindRivalController>(), 4);
+        Fill(Built<EmojiMenuController>(), 1);
+        GameManager gm = (GameManager)Make("GameManager", null, tutorial ? typeof(TutorialGameManager) : typeof(GameManager), typeof(DoubleCoin))
+            .GetComponent<GameManager>();
         gm.userPlayer = user;
         gm.remotePlayer = rival;
         gm.board = board;
@@ -137,6 +148,7 @@ public static class SceneSetup
         string path = "SceneSetup/Token" + rarity;
         GameObject prefab = Resources.Load<GameObject>(path);
         PlayerToken token = prefab.GetComponent<PlayerToken>();
+        Share(token);
         token.espadasImperium = new List<GameObject>();
         token.katanas = new List<GameObject>();
         token.hachas = new List<GameObject>();
@@ -163,7 +175,32 @@ public static class SceneSetup
         IngameCardController card = prefab.GetComponent<IngameCardController>();
         card.card = Asset("SceneSetup/Card/CardUI", prefab.transform).GetComponent<CardUI>();
         card.cardPrefab = Resources.Load<GameObject>("SceneSetup/CardUI").GetComponent<CardUI>();
+        Share(card);
+        Share(card.card);
+        Share(card.cardPrefab);
         return card;
+    }
+
+    /// <summary>
+    /// Points the prefab's empty fields of the game's component types at one shared blank each,
+    /// so that a copy of the prefab does not copy a tree of blanks.
+    /// </summary>
+    private static void Share(Component prefab)
+    {
+        foreach (FieldInfo f in prefab.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+        {
+            if (typeof(MonoBehaviour).IsAssignableFrom(f.FieldType) && f.GetValue(prefab) == null)
+            {
+                f.SetValue(prefab, Resources.Load<GameObject>("SceneSetup/Shared/" + f.FieldType.Name).GetComponent(f.FieldType));
+            }
+        }
+    }
+
+    private static UnityEngine.UI.Image Picture(string name, Transform parent)
+    {
+        GameObject mask = Make(name, parent);
+        Make("UserPicture", mask.transform);
+        return mask.GetComponent<UnityEngine.UI.Image>();
     }
 
     private static GameObject Asset(string path, Transform parent)
@@ -185,6 +222,48 @@ public static class SceneSetup
             built.Add(go.AddComponent(t));
         }
         return go;
+    }
+
+    /// <summary>
+    /// The given roots plus the card art tables (frames, backgrounds, numbers per rarity and tribe).
+    /// </summary>
+    private static void CardArt(params Type[] roots)
+    {
+        Roots(roots);
+        Fill(Make("CardUIHelper", null, typeof(CardUIHelper)).GetComponent<CardUIHelper>(), 8);
+        Fill(Make("NumberImagesHelper", null, typeof(NumberImagesHelper)).GetComponent<NumberImagesHelper>(), 14);
+    }
+
+    private static T Built<T>() where T : Component
+    {
+        return (T)built.Find(c => c is T);
+    }
+
+    /// <summary>
+    /// Gives each empty array field of the component n blank entries (art tables and slots that
+    /// the code indexes by position; a string entry is the field's name, used as a text key).
+    /// </summary>
+    private static void Fill(Component c, int n)
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+        {
+            Array old = f.GetValue(c) as Array;
+            if (!f.FieldType.IsArray || (old != null && old.Length > 0))
+            {
+                continue;
+            }
+            Type e = f.FieldType.GetElementType();
+            Array a = Array.CreateInstance(e, n);
+            for (int i = 0; i < n; i++)
+            {
+                string name = f.Name + i;
+                a.SetValue(e == typeof(string) ? name
+                    : e == typeof(GameObject) ? Make(name, c.transform)
+                    : typeof(Component).IsAssignableFrom(e) ? Make(name, c.transform).GetComponent(e)
+                    : e.IsValueType || typeof(UnityEngine.Object).IsAssignableFrom(e) ? Activator.CreateInstance(e, true) : null, i);
+            }
+            f.SetValue(c, a);
+        }
     }
 
     private static GameObject Section(string name, params Type[] components)

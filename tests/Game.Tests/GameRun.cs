@@ -9,13 +9,11 @@ using Xunit;
 // (its own data folder), "Loading" opened and the loop stepped until the given scene runs.
 public abstract class GameRun : IDisposable
 {
-    protected static readonly Server.GameServer server = StartServer();
+    protected static readonly Server.GameServer server = new Server.GameServer();
 
-    static Server.GameServer StartServer()
+    static GameRun()
     {
-        var s = new Server.GameServer();
-        Services.serverUrl = s.Start().TrimEnd('/');
-        return s;
+        Services.serverUrl = server.Start().TrimEnd('/');
     }
 
     protected GameRun()

@@ -38,12 +38,12 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            return attachedGameObject.GetComponent<T>();
+            return (T)(object)attachedGameObject.GetComponent(typeof(T), false);
         }
 
         public Component GetComponent(Type type)
         {
-            return attachedGameObject.GetComponent(type);
+            return attachedGameObject.GetComponent(type, false);
         }
 
         public T GetComponentInChildren<T>()

@@ -460,7 +460,11 @@ namespace UnityEngine
                         }
                     }
                 }
-                return AddComponent(NewBlankObject(fieldName, owner), ft, depth + 1);
+                GameObject blank = NewBlankObject(fieldName, owner);
+                // a blank of the game's own scripts stays inactive, as an unplaced object would: its
+                // methods can be called, its lifecycle runs only once the game activates it
+                blank.SetActive(ft.Assembly == engineAssembly);
+                return AddComponent(blank, ft, depth + 1);
             }
             try
             {

@@ -94,6 +94,12 @@ namespace UnityEngine
 
         public Component GetComponent(Type type)
         {
+            return GetComponent(type, true);
+        }
+
+        // A component asking its own object (an "is it present" check) is never handed one.
+        internal Component GetComponent(Type type, bool handOut)
+        {
             foreach (Component c in components)
             {
                 if (!c.destroyed && type.IsInstanceOfType(c))
@@ -101,7 +107,7 @@ namespace UnityEngine
                     return c;
                 }
             }
-            if (isPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            if (handOut && isPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
             {
                 return AddComponent(type);
             }
