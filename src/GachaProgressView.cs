@@ -69,6 +69,13 @@ public class GachaProgressView : MonoBehaviour
     public void Init(GachaProgressData gachaData)
     {
         instance = this;
+        // A pull just opened (not the one shown again) has taken its opening price, unless the
+        // recruit screen opened it as the free first pull.
+        if (gachaData != data && gachaData.IsFirstPick() && RecruitController.instance != null)
+        {
+            Spend(gachaData.payType, RecruitController.instance.freeGacha || gachaData.prices.Length == 0 ? 0 : gachaData.prices[0]);
+            RecruitController.instance.freeGacha = false;
+        }
         data = gachaData;
         isPicking = false;
         signal = false;
@@ -176,19 +183,7 @@ public class GachaProgressView : MonoBehaviour
         }
         else
         {
-            int price = NextPickPrice();
-            switch (data.payType)
-            {
-                case PayType.gems:
-                    User.instance.gems -= price;
-                    break;
-                case PayType.runes:
-                    User.instance.runes -= price;
-                    break;
-                default:
-                    User.instance.coins -= price;
-                    break;
-            }
+            Spend(data.payType, NextPickPrice());
         }
         if (UserHeaderInfo.instance != null)
         {
@@ -207,6 +202,26 @@ public class GachaProgressView : MonoBehaviour
         newCardPanel.gameObject.SetActive(false);
 
         Refresh();
+    }
+
+    static void Spend(PayType payType, int price)
+    {
+        switch (payType)
+        {
+            case PayType.gems:
+                User.instance.gems -= price;
+                break;
+            case PayType.runes:
+                User.instance.runes -= price;
+                break;
+            default:
+                User.instance.coins -= price;
+                break;
+        }
+        if (UserHeaderInfo.instance != null)
+        {
+            UserHeaderInfo.instance.UpdateCoins();
+        }
     }
 
     /// <summary>

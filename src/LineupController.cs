@@ -36,7 +36,8 @@ public class LineupController : MonoBehaviour
     }
 
     /// <summary>
-    /// Rebuilds both card lists from the user's line-up and collection.
+    /// Rebuilds both card lists from the user's line-up and collection; the skill cards show the
+    /// user's skills in order.
     /// </summary>
     public void Init()
     {
@@ -62,9 +63,14 @@ public class LineupController : MonoBehaviour
         countText.text = GetCountLineup() + "/12";
         swapMessage.SetActive(swapActive);
 
-        foreach (SkillCard skill in skillsSection.GetComponentsInChildren<SkillCard>())
+        SkillCard[] skillCards = skillsSection.GetComponentsInChildren<SkillCard>();
+        for (int i = 0; i < skillCards.Length && i < User.instance.skills.Count; i++)
         {
-            skill.UpdateUI();
+            if (skillCards[i].data != User.instance.skills[i])
+            {
+                skillCards[i].Init(User.instance.skills[i]);
+            }
+            skillCards[i].UpdateUI();
         }
     }
 
@@ -125,6 +131,7 @@ public class LineupController : MonoBehaviour
             }
         }
         sd.status = SkillStatus.Cooldown;
+        sd.cooldownEnd = System.DateTime.Now.AddHours(24);
         sd.cardEquippedId = 0;
 
         Services.instance.StoreSelection(User.instance.lineUpCards);

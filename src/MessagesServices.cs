@@ -38,9 +38,8 @@ public class MessagesServices
     {
         UIOverlayManager.DestroySpinner();
 
-        // The same "News" node is read both as an integer status and as the message list. On a bad
-        // status the overlay is never shown.
-        if (!Services.IsCorrectStatus(response["News"].AsInt))
+        // On a bad status the overlay is never shown.
+        if (!Services.IsCorrectStatus(response["status"].AsInt))
         {
             Debug.LogError("ERROR: GetMessages service has failed");
             return;

@@ -24,6 +24,8 @@ public static class SceneSetup
         SceneManager.sceneBuilders["Selection"] = () => Build(() => CardArt(typeof(albumController), typeof(SelectionTutorial), typeof(CanvasOverlayManager)));
         SceneManager.sceneBuilders["Torneo"] = () => Build(() => CardArt(typeof(TournamentController), typeof(CanvasOverlayManager), typeof(UserHeaderInfo)));
         SceneManager.sceneBuilders["Friends"] = () => Build(() => Roots(typeof(FriendManager), typeof(CanvasOverlayManager)));
+        // the rate prompt's prefab carries its script, which nothing asks the prefab for
+        ((GameObject)Resources.Load("UI/Prefabs/RateNuevo")).GetComponent<RateNuevo>();
     }
 
     private static void Build(Action scene)
@@ -35,8 +37,8 @@ public static class SceneSetup
 
     private static void Loading()
     {
-        Roots(typeof(Services), typeof(SceneLoadingManager), typeof(PushServiceManager), typeof(Payments), typeof(SoundManager),
-            typeof(SoundMenu), typeof(DivisionManager), typeof(FacebookFacade), typeof(RarityDontDestroy), typeof(RemoteImageRepository),
+        Make("SoundManager", null, typeof(SoundManager), typeof(AudioSource));
+        Roots(typeof(Services), typeof(SceneLoadingManager), typeof(PushServiceManager), typeof(Payments), typeof(SoundMenu), typeof(DivisionManager), typeof(FacebookFacade), typeof(RarityDontDestroy), typeof(RemoteImageRepository),
             typeof(UnityAdsFTB), typeof(FTBRateMyAppWrapper), typeof(AnalyticsFTB), typeof(LoadingScreenSingleton));
         Make("PhotonManager", null, typeof(PhotonManager), typeof(NetworkManager));
         Roots(typeof(LoadingController));
@@ -48,20 +50,52 @@ public static class SceneSetup
             typeof(CanvasOverlayManager), typeof(OverlayManager), typeof(AchievementsController),
             typeof(SeasonRewardOverlayController), typeof(SeasonPrizeController), typeof(MessagesOverlayManager), typeof(NotEnoughResourcesView),
             typeof(ExitGameOverlay), typeof(UIManager), typeof(CollectionOverlayController), typeof(ArenaInscriptionController),
-            typeof(ProfileOverlayManager));
+            typeof(ProfileOverlayManager), typeof(LanguageManager), typeof(AnimationEvent));
         CardArt();
         Make("FliersController", null, typeof(FliersController), typeof(ObjectPooler), typeof(Ranges));
         Home home = (Home)Make("Home", null, typeof(Home)).GetComponent<Home>();
         Make("DailyRewardOverlay", null, typeof(DailyRewardOverlayController)).SetActive(false);
         home.homeSection = Make("homeSection", null);
         home.lineupSection = Section("lineupSection", typeof(LineupController));
+        SkillCards(home.lineupSection.GetComponent<LineupController>());
         home.collectionSection = Section("collectionSection");
         home.collectionAlbumsSection = Section("collectionAlbumsSection", typeof(CollectionController));
+        CollectionController collection = home.collectionAlbumsSection.GetComponent<CollectionController>();
+        collection.scroll = (UnityEngine.UI.ScrollRect)Make("scroll", null, typeof(UnityEngine.UI.ScrollRect)).GetComponent<UnityEngine.UI.ScrollRect>();
+        collection.page = (CollectionPage)Make("page", collection.scroll.transform, typeof(CollectionPage)).GetComponent<CollectionPage>(); // awake before the screen opens
         home.shopSection = Section("shopSection", typeof(ShopManager), typeof(Packs));
+        Fill(home.shopSection.GetComponent<ShopManager>(), 8); // gem and coin pack slots; rewardIcons[7] is the plus sign
         home.arenaSection = Section("arenaSection", typeof(ArenaController));
         home.recruitSection = Section("recruitSection", typeof(RecruitController));
         home.gachaSection = Section("gachaSection", typeof(GachaProgressView));
+        RecruitController recruit = home.recruitSection.GetComponent<RecruitController>();
+        recruit.scroll = (UnityEngine.UI.Extensions.HorizontalScrollSnap)Make("scroll", recruit.transform, typeof(UnityEngine.UI.Extensions.HorizontalScrollSnap))
+            .GetComponent<UnityEngine.UI.Extensions.HorizontalScrollSnap>();
+        recruit.gachaHolder = recruit.scroll.transform; // the scroll snap's pages are the gacha cards
+        recruit.gachaPrefab = Resources.Load<GameObject>("SceneSetup/GachaCard");
+        Fill(recruit, 3); // a currency icon per PayType
+        recruit.confirmationPanel = Make("confirmationPanel", recruit.transform);
+        recruit.confirmationPanel.SetActive(false);
+        Fill(recruit.gachaPrefab.GetComponent<GachaView>(), 3);
+        Fill(home.gachaSection.GetComponent<GachaProgressView>(), 4); // a scroll per tribe
+        NotEnoughResourcesView shortage = Built<NotEnoughResourcesView>();
+        shortage.mainHolder = Make("mainHolder", shortage.transform);
+        shortage.mainHolder.SetActive(false); // popups start hidden
+        Fill(Built<CollectionOverlayController>(), 5); // per rarity; the level-up animation's four sides
+        Fill(Make("RewardHelper", null, typeof(RewardHelper)).GetComponent<RewardHelper>(), 9); // an icon per RewardTypes
         home.FriendsSection = Section("FriendsSection");
+    }
+
+    /// <summary>
+    /// The line-up screen's skill cards, one per skill, each with its images by skill id.
+    /// </summary>
+    private static void SkillCards(LineupController lineup)
+    {
+        lineup.skillsSection = Make("skillsSection", lineup.transform);
+        for (int i = 0; i < 7; i++)
+        {
+            Fill(Make("SkillCard" + i, lineup.skillsSection.transform, typeof(SkillCard)).GetComponent<SkillCard>(), 8);
+        }
     }
 
     /// <summary>
@@ -77,7 +111,8 @@ public static class SceneSetup
         GameObject handObject = Make("Hand", null, tutorial ? typeof(TutorialHandManager) : typeof(HandManager));
         HandManager hand = handObject.GetComponent<HandManager>();
         Roots(typeof(NetworkUIManager), typeof(HeaderInfoManager), typeof(CtrlMoneda), typeof(EmojiMenuController), typeof(LightManager),
-            typeof(PlaysAnimationManager), typeof(SoundGameManager), typeof(OptionsManager), typeof(CanvasOverlayManager));
+            typeof(PlaysAnimationManager), typeof(CameraShake), typeof(CameraShakeUI), typeof(SoundGameManager), typeof(OptionsManager),
+            typeof(CanvasOverlayManager));
         GameObject finder = Make("FindRivalController", null, typeof(FindRivalController), typeof(AnimationEventTimer));
         finder.GetComponent<AnimationEventTimer>().message = "AnimationFinished";
         finder.SetActive(false);
@@ -87,24 +122,40 @@ public static class SceneSetup
         vs.gameObject.SetActive(false);
         CardArt();
         Fill(Built<FindRivalController>(), 4);
-        Fill(Built<EmojiMenuController>(), 1);
+        Fill(Built<EmojiMenuController>(), 5);
+        Fill(Built<LightManager>(), 4);
+        foreach (string screen in new[] { "FinalScreenNormal", "FinalScreenWin" })
+        {
+            string path = "UI/Prefabs/FinalGame/" + screen;
+            FinalScreenNormal final = ((GameObject)Resources.Load(path)).GetComponent<FinalScreenNormal>();
+            if (final.cards == null || final.cards.Length == 0)
+            {
+                final.cards = new CollectionCardController[6];
+                for (int i = 0; i < 6; i++)
+                {
+                    final.cards[i] = Asset(path + "/Card" + i, final.transform).GetComponent<CollectionCardController>();
+                }
+            }
+        }
         GameManager gm = (GameManager)Make("GameManager", null, tutorial ? typeof(TutorialGameManager) : typeof(GameManager), typeof(DoubleCoin))
             .GetComponent<GameManager>();
         gm.userPlayer = user;
         gm.remotePlayer = rival;
         gm.board = board;
+        gm.tormentaArena = Make("tormentaArena", null);
+        gm.tormentaArena.SetActive(false);
         gm.userTimeBar = (TimeBar)Make("UserTimeBar", null, typeof(TimeBar)).GetComponent<TimeBar>();
         gm.rivalTimeBar = (TimeBar)Make("RivalTimeBar", null, typeof(TimeBar)).GetComponent<TimeBar>();
         board.gameManager = gm;
         board.cellList = new Cell[12];
         for (int i = 0; i < 12; i++)
         {
-            Cell cell = (Cell)Make("Cell" + i, board.transform, typeof(Cell)).GetComponent<Cell>();
+            Cell cell = (Cell)Make("Cell" + i, board.transform, typeof(Cell), typeof(UnityEngine.UI.Image)).GetComponent<Cell>();
             cell.row = i / 3;
             cell.column = i % 3;
             cell.marcoBonus = Make("marcoBonus", cell.transform);
-            Make("BackSpand", cell.marcoBonus.transform);
-            Make("Background", cell.marcoBonus.transform);
+            Make("BackSpand", cell.marcoBonus.transform, typeof(UnityEngine.UI.Image));
+            Make("Background", cell.marcoBonus.transform, typeof(UnityEngine.UI.Image));
             board.cellList[i] = cell;
         }
         board.tokenPrefabs = new PlayerToken[5];
@@ -140,14 +191,18 @@ public static class SceneSetup
     }
 
     /// <summary>
-    /// A token prefab of one rarity: a PlayerToken whose four weapons per tribe are children
-    /// (the sword with a child, each katana in its own holder).
+    /// A token prefab of one rarity: a PlayerToken with its animated model, its texture renderer and
+    /// its four weapons per tribe as children (the sword with a child, each katana in its own holder).
     /// </summary>
     private static PlayerToken TokenPrefab(int rarity)
     {
         string path = "SceneSetup/Token" + rarity;
         GameObject prefab = Resources.Load<GameObject>(path);
         PlayerToken token = prefab.GetComponent<PlayerToken>();
+        Asset(path + "/Model", prefab.transform).AddComponent<Animator>();
+        GameObject texture = Asset(path + "/Texture", prefab.transform);
+        texture.AddComponent<MeshRenderer>();
+        token._TextureGenerator = texture.AddComponent<TokenTextureController>();
         Share(token);
         token.espadasImperium = new List<GameObject>();
         token.katanas = new List<GameObject>();
@@ -199,7 +254,7 @@ public static class SceneSetup
     private static UnityEngine.UI.Image Picture(string name, Transform parent)
     {
         GameObject mask = Make(name, parent);
-        Make("UserPicture", mask.transform);
+        Make("UserPicture", mask.transform, typeof(UnityEngine.UI.Image));
         return mask.GetComponent<UnityEngine.UI.Image>();
     }
 
@@ -286,8 +341,8 @@ public static class SceneSetup
     }
 
     /// <summary>
-    /// A component field left empty whose type is a base class of exactly one built component
-    /// (GameManager for TutorialGameManager, ...) gets that component, as the scene file would set it.
+    /// A component field left empty whose type fits exactly one component of the scene (also a base
+    /// class: GameManager for TutorialGameManager) gets that component, as the scene file would set it.
     /// </summary>
     private static void Link()
     {
@@ -303,7 +358,7 @@ public static class SceneSetup
                         continue;
                     }
                     Component match = built.FindAll(b => f.FieldType.IsInstanceOfType(b)).Count == 1 ? built.Find(b => f.FieldType.IsInstanceOfType(b)) : null;
-                    if (match != null && match.GetType() != f.FieldType)
+                    if (match != null)
                     {
                         f.SetValue(c, match);
                     }

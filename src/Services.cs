@@ -205,6 +205,7 @@ public class Services : MonoBehaviour
         DailyBonusView.dataRaw = data["daily_bonus_gems"] == null ? null : data["daily_bonus_gems"];
         AchievementsController.lastResponseData = data["achievements"];
         SeasonRewardOverlayController.lastResponseData = data["season_rewards"];
+        RecruitController.lastResponseData = data["gachas"];
         SeasonRewardOverlayController.timeLeft = data["season_time_left"].AsInt + (int)Time.realtimeSinceStartup;
         Home.pendingAchievements = data["pending_achievements"].AsInt;
         Home.pendingMessages = data["pending_messages"].AsInt;

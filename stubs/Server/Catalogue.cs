@@ -1,5 +1,6 @@
 // Stand-in for the game server's fixed data: a small made-up card catalogue, config, texts, products, gachas, news and codes.
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace Server
@@ -239,10 +240,11 @@ namespace Server
         public static readonly int[] AchievementGoals = { 1, 3, 5, 1 };
         public static readonly int[] MissionGoals = { 1, 2, 10 };
 
-        public static JsonObject Texts()
+        // The texts in the player's language: Spanish ("es") replaces the lines it has, the rest stays English.
+        public static JsonObject Texts(string language)
         {
             var t = new JsonObject();
-            foreach (var line in TextLines)
+            foreach (var line in language == "es" ? TextLines.Concat(SpanishLines) : TextLines)
             {
                 string[] p = line.Split('|');
                 if (t[p[0]] == null)
@@ -253,6 +255,12 @@ namespace Server
             }
             return t;
         }
+
+        static readonly string[] SpanishLines =
+        {
+            "friends|friend_online|En línea", "friends|en_partida|Jugando", "home|pop_coins|Monedas", "home|pop_packs|Sobres",
+            "game|game_victory|¡VICTORIA!", "game|game_defeat|DERROTA", "game|game_draw|EMPATE", "misiones|recoger|RECOGER",
+        };
 
         static readonly string[] TextLines =
         {
@@ -265,7 +273,7 @@ namespace Server
             "daily_rewards|mision|Mission", "daily_rewards|misiones_header|MISSIONS", "daily_rewards|daily_rewards_mission_title_1|Play a match",
             "daily_rewards|daily_rewards_mission_title_2|Win matches", "daily_rewards|daily_rewards_mission_title_3|Flip cards",
             "error|error_connection_lost|Connection lost.", "error|error_not_enough_coins|Not enough coins",
-            "error|error_not_enough_gems|Not enough gems", "error|error_opponent_disconnected|Opponent disconnected.",
+            "error|error_not_enough_gems|Not enough gems", "error|error_not_enough_runes|Not enough runes", "error|error_opponent_disconnected|Opponent disconnected.",
             "friends|en_partida|Playing", "friends|game_defeat|YOU LOSE", "friends|game_draw|DRAW", "friends|game_victory|VICTORY!", "friends|friend_online|Online",
             "game|double_flip_rival|TAKE THIS!", "game|double_flip_user|TAKE THIS!", "game|triple_flip_rival|TAKE THIS!", "game|triple_flip_user|TAKE THIS!",
             "game|perfect_flip_rival|TAKE THIS!", "game|perfect_flip_user|TAKE THIS!", "game|game_bonusPorVictoria|VICTORY BONUS",

@@ -25,6 +25,7 @@ namespace Server
         public int Coins = 2000, Gems = 100, Runes = 20, League = 20, MaxLeague = 20, Stars;
         public int PendingPacks = 1, PendingPacksPremium, MatchesPlayed, MatchesWon, PacksOpened;
         public bool TutorialDone, Payer, FreeTournament = true;
+        public JsonObject Offer; // the shop offer the login hands out (none unless set)
         public readonly Dictionary<int, OwnedCard> Cards = new Dictionary<int, OwnedCard>();
         public readonly List<int>[] LineUps = { new List<int>(), new List<int>(), new List<int>() };
         public int ActiveLineUp = 1;
@@ -40,6 +41,7 @@ namespace Server
         public int TournamentStatus, TournamentWins, TournamentLosses, TournamentRoundStatus;
         public readonly List<int> TournamentLineUp = new List<int>();
         public readonly Dictionary<int, DateTime> SkillCooldowns = new Dictionary<int, DateTime>();
+        public long RegisterDate = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         public readonly Random Rnd;
 
         public PlayerState(int id, string deviceId)
@@ -67,7 +69,7 @@ namespace Server
             return Catalogue.SellPrice[Math.Min(rarity, 6)];
         }
 
-        // Adds one copy (exp) of a card, or the card at level 1.
+        // Adds one copy (exp) of a card, or the card at level 1 with no spare copies (as the client's User.AddPlayer).
         public void AddCard(int id)
         {
             if (Cards.TryGetValue(id, out var c))
@@ -76,7 +78,7 @@ namespace Server
             }
             else
             {
-                Cards[id] = new OwnedCard { Id = id, Quantity = 1 };
+                Cards[id] = new OwnedCard { Id = id };
             }
         }
 
@@ -198,6 +200,28 @@ namespace Server
                 ["round"] = Math.Min(TournamentWins, 2), ["round_status"] = TournamentRoundStatus,
                 ["lineup"] = new JsonArray(TournamentLineUp.Select(id => (JsonNode)new JsonObject { ["id"] = id, ["quantity"] = 1, ["shiny"] = 0 }).ToArray()),
             };
+        }
+
+        // The skills with this player's state: 2 equipped on a card, 3 cooling down after an unequip.
+        public JsonArray SkillsJson()
+        {
+            var skills = Catalogue.Skills();
+            foreach (JsonNode s in skills)
+            {
+                int id = (int)s["id"];
+                var card = Cards.Values.FirstOrDefault(c => c.Skill == id);
+                if (card != null)
+                {
+                    s["status"] = 2;
+                    s["cardEquippedId"] = card.Id;
+                }
+                else if (SkillCooldowns.TryGetValue(id, out var end) && end > DateTime.UtcNow)
+                {
+                    s["status"] = 3;
+                    s["timeLeft"] = (int)(end - DateTime.UtcNow).TotalSeconds;
+                }
+            }
+            return skills;
         }
 
         public void CountMission(int type, int amount)

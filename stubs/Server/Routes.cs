@@ -31,10 +31,11 @@ namespace Server
             On("Coleccion/destroyRepeatedCards", (p, f) =>
             {
                 int gain = 0;
-                foreach (var c in p.Cards.Values.Where(c => c.Quantity > 1))
+                // Every spare copy (quantity) of an ordinary card; reward cards (rarity 5+, one tribe) keep theirs, as User.SetCardAsMinimalQuantity.
+                foreach (var c in p.Cards.Values.Where(c => c.Quantity > 0 && !(Catalogue.Card(c.Id).Rarity >= 5 && !Catalogue.Card(c.Id).Team.Contains(","))))
                 {
-                    gain += (c.Quantity - 1) * p.Price(Catalogue.Card(c.Id).Rarity);
-                    c.Quantity = 1;
+                    gain += c.Quantity * p.Price(Catalogue.Card(c.Id).Rarity);
+                    c.Quantity = 0;
                 }
                 p.Coins += gain;
                 return Ok(new JsonObject { ["Coleccion"] = new JsonObject { ["coins"] = gain.ToString() } });
@@ -144,7 +145,7 @@ namespace Server
             // Gachas
             On("Gachas/updateGachas", (p, f) => Ok(new JsonObject
             {
-                ["Gachas"] = new JsonArray(Catalogue.GachaIds.Select(id => (JsonNode)Catalogue.Gacha(id, BaseUrl + "img/gacha" + id + ".png", id == 300 && !p.FirstPullUsed.Contains(id))).ToArray()),
+                ["Gachas"] = GachasJson(p),
             }));
             On("Gachas/openGacha", (p, f) =>
             {
@@ -204,6 +205,11 @@ namespace Server
             if (gachaId >= 200 && gachaId < 300 && p.Runes >= price) { p.Runes -= price; return true; }
             if ((gachaId >= 300 || (gachaId >= 100 && gachaId < 200)) && p.Coins >= price) { p.Coins -= price; return true; }
             return false;
+        }
+
+        JsonArray GachasJson(PlayerState p)
+        {
+            return new JsonArray(Catalogue.GachaIds.Select(id => (JsonNode)Catalogue.Gacha(id, BaseUrl + "img/gacha" + id + ".png", id == 300 && !p.FirstPullUsed.Contains(id))).ToArray());
         }
 
         static JsonObject Ok(JsonObject payload)

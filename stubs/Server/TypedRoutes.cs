@@ -12,7 +12,11 @@ namespace Server
 
         void AddTypedRoutes()
         {
-            On("Users/login", (p, f) => Ok(new JsonObject { ["Users"] = Login(p) }));
+            On("Users/login", (p, f) =>
+            {
+                p.Language = Field(f, "language", p.Language);
+                return Ok(new JsonObject { ["Users"] = Login(p) });
+            });
             On("Users/reload", (p, f) =>
             {
                 p.TutorialDone |= Int(f, "tutorialDone") == 1;
@@ -22,7 +26,7 @@ namespace Server
             On("Users/changeLanguage", (p, f) =>
             {
                 p.Language = Field(f, "language", "en");
-                return Ok(new JsonObject { ["Users"] = new JsonObject { ["texts"] = Catalogue.Texts() } });
+                return Ok(new JsonObject { ["Users"] = new JsonObject { ["texts"] = Catalogue.Texts(p.Language) } });
             });
             On("Users/tutorialDone", (p, f) =>
             {
@@ -105,7 +109,8 @@ namespace Server
                     return Status(2, "not enough gems");
                 }
                 p.Gems -= 10;
-                return Ok(new JsonObject { ["Skills"] = new JsonObject { ["gems"] = p.Gems, ["skills"] = Catalogue.Skills() } });
+                p.SkillCooldowns.Remove(Int(f, "idSkill"));
+                return Ok(new JsonObject { ["Skills"] = new JsonObject { ["gems"] = p.Gems, ["skills"] = p.SkillsJson() } });
             });
             On("Coleccion/storeSelection", (p, f) =>
             {
@@ -119,6 +124,10 @@ namespace Server
                     string[] kv = pair.Split(':');
                     if (kv.Length == 2 && int.TryParse(kv[0], out int id) && int.TryParse(kv[1], out int skill) && p.Cards.ContainsKey(id))
                     {
+                        if (p.Cards[id].Skill > 0 && skill == 0)
+                        {
+                            p.SkillCooldowns[p.Cards[id].Skill] = DateTime.UtcNow.AddHours(24);
+                        }
                         p.Cards[id].Skill = skill;
                     }
                 }
@@ -255,14 +264,14 @@ namespace Server
             }
             var user = new JsonObject
             {
-                ["id"] = p.Id, ["name"] = p.Name, ["idFB"] = "", ["pais"] = "ES", ["registerDate"] = now - 86400,
+                ["id"] = p.Id, ["name"] = p.Name, ["idFB"] = "", ["pais"] = "ES", ["registerDate"] = p.RegisterDate,
                 ["coins"] = p.Coins, ["gems"] = p.Gems, ["runes"] = p.Runes,
                 ["league"] = p.League, ["maxLeague"] = p.MaxLeague, ["stars"] = p.Stars, ["legendRank"] = 0,
                 ["season_start"] = now - 86400 * 3, ["season_end"] = now + 86400 * 11, ["season_next"] = now + 86400 * 12, ["seasonReward"] = "0",
                 ["pendingPacks"] = p.PendingPacks, ["pendingPacksPremium"] = p.PendingPacksPremium, ["franchise"] = 1,
                 ["lineup_active"] = p.ActiveLineUp, ["isPayer"] = 0, ["free_tournament"] = p.FreeTournament ? 1 : 0, ["bot_matches"] = 0,
                 ["coins_limit_reached"] = 0, ["coins_limit_just_reached"] = 0, ["tutorial_done"] = p.TutorialDone ? 1 : 0,
-                ["tutorials"] = new JsonArray(p.TutorialsDone.Select(x => (JsonNode)x).ToArray()), ["offer"] = null, ["pending_gacha"] = null,
+                ["tutorials"] = new JsonArray(p.TutorialsDone.Select(x => (JsonNode)x).ToArray()), ["offer"] = p.Offer?.DeepClone(), ["pending_gacha"] = null,
             };
             var lineups = new JsonArray();
             foreach (var l in p.LineUps)
@@ -273,11 +282,11 @@ namespace Server
             return new JsonObject
             {
                 ["session"] = p.Session, ["user"] = user, ["config"] = config, ["cards"] = Catalogue.CardsJson(),
-                ["collection"] = p.CollectionJson(), ["lineups"] = lineups, ["skills"] = Catalogue.Skills(), ["texts"] = Catalogue.Texts(),
+                ["collection"] = p.CollectionJson(), ["lineups"] = lineups, ["skills"] = p.SkillsJson(), ["texts"] = Catalogue.Texts(p.Language),
                 ["products"] = Catalogue.Products(), ["tournament"] = p.TournamentJson(), ["achievements"] = achievements,
                 ["season_rewards"] = Catalogue.SeasonRewards(), ["season_time_left"] = 86400 * 11, ["coins_shop"] = Catalogue.CoinsShop(),
                 ["daily_bonus_coins"] = new JsonObject { ["bonus"] = new JsonArray(100, 150, 200, 250, 300, 400, 500), ["current"] = (int)(now / 86400 % 7) },
-                ["daily_bonus_gems"] = null, ["daily_rewards"] = p.MissionsData(),
+                ["daily_bonus_gems"] = null, ["daily_rewards"] = p.MissionsData(), ["gachas"] = GachasJson(p),
                 ["pending_achievements"] = achievements.Count(a => (int)a["status"] == 1), ["pending_messages"] = Catalogue.News().Count,
             };
         }

@@ -7,7 +7,15 @@ namespace UnityEngine.UI
     {
         public Color color { get; set; } = Color.white;
         public bool raycastTarget { get; set; } = true;
-        public Material material { get; set; }
+        private Material m_Material;
+        private static Material s_DefaultMaterial;
+
+        // As in Unity, a graphic without a material of its own reads the shared default one.
+        public Material material
+        {
+            get { return m_Material ?? (s_DefaultMaterial ?? (s_DefaultMaterial = new Material())); }
+            set { m_Material = value; }
+        }
 
         // Fades are not drawn; the target alpha is kept.
         public float crossFadeAlpha { get; private set; } = 1f;
