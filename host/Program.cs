@@ -12,6 +12,7 @@ public static class Program
     public static void Main()
     {
         var server = new Server.GameServer();
+        server.Verbose = true;
         string url = server.Start();
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", url.TrimEnd('/'));
         Console.WriteLine("[host] server stand-in at " + url);
@@ -75,13 +76,17 @@ public static class Program
                 Console.WriteLine("[host] game time " + Time.time.ToString("0.0") + " s, scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
                 break;
             case "key":
-                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+                // a key the game does not name (e.g. Space) still counts as "any key"
+                Input.PressKey(Enum.TryParse(w[1], true, out KeyCode key) ? key : KeyCode.None);
                 break;
             case "tap":
                 Tap(w[1], w.Skip(2).ToArray());
                 break;
+            case "drag":
+                Drag(int.Parse(w[1]), int.Parse(w[2]), int.Parse(w[3]));
+                break;
             default:
-                Console.WriteLine("[host] commands: tap Class.Method [args] | key NAME | wait SECONDS | quit");
+                Console.WriteLine("[host] commands: tap Class.Method [args] | drag SLOT ROW COLUMN | key NAME | wait SECONDS | quit");
                 break;
         }
     }
@@ -107,7 +112,7 @@ public static class Program
         object instance = null;
         if (!method.IsStatic)
         {
-            instance = UnityEngine.Object.FindObjectOfType(type);
+            instance = typeof(UnityEngine.Object).IsAssignableFrom(type) ? UnityEngine.Object.FindObjectOfType(type) : Singleton(type);
             if (instance == null)
             {
                 Console.WriteLine("[host] no live " + typeName);
@@ -127,5 +132,26 @@ public static class Program
             ((MonoBehaviour)instance).StartCoroutine((System.Collections.IEnumerator)result);
         }
         Console.WriteLine("[host] " + target + " done" + (method.ReturnType == typeof(void) ? "" : " -> " + result));
+    }
+
+    // A finger drags the hand card of that slot onto the board cell: the card is picked up, the cell
+    // under the finger is selected (the raycast's part), and the card is let go there.
+    static void Drag(int slot, int row, int column)
+    {
+        IngameCardController card = UnityEngine.Object.FindObjectOfType<HandManager>().cards[slot];
+        Cell cell = BoardManager.instance.GetCell(row, column);
+        PlayerToken before = cell.getPlayerToken();
+        card.BeginDrag();
+        BoardManager.instance.SetSelectedCell(cell, card.card.getCardData());
+        card.PointerUp();
+        Console.WriteLine("[host] drag " + slot + " to " + row + "," + column + (cell.getPlayerToken() != before ? ": played" : ": refused"));
+    }
+
+    // A plain class's single instance: its static instance/Instance member or GetInstance().
+    static object Singleton(Type type)
+    {
+        const BindingFlags flags = BindingFlags.Public | BindingFlags.Static;
+        MemberInfo m = (MemberInfo)type.GetField("instance", flags) ?? (MemberInfo)type.GetProperty("Instance", flags) ?? type.GetMethod("GetInstance", flags, Type.EmptyTypes);
+        return m is FieldInfo ? ((FieldInfo)m).GetValue(null) : m is PropertyInfo ? ((PropertyInfo)m).GetValue(null) : m is MethodInfo ? ((MethodInfo)m).Invoke(null, null) : null;
     }
 }

@@ -30,12 +30,14 @@ public class EqualsSkill : Skill
                     if (neighbours[i].getPlayerToken().owner != token.owner && !neighbours[i].getPlayerToken().wasFlippedThisTurn)
 						{
 							neighbours[i].getPlayerToken().Flip(token.owner == GameManager.instance.userPlayer, token.getData().Team);
+							neighbours[i].getPlayerToken().owner = token.owner;
 							neighbours[i].getPlayerToken().owner.scorePoint(1);
 						}
 
 						if (neighbours[j].getPlayerToken().owner != token.owner && !neighbours[j].getPlayerToken().wasFlippedThisTurn)
 						{
 							neighbours[j].getPlayerToken().Flip(token.owner == GameManager.instance.userPlayer, token.getData().Team);
+							neighbours[j].getPlayerToken().owner = token.owner;
 							neighbours[j].getPlayerToken().owner.scorePoint(1);
 						}
 					}

@@ -1047,7 +1047,8 @@ public class GameManager : MonoBehaviour
             win = 2;
             abandonado = HAS_LEFT_BY_AFK;
             StartCoroutine(ShowDefeatScreenRoutine(true));
-            StartCoroutine(ShowFinalScreenLegend(true));
+            if (User.instance.league == 0)
+                StartCoroutine(ShowFinalScreenLegend(true));
             StoreMatchResult();
         }
 

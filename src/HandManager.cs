@@ -167,6 +167,20 @@ public class HandManager : MonoBehaviour
 
     public void ReorderHandTutorial()
     {
+        // The cards close up to the left, so the next card takes the slot of the one played.
+        cards.RemoveAll(c => c == null);
+        while (cards.Count < handPositions.Length)
+        {
+            cards.Add(null);
+        }
+        for (int i = 0; i < cards.Count; i++)
+        {
+            if (cards[i] != null)
+            {
+                cards[i].SetHandPosition(CalculateCardHandPosition(i));
+                cards[i].MoveToHand();
+            }
+        }
     }
 
     public void ReorderHand(int cartaLanzada)

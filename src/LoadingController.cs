@@ -13,6 +13,9 @@ public class LoadingController : MonoBehaviour
 
     void OnLoggedIn()
     {
-        SceneManager.LoadScene(User.instance.tutorialFinished ? "Home" : "Tutorial");
+        string scene = User.instance.tutorialFinished ? "Home" : "Tutorial";
+        Debug.Log("Logged in as " + User.instance.name + ": config and " + CardRepository.Instance.cards.Count
+            + " catalogue cards loaded; opening " + scene);
+        SceneManager.LoadScene(scene);
     }
 }

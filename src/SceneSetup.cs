@@ -21,11 +21,13 @@ public static class SceneSetup
         SceneManager.sceneBuilders["Home"] = () => Build(Home);
         SceneManager.sceneBuilders["Game"] = () => Build(() => Match(false));
         SceneManager.sceneBuilders["Tutorial"] = () => Build(() => Match(true));
-        SceneManager.sceneBuilders["Selection"] = () => Build(() => CardArt(typeof(albumController), typeof(SelectionTutorial), typeof(CanvasOverlayManager)));
-        SceneManager.sceneBuilders["Torneo"] = () => Build(() => CardArt(typeof(TournamentController), typeof(CanvasOverlayManager), typeof(UserHeaderInfo)));
+        SceneManager.sceneBuilders["Selection"] = () => Build(Selection);
+        SceneManager.sceneBuilders["Torneo"] = () => Build(Torneo);
         SceneManager.sceneBuilders["Friends"] = () => Build(() => Roots(typeof(FriendManager), typeof(CanvasOverlayManager)));
-        // the rate prompt's prefab carries its script, which nothing asks the prefab for
+        // the rate prompt, season prize and legend overlays: their prefabs carry their scripts, which nothing asks the prefabs for
         ((GameObject)Resources.Load("UI/Prefabs/RateNuevo")).GetComponent<RateNuevo>();
+        ((GameObject)Resources.Load("UI/Prefabs/SeasonPrizeOverlay")).GetComponent<SeasonPrizeController>();
+        ((GameObject)Resources.Load("UI/Prefabs/LegendReachedOverlay")).GetComponent<LegendReachedOverlay>();
     }
 
     private static void Build(Action scene)
@@ -38,8 +40,9 @@ public static class SceneSetup
     private static void Loading()
     {
         Make("SoundManager", null, typeof(SoundManager), typeof(AudioSource));
-        Roots(typeof(Services), typeof(SceneLoadingManager), typeof(PushServiceManager), typeof(Payments), typeof(SoundMenu), typeof(DivisionManager), typeof(FacebookFacade), typeof(RarityDontDestroy), typeof(RemoteImageRepository),
-            typeof(UnityAdsFTB), typeof(FTBRateMyAppWrapper), typeof(AnalyticsFTB), typeof(LoadingScreenSingleton));
+        Roots(typeof(Services), typeof(SceneLoadingManager), typeof(PushServiceManager), typeof(Payments), typeof(SoundMenu),
+            typeof(DivisionManager), typeof(FacebookFacade), typeof(RarityDontDestroy), typeof(RemoteImageRepository), typeof(UnityAdsFTB),
+            typeof(FTBRateMyAppWrapper), typeof(AnalyticsFTB), typeof(LoadingScreenSingleton));
         Make("PhotonManager", null, typeof(PhotonManager), typeof(NetworkManager));
         Roots(typeof(LoadingController));
     }
@@ -48,13 +51,19 @@ public static class SceneSetup
     {
         Roots(typeof(TabBarManager), typeof(UserHeaderInfo), typeof(Banner), typeof(HomeAdsPlacementManager), typeof(HomeTutorialsManager),
             typeof(CanvasOverlayManager), typeof(OverlayManager), typeof(AchievementsController),
-            typeof(SeasonRewardOverlayController), typeof(SeasonPrizeController), typeof(MessagesOverlayManager), typeof(NotEnoughResourcesView),
+            typeof(SeasonRewardOverlayController), typeof(MessagesOverlayManager), typeof(NotEnoughResourcesView),
             typeof(ExitGameOverlay), typeof(UIManager), typeof(CollectionOverlayController), typeof(ArenaInscriptionController),
             typeof(ProfileOverlayManager), typeof(LanguageManager), typeof(AnimationEvent));
         CardArt();
-        Make("FliersController", null, typeof(FliersController), typeof(ObjectPooler), typeof(Ranges));
+        ObjectPooler fliers = Make("FliersController", null, typeof(FliersController), typeof(ObjectPooler), typeof(Ranges)).GetComponent<ObjectPooler>();
+        fliers.amountToPool = 30; // the currency icons that can fly at once
+        fliers.objectToPool = Resources.Load<GameObject>("SceneSetup/Flier");
+        fliers.objectToPool.GetComponent<Flier>();
         Home home = (Home)Make("Home", null, typeof(Home)).GetComponent<Home>();
-        Make("DailyRewardOverlay", null, typeof(DailyRewardOverlayController)).SetActive(false);
+        GameObject missions = Make("DailyRewardOverlay", null, typeof(DailyRewardOverlayController));
+        Distinct(missions.GetComponent<DailyRewardOverlayController>(), typeof(ItemListadoMisiones));
+        missions.SetActive(false);
+        ((DailyRewardsHomeButton)Make("DailyRewardsHomeButton", null, typeof(DailyRewardsHomeButton)).GetComponent<DailyRewardsHomeButton>()).misionesController = missions;
         home.homeSection = Make("homeSection", null);
         home.lineupSection = Section("lineupSection", typeof(LineupController));
         SkillCards(home.lineupSection.GetComponent<LineupController>());
@@ -66,6 +75,7 @@ public static class SceneSetup
         home.shopSection = Section("shopSection", typeof(ShopManager), typeof(Packs));
         Fill(home.shopSection.GetComponent<ShopManager>(), 8); // gem and coin pack slots; rewardIcons[7] is the plus sign
         home.arenaSection = Section("arenaSection", typeof(ArenaController));
+        Built<ArenaInscriptionController>().inscriptionPopup = Section("inscriptionPopup", typeof(PopupOverlay)); // register with coins or money
         home.recruitSection = Section("recruitSection", typeof(RecruitController));
         home.gachaSection = Section("gachaSection", typeof(GachaProgressView));
         RecruitController recruit = home.recruitSection.GetComponent<RecruitController>();
@@ -74,6 +84,7 @@ public static class SceneSetup
         recruit.gachaHolder = recruit.scroll.transform; // the scroll snap's pages are the gacha cards
         recruit.gachaPrefab = Resources.Load<GameObject>("SceneSetup/GachaCard");
         Fill(recruit, 3); // a currency icon per PayType
+        recruit.gachaList.Clear(); // its cards come from the server's gachas
         recruit.confirmationPanel = Make("confirmationPanel", recruit.transform);
         recruit.confirmationPanel.SetActive(false);
         Fill(recruit.gachaPrefab.GetComponent<GachaView>(), 3);
@@ -84,6 +95,8 @@ public static class SceneSetup
         Fill(Built<CollectionOverlayController>(), 5); // per rarity; the level-up animation's four sides
         Fill(Make("RewardHelper", null, typeof(RewardHelper)).GetComponent<RewardHelper>(), 9); // an icon per RewardTypes
         home.FriendsSection = Section("FriendsSection");
+        home.dailyBonusCoinsPrefab = Resources.Load<GameObject>("SceneSetup/DailyBonusCoins").GetComponent<DailyBonusViewCoins>();
+        home.dailyBonusPrefab = Resources.Load<GameObject>("SceneSetup/DailyBonusGems").GetComponent<DailyBonusView>();
     }
 
     /// <summary>
@@ -96,6 +109,33 @@ public static class SceneSetup
         {
             Fill(Make("SkillCard" + i, lineup.skillsSection.transform, typeof(SkillCard)).GetComponent<SkillCard>(), 8);
         }
+    }
+
+    /// <summary>
+    /// The line-up editor after the first pack: its album pages of pageSize card slots, the coins
+    /// bar's canvas and the (hidden) selection tutorial.
+    /// </summary>
+    private static void Selection()
+    {
+        CardArt(typeof(albumController), typeof(SelectionTutorial), typeof(CanvasOverlayManager));
+        albumController album = Built<albumController>();
+        album.gameObject.name = "AlbumController"; // its cards and line-up slots find it by this name
+        Built<SelectionTutorial>().gameObject.SetActive(false);
+        album.padreBarra = Make("Canvas", null, typeof(Canvas));
+        album.pageSize = 12;
+        Fill(album, album.pageSize);
+    }
+
+    /// <summary>
+    /// The tournament screen: its line-up slots and its three rounds' rewards.
+    /// </summary>
+    private static void Torneo()
+    {
+        CardArt(typeof(TournamentController), typeof(CanvasOverlayManager), typeof(UserHeaderInfo));
+        Fill(Built<TournamentController>(), Config.NUM_PLAYERS_IN_LINE_UP);
+        ImagenesTorneo images = (ImagenesTorneo)Make("imagesContainer", null, typeof(ImagenesTorneo)).GetComponent<ImagenesTorneo>();
+        Built<TournamentController>().imagesContainer = images;
+        Fill(images, 3); // a medal per final position
     }
 
     /// <summary>
@@ -135,6 +175,9 @@ public static class SceneSetup
                 {
                     final.cards[i] = Asset(path + "/Card" + i, final.transform).GetComponent<CollectionCardController>();
                 }
+                GameObject title = Asset(path + "/WarriorsText", final.transform); // the card screen's title flies in
+                title.AddComponent<Flier>();
+                final.warriorsText = title.AddComponent<TMPro.TextMeshProUGUI>();
             }
         }
         GameManager gm = (GameManager)Make("GameManager", null, tutorial ? typeof(TutorialGameManager) : typeof(GameManager), typeof(DoubleCoin))
@@ -182,11 +225,12 @@ public static class SceneSetup
             sequences.sequences = new SequenceBase[order.Length];
             for (int i = 0; i < order.Length; i++)
             {
+                // every step is active from the start: its Start has found the manager before the step ends (BotSecondPlay ends as it starts)
                 GameObject step = Make(order[i].Name, sequences.transform, order[i]);
-                step.SetActive(i == 0);
                 sequences.sequences[i] = (SequenceBase)step.GetComponent(order[i]);
             }
             ((TutorialGameManager)gm).tutorialSequenceManager = sequences;
+            ((TutorialGameManager)gm).packRewardScreen = Section("packRewardScreen", typeof(FinalScreenTutorial)); // its pages lead to Home
         }
     }
 
@@ -302,12 +346,13 @@ public static class SceneSetup
     {
         foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
         {
-            Array old = f.GetValue(c) as Array;
-            if (!f.FieldType.IsArray || (old != null && old.Length > 0))
+            bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+            System.Collections.ICollection old = f.GetValue(c) as System.Collections.ICollection;
+            if (!(f.FieldType.IsArray || list) || (old != null && old.Count > 0))
             {
                 continue;
             }
-            Type e = f.FieldType.GetElementType();
+            Type e = list ? f.FieldType.GetGenericArguments()[0] : f.FieldType.GetElementType();
             Array a = Array.CreateInstance(e, n);
             for (int i = 0; i < n; i++)
             {
@@ -317,7 +362,21 @@ public static class SceneSetup
                     : typeof(Component).IsAssignableFrom(e) ? Make(name, c.transform).GetComponent(e)
                     : e.IsValueType || typeof(UnityEngine.Object).IsAssignableFrom(e) ? Activator.CreateInstance(e, true) : null, i);
             }
-            f.SetValue(c, a);
+            f.SetValue(c, list ? Activator.CreateInstance(f.FieldType, a) : a);
+        }
+    }
+
+    /// <summary>
+    /// Each field of type t gets an object of its own (the mission rows), where blanks would share one.
+    /// </summary>
+    private static void Distinct(Component c, Type t)
+    {
+        foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+        {
+            if (f.FieldType == t)
+            {
+                f.SetValue(c, Make(f.Name, c.transform, t).GetComponent(t));
+            }
         }
     }
 

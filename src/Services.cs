@@ -209,6 +209,10 @@ public class Services : MonoBehaviour
         SeasonRewardOverlayController.timeLeft = data["season_time_left"].AsInt + (int)Time.realtimeSinceStartup;
         Home.pendingAchievements = data["pending_achievements"].AsInt;
         Home.pendingMessages = data["pending_messages"].AsInt;
+        if (data["season_prize"] != null)
+        {
+            Home.OpenSeasonRewardWhenAtHome(data["season_prize"].AsInt);
+        }
         logged = true;
     }
 
@@ -375,7 +379,7 @@ public class Services : MonoBehaviour
     /// <summary>
     /// Balances present in a reply replace the local ones.
     /// </summary>
-    private static void SetBalances(JSONNode data)
+    public static void SetBalances(JSONNode data)
     {
         User user = User.instance;
         if (data["coins"] != null)

@@ -36,6 +36,7 @@ public static class ServicesAchievements
         }
         else
         {
+            Services.SetBalances(response);
             for (int i = 0; i < AchievementsController.lastResponseData.Count; i++)
                 if (AchievementsController.lastResponseData[i]["group"].AsInt == claimedGroup)
                     AchievementsController.lastResponseData[i]["status"] = ((int)AchievementStatus.Claimed).ToString();

@@ -30,6 +30,7 @@ public static class ServicesSeasonReward
             return;
 		}
 		SeasonPrizeController.instance.Hide();
+		Services.SetBalances(response["Rewards"]);
         AnaliticasSeasonReward(response);
 	}
 

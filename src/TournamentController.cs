@@ -443,9 +443,9 @@ public class TournamentController : MonoBehaviour
 
     public int GetNumWins()
     {
-        // This relies on the round's enum value being the number of matches played up to and
-        // including it. For example, if round's value is 2 and that round is not won, wins is 1.
-        int wins = (int)Tournament.round;
+        // The round's enum value plus one is the number of matches played up to and including it.
+        // For example, if round's value is 2 and that round is not won, wins is 2.
+        int wins = (int)Tournament.round + 1;
         if (Tournament.roundStatus != TournamentRoundStatus.won)
         {
             wins--;

@@ -604,7 +604,7 @@ public class albumController : MonoBehaviour
         }
 
         sound.PlayFx(1);
-        Home.instance.LoadHome();
+        SceneLoadingManager.instance.LoadHomeAsync();
     }
 
     IEnumerator cargaAlbum(int pageToFill, GameObject[] gapsToFill)
@@ -639,7 +639,7 @@ public class albumController : MonoBehaviour
             else
             {
                 gapsToFill[count].SetActive(true);
-                gapsToFill[count].GetComponent<CardUI>().Init(cr.GetCardData(localCollection.ElementAt(i).Value.Id), false, hasCard);
+                gapsToFill[count].GetComponent<CardUI>().Init(localCollection.ElementAt(i).Value, false, hasCard);
                 i++;
                 count++;
             }

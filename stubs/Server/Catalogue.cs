@@ -144,8 +144,9 @@ namespace Server
         public static JsonArray SeasonRewards()
         {
             var a = new JsonArray();
-            for (int league = 20; league >= 0; league--)
+            for (int i = 1; i <= 21; i++)
             {
+                int league = i % 21; // leagues 1 to 20, then the legend league last
                 a.Add(new JsonObject { ["league"] = league, ["reward"] = new JsonArray(Reward(1, 100 * (21 - league)), Reward(2, 21 - league)) });
             }
             return a;
@@ -297,6 +298,12 @@ namespace Server
             "emojis|hola_1|HELLO", "emojis|gracias_1|THANKS", "emojis|bien_jugado_1|WELL PLAYED", "emojis|ups_1|OOPS!", "emojis|adios_1|BYE", "emojis|amenaza_1|I WILL CRUSH YOU",
             "pushes|local_push_1_cont|Have you played your free tournament yet?", "pushes|local_push_1_cont_alt|Have you collected your daily prize?",
             "pushes|local_push_2_cont|Your prizes are piling up!", "pushes|local_push_3_cont|Your warriors need you.",
+            "pushes|local_push_4_cont|New season, new battles. Have you collected your reward?", "pushes|local_push_5_cont|New warriors, new contests!",
+            "pushes|local_push_6_cont|There are new things to see!", "pushes|local_push_7_cont|This week's events are wild!",
+            "pushes|local_push_8_cont|The season is at its best!", "pushes|local_push_9_cont|Recruiting has never been so exciting.",
+            "pushes|local_push_10_cont|The season ends soon. Don't give up now!", "pushes|local_push_11_cont|7 days until the season ends.",
+            "pushes|local_push_12_cont|3 days until the season ends.", "pushes|local_push_13_cont|24 hours until the season ends!",
+            "pushes|local_push_14_cont|New season, new prizes, new battles!", "pushes|local_push_16_cont|The starter offer ends soon!",
         };
     }
 }

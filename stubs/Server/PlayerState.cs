@@ -37,7 +37,12 @@ namespace Server
         public readonly int[] MissionProgress = new int[3];
         public readonly int[] MissionType = { 1, 2, 3 };
         public readonly bool[] MissionCollected = new bool[3];
-        public bool FinalRewardCollected, SeasonRewardCollected;
+        public bool FinalRewardCollected;
+        // The league of an ended season whose prize is still to collect (-1 none), the start-of-season
+        // gift ("2=1000": type=amount;...) still to show, and the day (unix days) of the last login.
+        public int SeasonPrize = -1;
+        public string SeasonReward = "0";
+        public long LastLoginDay = -1;
         public int TournamentStatus, TournamentWins, TournamentLosses, TournamentRoundStatus;
         public readonly List<int> TournamentLineUp = new List<int>();
         public readonly Dictionary<int, DateTime> SkillCooldowns = new Dictionary<int, DateTime>();
@@ -143,7 +148,7 @@ namespace Server
                 a.Add(new JsonObject
                 {
                     ["id"] = i + 1, ["level"] = 1, ["type"] = MissionType[i], ["quantity_required"] = goal,
-                    ["quantity"] = Math.Min(MissionProgress[i], goal), ["reward"] = Catalogue.Reward(i == 2 ? 2 : 1, i == 2 ? 5 : 100),
+                    ["quantity"] = Math.Min(MissionProgress[i], goal), ["reward"] = Catalogue.Reward(i == 2 ? 6 : 1, i == 2 ? 1201 : 100),
                     ["is_special"] = i == 2, ["first_time"] = false, ["collected"] = MissionCollected[i] ? 1 : 0,
                 });
             }
@@ -154,9 +159,15 @@ namespace Server
         {
             return new JsonObject
             {
-                ["status"] = 0, ["missions"] = MissionsJson(), ["final_reward"] = Catalogue.Reward(1, 300),
+                ["status"] = 0, ["missions"] = FinalRewardCollected ? new JsonArray() : MissionsJson(), ["final_reward"] = Catalogue.Reward(1, FinalCoins()),
                 ["next_day"] = 86400, ["next_replace"] = 0,
             };
+        }
+
+        // The client's rule: the final reward is the sum of the missions' coin rewards, plus their card.
+        public int FinalCoins()
+        {
+            return MissionsJson().Where(m => (int)m["reward"]["type"] == 1).Sum(m => (int)m["reward"]["quantity"]);
         }
 
         public JsonArray AchievementsJson()

@@ -94,17 +94,17 @@ namespace Server
             });
             On("Rewards/collectSeasonReward", (p, f) =>
             {
-                if (p.SeasonRewardCollected)
+                if (p.SeasonPrize < 0)
                 {
-                    return Status(3, "already collected");
+                    return Status(3, "no season prize");
                 }
-                p.SeasonRewardCollected = true;
-                var rewards = Catalogue.SeasonRewards()[20 - Math.Clamp(p.MaxLeague, 0, 20)]["reward"].DeepClone().AsArray();
+                var rewards = Catalogue.SeasonRewards().First(r => (int)r["league"] == p.SeasonPrize)["reward"].DeepClone().AsArray();
+                p.SeasonPrize = -1;
                 foreach (var r in rewards)
                 {
                     p.Give(r);
                 }
-                return Ok(new JsonObject { ["Rewards"] = new JsonObject { ["received_reward"] = rewards } });
+                return Ok(new JsonObject { ["Rewards"] = new JsonObject { ["received_reward"] = rewards, ["coins"] = p.Coins, ["gems"] = p.Gems, ["runes"] = p.Runes } });
             });
 
             // Daily missions
@@ -127,8 +127,7 @@ namespace Server
                 {
                     return Status(3, "mission not complete");
                 }
-                p.MissionCollected[i] = true;
-                p.Give(p.MissionsJson()[i]["reward"]);
+                p.MissionCollected[i] = true; // its coins and card come with the final reward, as the client counts them
                 return p.MissionsData();
             });
             On("DailyRewards/getReward", (p, f) =>
@@ -137,8 +136,12 @@ namespace Server
                 {
                     return Status(3, "missions not collected");
                 }
+                p.Give(1, p.FinalCoins());
+                foreach (var m in p.MissionsJson().Where(m => (int)m["reward"]["type"] == 6))
+                {
+                    p.Give(m["reward"]);
+                }
                 p.FinalRewardCollected = true;
-                p.Give(1, 300);
                 return p.MissionsData();
             });
 

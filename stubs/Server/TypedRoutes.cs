@@ -15,7 +15,20 @@ namespace Server
             On("Users/login", (p, f) =>
             {
                 p.Language = Field(f, "language", p.Language);
-                return Ok(new JsonObject { ["Users"] = Login(p) });
+                var bonus = DailyBonus(p);
+                var users = Login(p);
+                users["daily_bonus_coins"] = bonus;
+                users["season_prize"] = p.SeasonPrize >= 0 ? p.SeasonPrize : null;
+                // the start-of-season gift is shown once; the client adds its coins itself when it is opened
+                foreach (string gift in p.SeasonReward.Split(';'))
+                {
+                    if (gift.StartsWith("2="))
+                    {
+                        p.Coins += int.Parse(gift.Substring(2));
+                    }
+                }
+                p.SeasonReward = "0";
+                return Ok(new JsonObject { ["Users"] = users });
             });
             On("Users/reload", (p, f) =>
             {
@@ -51,26 +64,45 @@ namespace Server
                     ids.AddRange(Catalogue.Cards.Where(c => c.Team == t.ToString() && (c.Rarity == 1 || (!commons && c.Rarity == 2))).Select(c => c.Id).Take(3));
                 }
                 var players = new JsonArray(ids.Select(id => (JsonNode)new JsonObject { ["id"] = id, ["level"] = 1 }).ToArray());
-                return Ok(new JsonObject { ["Matches"] = new JsonObject { ["players"] = players, ["name"] = "Rival Bot", ["rules"] = new JsonObject() } });
+                return Ok(new JsonObject { ["Matches"] = new JsonObject { ["players"] = players, ["name"] = "Rival Bot", ["rules"] = "" } });
             });
             On("Matches/initialize", (p, f) => Ok(new JsonObject { ["key"] = "match-" + p.Id + "-" + (++keys) }));
             On("Matches/storeResult", (p, f) =>
             {
                 int local = Int(f, "local_score"), away = Int(f, "away_score");
-                bool won = local > away && Int(f, "abandonado") == 0;
+                bool left = Int(f, "abandonado") > 0, won = local > away && !left, lost = local < away || left;
                 p.MatchesPlayed++;
                 p.CountMission(1, 1);
                 p.CountMission(3, local);
-                p.Coins += local * 2 + (won ? 20 : local == away ? 10 : 0);
+                p.Coins += local * 2 + (won ? 20 : lost ? 0 : 10);
+                // as the client's final screen: exp to the first six played cards unless lost, stars and league as User.IncreaseStars/ReduceStars
+                foreach (string id in lost ? new string[0] : Field(f, "cards_played", "").Split(',', StringSplitOptions.RemoveEmptyEntries).Take(6))
+                {
+                    if (int.TryParse(id, out int cardId) && p.Cards.TryGetValue(cardId, out var played) && Catalogue.Card(cardId)?.Rarity < 5)
+                    {
+                        played.Quantity++;
+                    }
+                }
+                int Full(int league) => league >= 15 ? 2 : league >= 9 ? 3 : league >= 5 ? 4 : 5;
                 if (won)
                 {
                     p.MatchesWon++;
                     p.CountMission(2, 1);
-                    p.Stars++;
+                    if (p.League > 0 && p.Stars < Full(p.League))
+                    {
+                        p.Stars++;
+                    }
+                    else if (p.League > 0)
+                    {
+                        p.League--;
+                        p.Stars = 0;
+                        p.MaxLeague = Math.Min(p.MaxLeague, p.League);
+                    }
                 }
-                else if (local < away && p.Stars > 0)
+                else if (lost && p.League > 0 && (p.Stars > 0 || p.League < 15))
                 {
-                    p.Stars--;
+                    p.League += p.Stars > 0 ? 0 : 1;
+                    p.Stars = p.Stars > 0 ? p.Stars - 1 : Full(p.League) - 1;
                 }
                 return Ok(new JsonObject
                 {
@@ -172,8 +204,10 @@ namespace Server
                 {
                     return Status(3, "not registered");
                 }
-                bool won = Int(f, "local_score") > Int(f, "away_score") && Int(f, "abandonado") == 0;
-                p.TournamentRoundStatus = won ? 2 : 1;
+                int local = Int(f, "local_score"), away = Int(f, "away_score");
+                bool left = Int(f, "abandonado") > 0, won = local > away && !left, lost = local < away || left;
+                p.Coins += local * 2 + (won ? 20 : lost ? 0 : 10); // as the client's final screen, as in Matches/storeResult
+                p.TournamentRoundStatus = won ? (p.TournamentWins >= 2 ? 2 : 0) : 1; // a won round moves on to the next, not yet played
                 if (won)
                 {
                     p.TournamentWins++;
@@ -202,6 +236,22 @@ namespace Server
                 node["reward"] = reward;
                 return Ok(new JsonObject { ["Tournament"] = node, ["coins"] = p.Coins, ["gems"] = p.Gems, ["runes"] = p.Runes });
             });
+        }
+
+        // Today's coin bonus, credited on the first login of a later day than the last login (none on the very first).
+        static JsonObject DailyBonus(PlayerState p)
+        {
+            long day = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+            bool due = p.LastLoginDay >= 0 && p.LastLoginDay < day;
+            p.LastLoginDay = day;
+            if (!due)
+            {
+                return null;
+            }
+            int[] bonus = { 100, 150, 200, 250, 300, 400, 500 };
+            int current = (int)(day % bonus.Length);
+            p.Coins += bonus[current];
+            return new JsonObject { ["bonus"] = new JsonArray(bonus.Select(b => (JsonNode)b).ToArray()), ["current"] = current };
         }
 
         static JsonObject Ads()
@@ -267,7 +317,7 @@ namespace Server
                 ["id"] = p.Id, ["name"] = p.Name, ["idFB"] = "", ["pais"] = "ES", ["registerDate"] = p.RegisterDate,
                 ["coins"] = p.Coins, ["gems"] = p.Gems, ["runes"] = p.Runes,
                 ["league"] = p.League, ["maxLeague"] = p.MaxLeague, ["stars"] = p.Stars, ["legendRank"] = 0,
-                ["season_start"] = now - 86400 * 3, ["season_end"] = now + 86400 * 11, ["season_next"] = now + 86400 * 12, ["seasonReward"] = "0",
+                ["season_start"] = now - 86400 * 3, ["season_end"] = now + 86400 * 11, ["season_next"] = now + 86400 * 12, ["seasonReward"] = p.SeasonReward,
                 ["pendingPacks"] = p.PendingPacks, ["pendingPacksPremium"] = p.PendingPacksPremium, ["franchise"] = 1,
                 ["lineup_active"] = p.ActiveLineUp, ["isPayer"] = 0, ["free_tournament"] = p.FreeTournament ? 1 : 0, ["bot_matches"] = 0,
                 ["coins_limit_reached"] = 0, ["coins_limit_just_reached"] = 0, ["tutorial_done"] = p.TutorialDone ? 1 : 0,
@@ -285,7 +335,7 @@ namespace Server
                 ["collection"] = p.CollectionJson(), ["lineups"] = lineups, ["skills"] = p.SkillsJson(), ["texts"] = Catalogue.Texts(p.Language),
                 ["products"] = Catalogue.Products(), ["tournament"] = p.TournamentJson(), ["achievements"] = achievements,
                 ["season_rewards"] = Catalogue.SeasonRewards(), ["season_time_left"] = 86400 * 11, ["coins_shop"] = Catalogue.CoinsShop(),
-                ["daily_bonus_coins"] = new JsonObject { ["bonus"] = new JsonArray(100, 150, 200, 250, 300, 400, 500), ["current"] = (int)(now / 86400 % 7) },
+                ["daily_bonus_coins"] = null,
                 ["daily_bonus_gems"] = null, ["daily_rewards"] = p.MissionsData(), ["gachas"] = GachasJson(p),
                 ["pending_achievements"] = achievements.Count(a => (int)a["status"] == 1), ["pending_messages"] = Catalogue.News().Count,
             };

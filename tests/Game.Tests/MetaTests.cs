@@ -1,20 +1,355 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
+// Meta jobs J16-J21 and J30: from the Home scene after the login (the album line-up editor in the
+// Selection scene), through the handlers a button would call, against the server stand-in.
 public class MetaTests : GameRun
 {
     static string Scene => SceneManager.GetActiveScene().name;
 
+    static long Today => DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+
+    static void ReloadHome()
+    {
+        Home old = Home.instance;
+        SceneLoadingManager.instance.LoadHomeAsync();
+        Assert.True(RunUntil(() => Home.instance != null && Home.instance != old, 10));
+        Engine.RunSeconds(2);
+    }
+
+    // Opens the album line-up editor, as VisionFichas.GoSelection and WelcomeLineUpMessage.Close do.
+    static albumController OpenAlbum()
+    {
+        SceneManager.LoadScene("Selection");
+        Engine.RunFrames(2);
+        return Live<albumController>();
+    }
+
+    // ---- J16 line-up ----------------------------------------------------------------------
+
     [Fact]
-    public void J16_explore()
+    public void J16_album_edit_is_stored_and_goes_back_home()
     {
         Start();
-        SceneManager.LoadScene("Selection");
+        albumController album = OpenAlbum();
+        LineUpCardUI slot = album.lineUpCards[0];
+        int removed = slot.data.Id;
+        slot.OnClick();
+        Assert.Equal("11/16", album.vacancyText.text);
+        CardUI bench = album.pageCards[0].GetComponent<CardUI>();
+        int added = bench.getCardData().Id;
+        album.AddCardLineUp(bench);
+        Assert.Equal("12/16", album.vacancyText.text);
+        Assert.Same(User.instance.GetCard(added), User.instance.lineUpCards[added]); // the owned card, at its level
+        Assert.NotEqual(added, album.pageCards[0].GetComponent<CardUI>().getCardData().Id); // it left the bench
+
+        album.GoMainMenu();
+        Assert.True(RunUntil(() => Scene == "Home", 5));
         Engine.RunSeconds(1);
-        albumController album = Live<albumController>();
-        Assert.NotNull(album);
+        Assert.Contains(added, Player.LineUps[0]);
+        Assert.DoesNotContain(removed, Player.LineUps[0]);
+        Assert.Equal(User.instance.lineUpCards.Keys.OrderBy(id => id), Player.LineUps[0].OrderBy(id => id));
+    }
+
+    [Fact]
+    public void Lineup_limit_is_16_in_the_album_and_a_full_12_swaps_on_the_lineup_screen()
+    {
+        Start();
+        Live<Home>().LoadSelection();
+        Engine.RunFrames(2);
+        LineupCardController[] bench = LineupController.instance.benchSection.GetComponentsInChildren<LineupCardController>();
+        LineupCardController[] lined = LineupController.instance.lineupSection.GetComponentsInChildren<LineupCardController>();
+        Assert.Equal(12, lined.Length);
+        bench[0].SelectToSwapFrom();
+        Assert.True(LineupController.IsSwapActive());
+        lined[0].OnClickCard();
+        Assert.True(RunUntil(() => Player.LineUps[0].Contains(bench[0].data.Id), 5));
+        Assert.DoesNotContain(lined[0].data.Id, Player.LineUps[0]);
+        Assert.Equal(12, Player.LineUps[0].Count);
+
+        albumController album = OpenAlbum();
+        for (int i = 0; i < 5; i++)
+        {
+            album.AddCardLineUp(album.pageCards[0].GetComponent<CardUI>());
+        }
+        Assert.Equal(16, User.instance.lineUpCards.Count);
+        Assert.Equal("16/16", album.vacancyText.text);
+        Assert.True(album.HasCardsNotLinedUp());
+        album.GoMainMenu();
+        Assert.True(RunUntil(() => Player.LineUps[0].Count == 16, 5));
+    }
+
+    // ---- J17 collection -------------------------------------------------------------------
+
+    [Fact]
+    public void J17_collection_tribe_pages_card_info_and_history()
+    {
+        Start();
+        Live<Home>().LoadCollection();
+        Engine.RunFrames(2);
+        CollectionController collection = CollectionController.instance;
+        Assert.Equal(Player.Cards.Count + " / " + CardRepository.Instance.cards.Count, collection.ownedText.text);
+        CollectionCardController[] tiles = collection.page.pageCards.Where(c => c != null).ToArray();
+        Assert.All(tiles, t => Assert.Equal(new[] { 1 }, t.data.Teams));
+        CollectionOverlayController overlay = UIManager.instance.cardOverlay;
+
+        overlay.Close();
+        tiles.First(t => !t.data.IsOwned()).OnClickCard();
+        Assert.False(overlay.gameObject.activeSelf);
+        CollectionCardController tile = tiles.First(t => t.data.IsOwned() && t.data.counter < t.data.neededToUpgrade);
+        tile.OnClickCard();
+        Assert.True(overlay.gameObject.activeSelf);
+        Assert.Equal(tile.data.Id, overlay.cardObj.getCardData().Id);
+
+        overlay.OpenCardHistory();
+        Assert.False(overlay.gameObject.activeSelf);
+        Assert.Equal(tile.data.Name, UIManager.instance.cardHistory.name.text);
+        Assert.Equal(tile.data.description, UIManager.instance.cardHistory.text.text);
+        UIManager.instance.cardHistory.Close();
+        Assert.True(overlay.gameObject.activeSelf);
+
+        collection.SelectPage((int)Team.Nubis);
+        Assert.All(collection.page.pageCards.Where(c => c != null), t => Assert.True(t.data.Teams.Count > 1));
+    }
+
+    // ---- J18 achievements -----------------------------------------------------------------
+
+    [Fact]
+    public void J18_claim_an_achievement_credits_it_and_moves_the_row_to_claimed()
+    {
+        Start();
+        Live<Home>().LoadAchievements();
+        AchievementsController achievements = AchievementsController.instance;
+        AchievementUI row = achievements.achievementsUIList.Single(a => a.info.status == AchievementStatus.Completed);
+        Assert.Equal(achievements.claimSection.transform, row.transform.parent);
+        int coins = User.instance.coins, group = row.info.id;
+
+        row.ClaimReward();
+        Assert.True(RunUntil(() => Player.AchievementStatus[group - 1] == 2, 5));
+        Engine.RunFrames(2);
+        AchievementUI claimed = achievements.achievementsUIList.Single(a => a.info.id == group);
+        Assert.Equal(AchievementStatus.Claimed, claimed.info.status);
+        Assert.Equal(achievements.completedSection.transform, claimed.transform.parent);
+        Assert.False(achievements.claimSection.activeSelf);
+        Assert.Equal(coins + row.info.rewards[0].quantity, User.instance.coins);
+        Assert.Equal(Player.Coins, User.instance.coins);
+        Assert.True(UIOverlaySpinner.instance == null);
+    }
+
+    // ---- J19 daily missions ---------------------------------------------------------------
+
+    [Fact]
+    public void J19_missions_replace_one_claim_each_then_the_final_reward()
+    {
+        Player.MissionProgress[1] = 2; // the first two missions are done, the third is not
+        Start();
+        int coins = Player.Coins, copies = Player.Cards[1201].Quantity;
+        Live<DailyRewardsHomeButton>().OpenRewardsOverlay();
+        DailyRewardOverlayController overlay = DailyRewardOverlayController.instance;
+        Assert.True(overlay.MisionesBlock.activeSelf);
+        Assert.Equal("<#ffffffaa>1</color>/1", overlay.mision1.txProgreso.text);
+        Assert.Equal("X 100", overlay.mision1.txReward.text);
+
+        overlay.ShowReemplazar();
+        overlay.ReplaceSlot(0); // the first unfinished mission: the third
+        Assert.True(RunUntil(() => User.instance.dailyRewardsData.missions[2].type == 1, 5));
+        Assert.Equal(1, Player.MissionType[2]);
+        Assert.True(overlay.MisionesBlock.activeSelf);
+        Assert.True(UIOverlaySpinner.instance == null);
+
+        Player.MissionProgress[2] = 1; // as a played match counts it
+        ItemListadoMisiones[] rows = { overlay.mision1, overlay.mision2, overlay.mision3 };
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.False(overlay.recogerBtn.interactable);
+            rows[i].CollectReward();
+            Assert.True(RunUntil(() => User.instance.dailyRewardsData.missions[i].recogida, 5));
+        }
+        Assert.True(overlay.recogerBtn.interactable);
+        Assert.Equal(coins, Player.Coins);
+
+        overlay.GetReward();
+        Assert.True(RunUntil(() => User.instance.dailyRewardsData.missions.Count == 0, 5));
+        Engine.RunFrames(2);
+        Assert.Equal(coins + 200, Player.Coins);
+        Assert.Equal(Player.Coins, User.instance.coins);
+        Assert.Equal(copies + 1, Player.Cards[1201].Quantity);
+        Assert.Equal(Player.Cards[1201].Quantity, User.instance.GetCard(1201).counter);
+        Assert.True(overlay.WaitingBlock.activeSelf);
+    }
+
+    // ---- J20 daily login bonus ------------------------------------------------------------
+
+    [Fact]
+    public void J20_daily_coin_bonus_shows_once_on_a_later_day_and_lands_as_coins()
+    {
+        Player.LastLoginDay = Today - 1;
+        PlayerPrefs.SetInt("DailyPrimeraVez", 1); // a device that has seen Home before
+        int coins = Player.Coins;
+        Start();
+        DailyBonusViewCoins view = Live<DailyBonusViewCoins>();
+        int bonus = view.data.gemsArray[view.data.currentBonusIndex];
+        Assert.Equal(bonus.ToString(), view.amountText.text);
+        Assert.Equal(coins + bonus, Player.Coins);
+        int gems = User.instance.gems;
+
+        view.Collect();
+        Assert.True(User.instance.coins < Player.Coins); // the coins fly into the header
+        Assert.True(RunUntil(() => User.instance.coins == Player.Coins, 10));
+        Engine.RunSeconds(2);
+        Assert.Equal(Player.Coins, User.instance.coins);
+        Assert.Equal(gems, User.instance.gems);
+        Assert.Equal(User.instance.coins.ToString(), UserHeaderInfo.instance.coins.text);
+        ReloadHome();
+        Assert.Null(Live<DailyBonusViewCoins>());
+    }
+
+    // ---- J21 seasons ----------------------------------------------------------------------
+
+    [Fact]
+    public void J21_season_prize_opens_once_and_is_claimed_and_the_reward_list_shows_the_leagues()
+    {
+        Player.SeasonPrize = 12;
+        Start();
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<SeasonPrizeController>());
+        SeasonPrizeController prize = Live<SeasonPrizeController>();
+        Assert.Equal("12", prize.divNumber.GetComponent<TMPro.TextMeshProUGUI>().text);
+        int coins = Player.Coins, gems = Player.Gems;
+        prize.ClaimReward();
+        Assert.True(RunUntil(() => Live<SeasonPrizeController>() == null, 5));
+        Assert.Equal(coins + 900, Player.Coins);
+        Assert.Equal(gems + 9, Player.Gems);
+        Assert.Equal(Player.Coins, User.instance.coins);
+        Assert.Equal(Player.Gems, User.instance.gems);
+        ReloadHome();
+        Assert.Null(Live<SeasonPrizeController>());
+
+        Live<Home>().LoadSeasonRewards();
+        SeasonRewardOverlayController list = SeasonRewardOverlayController.instance;
+        Assert.True(list.mainHolder.activeSelf);
+        Assert.Equal(Enumerable.Range(1, 20), list.seasonRewardsUIList.Select(r => r.srData.division));
+    }
+
+    [Fact]
+    public void J21_season_gift_credits_its_coins_keeps_the_division_and_legend_overlay_opens_once()
+    {
+        Player.SeasonReward = "2=1000";
+        Player.League = 7;
+        Player.Stars = 2;
+        Start();
+        SeasonRewardCtrl gift = Live<SeasonRewardCtrl>();
+        Assert.Equal(1000, gift.cantidadCoins);
+        Assert.Equal(0, gift.cantidadEstrellas);
+        int coins = User.instance.coins;
+        gift.ChargeReward();
+        gift.Abrir_Recompensa_1();
+        gift.Fin_animacion_explosion(1); // the opening animation's event
+        Assert.True(gift._boton_Continuar.activeSelf);
+        gift.Continuar();
+        gift.ComenzarTemporada();
+        Engine.RunFrames(2);
+        Assert.Equal(coins + 1000, User.instance.coins);
+        Assert.Equal(Player.Coins, User.instance.coins);
+        Assert.Equal(7, User.instance.league);
+        Assert.Equal(2, User.instance.stars);
+        ReloadHome();
+        Assert.Null(Live<SeasonRewardCtrl>());
+
+        User.instance.league = 1;
+        User.instance.stars = 5;
+        User.instance.IncreaseStars(); // the win that reaches the legend league
+        Assert.Equal(0, User.instance.league);
+        Home.OpenLegendReachedWhenAtHome(); // as FinalScreenLegend.BackHome does
+        ReloadHome();
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<LegendReachedOverlay>());
+        Live<LegendReachedOverlay>().Hide();
+        ReloadHome();
+        Assert.Null(Live<LegendReachedOverlay>());
+    }
+
+    [Fact]
+    public void Stars_promote_when_full_demote_only_above_league_15_and_stop_at_legend()
+    {
+        User user = User.instance;
+        (int league, int stars, bool win, int newLeague, int newStars, bool changed)[] cases =
+        {
+            (20, 1, true, 20, 2, true),   // a star
+            (20, 2, true, 19, 0, true),   // full: promoted with no stars
+            (1, 5, true, 0, 0, true),     // legend
+            (0, 0, true, 0, 0, true),     // legend has no stars
+            (9, 2, false, 9, 1, true),    // a star lost
+            (14, 0, false, 15, 1, true),  // demoted, one star short of full
+            (15, 0, false, 15, 0, false), // 15 and below are kept
+            (0, 0, false, 0, 0, false),
+        };
+        foreach (var c in cases)
+        {
+            user.league = c.league;
+            user.maxLeague = c.league;
+            user.stars = c.stars;
+            bool changed = true;
+            if (c.win)
+            {
+                user.IncreaseStars();
+            }
+            else
+            {
+                changed = user.ReduceStars();
+            }
+            Assert.Equal((c.newLeague, c.newStars, c.changed), (user.league, user.stars, changed));
+            Assert.Equal(Math.Min(c.league, c.newLeague), user.maxLeague);
+        }
+    }
+
+    // ---- server refusals --------------------------------------------------------------------
+
+    [Fact]
+    public void Claims_the_server_refuses_change_no_balance()
+    {
+        Start();
+        Live<Home>().LoadAchievements();
+        AchievementsController achievements = AchievementsController.instance;
+        AchievementUI pending = achievements.achievementsUIList.First(a => a.info.status == AchievementStatus.Pending);
+        int coins = User.instance.coins, gems = User.instance.gems;
+        pending.ClaimReward();
+        Engine.RunSeconds(1);
+        Assert.Equal(AchievementStatus.Pending, achievements.achievementsUIList.Single(a => a.info.id == pending.info.id).info.status);
+        Assert.Equal(0, Player.AchievementStatus[pending.info.id - 1]);
+
+        Home.OpenSeasonRewardWhenAtHome(5); // no prize is due on the server
+        ReloadHome();
+        Live<SeasonPrizeController>().ClaimReward();
+        Engine.RunSeconds(1);
+        Assert.NotNull(Live<SeasonPrizeController>());
+        Assert.True(UIOverlaySpinner.instance == null);
+        Assert.Equal((coins, gems), (User.instance.coins, User.instance.gems));
+        Assert.Equal((coins, gems), (Player.Coins, Player.Gems));
+    }
+
+    // ---- J30 rewards fly into the header --------------------------------------------------
+
+    [Fact]
+    public void J30_queued_rewards_fly_into_the_header_and_balances_end_right()
+    {
+        Start();
+        User user = User.instance;
+        int coins = user.coins + 135, gems = user.gems + 7;
+        user.coins = coins; // credited first, as the final screens do
+        user.gems = gems;
+        Home.AddRewards(100, 7, 0);
+        Home.AddRewards(35);
+        Home old = Home.instance;
+        SceneLoadingManager.instance.LoadHomeAsync();
+        Assert.True(RunUntil(() => Home.instance != old, 5));
+        Assert.True(user.coins < coins);
+        Assert.True(RunUntil(() => user.coins == coins && user.gems == gems, 10));
+        Engine.RunSeconds(2);
+        Assert.Equal((coins, gems), (user.coins, user.gems));
+        Assert.Equal(coins.ToString(), UserHeaderInfo.instance.coins.text);
+        Assert.False(Home.rewardsCollected);
     }
 }

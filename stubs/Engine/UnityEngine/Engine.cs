@@ -143,6 +143,7 @@ namespace UnityEngine
             PlayerPrefs.ResetMemory();
             Input.ResetAll();
             Time.ResetAll();
+            Random.InitState(0);
         }
 
         static IEnumerable<MethodInfo> FindInitMethods()

@@ -97,7 +97,8 @@ namespace UnityEngine
             return GetComponent(type, true);
         }
 
-        // A component asking its own object (an "is it present" check) is never handed one.
+        // Asked through one of its components, a placeholder hands out only engine components: a game
+        // script checking for a sibling script ("is it present") is not handed one.
         internal Component GetComponent(Type type, bool handOut)
         {
             foreach (Component c in components)
@@ -107,7 +108,7 @@ namespace UnityEngine
                     return c;
                 }
             }
-            if (handOut && isPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            if ((handOut || type.Assembly == typeof(GameObject).Assembly) && isPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
             {
                 return AddComponent(type);
             }

@@ -1,0 +1,301 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// J04 tutorial match, J05 friend match, J06 tournament: from the scene a button opens, through the
+// handlers the buttons and the drag call, against the server and Photon stand-ins.
+public class TutorialTournamentTests : GameRun
+{
+    static string Scene => SceneManager.GetActiveScene().name;
+
+    // A finger lets go of the hand card in that slot over the cell (the raycast's part selects the cell).
+    static void Drag(int slot, int row, int column)
+    {
+        IngameCardController card = Live<HandManager>().cards[slot];
+        card.BeginDrag();
+        BoardManager.instance.SetSelectedCell(BoardManager.instance.GetCell(row, column), card.card.getCardData());
+        card.PointerUp();
+    }
+
+    // The user plays the first card of the hand on the first empty cell on each of their turns.
+    static void PlayUserTurns()
+    {
+        GameManager gm = Live<GameManager>();
+        BoardManager board = BoardManager.instance;
+        while (RunUntil(() => gm.gameEnded || (GameManager.turn > 0 && gm.IsPlayerTurn(gm.userPlayer) && !board.clearingBoard && board.GetFirstEmptyCell() != null), 90) && !gm.gameEnded)
+        {
+            int slot = Live<HandManager>().cards.FindIndex(c => c != null && c.gameObject.activeSelf);
+            Cell cell = board.GetFirstEmptyCell(); // a draw clears the board for overtime
+            Drag(slot, cell.row, cell.column);
+            Assert.NotNull(cell.getPlayerToken());
+        }
+    }
+
+    static void Tap()
+    {
+        Input.AddTouch(Vector2.zero, TouchPhase.Began);
+        Engine.RunSeconds(2);
+    }
+
+    static T Wait<T>(System.Func<T, bool> ready) where T : Object
+    {
+        Assert.True(RunUntil(() => Live<T>() != null && ready(Live<T>()), 60), typeof(T).Name);
+        Engine.RunSeconds(0.5f); // its Start has run
+        return Live<T>();
+    }
+
+    // ---- J04 tutorial ---------------------------------------------------------------------
+
+    [Fact]
+    public void J04_first_start_tutorial_played_through_ends_in_home_marked_done()
+    {
+        Start(tutorialDone: false);
+        BoardManager board = BoardManager.instance;
+        TutorialGameManager gm = Live<TutorialGameManager>();
+        for (int i = 0; i < 3; i++)
+        {
+            Tap(); // the intro's pages
+        }
+        Assert.True(RunUntil(() => Live<InitSequence>() == null, 5)); // the intro step is over
+        Live<WelcomeSequence>().ClosedOverlay();
+        Engine.RunSeconds(7); // the hand is shown
+        Live<HandSequence>().ClosedOverlay();
+        Engine.RunSeconds(2); // a card is drawn
+        Live<DrawSequence>().ClosedOverlay();
+        Assert.True(RunUntil(() => gm.isDragDropSequence, 5));
+        Drag(3, 1, 1);
+        Assert.NotNull(board.GetCell(1, 1).getPlayerToken());
+        Engine.RunSeconds(2);
+        Live<DragDropSequence>().ClosedOverlay();
+        Assert.True(RunUntil(() => board.GetCell(0, 1).getPlayerToken() != null, 5)); // the scripted bot's play
+        Assert.Equal(gm.remotePlayer, board.GetCell(0, 1).getPlayerToken().owner);
+        Engine.RunSeconds(4);
+        Drag(3, 0, 2);
+        Assert.NotNull(board.GetCell(0, 2).getPlayerToken());
+        Engine.RunSeconds(2); // the overlay is read while the turn passes
+        Live<FlipSequence>().ClosedOverlay();
+        Assert.True(RunUntil(() => board.GetCell(1, 2).getPlayerToken() != null, 10));
+        PlayUserTurns();
+        Wait<FinalScreenTutorial>(s => true);
+        for (int i = 0; i < 3; i++)
+        {
+            Tap();
+        }
+        Assert.True(RunUntil(() => Scene == "Home", 10));
+        Assert.True(Player.TutorialDone);
+        Assert.True(User.instance.tutorialFinished);
+
+        Live<Home>().LoadTutorial(); // Home's own entry opens it again
+        Assert.True(RunUntil(() => Live<TutorialGameManager>() != null, 5));
+    }
+
+    // ---- J05 friend match -----------------------------------------------------------------
+
+    // The Friends screen with one friend online; Facebook (which answers cancelled) would list it.
+    static Amigo FriendsScreenWith(string friendId)
+    {
+        User.instance.idFB = "A";
+        Live<Home>().LoadFriends();
+        Live<AnimationEvent>().GoFriends();
+        Assert.True(RunUntil(() => Scene == "Friends", 5));
+        Engine.RunSeconds(1);
+        FacebookFacade.GetFriendsList().Add(new FacebookFriendData { id = friendId, name = "Ann", status = 1, division = 18 });
+        Live<FriendManager>().MostrarAmigos();
+        return Live<FriendManager>().objetosAmigos.Single();
+    }
+
+    [Fact]
+    public void J05_challenge_opens_the_private_room_times_out_and_accepting_tries_the_friends_room()
+    {
+        Start();
+        Amigo row = FriendsScreenWith("B");
+        FriendRequestManager requests = FriendRequestManager.GetInstance();
+        row.RetarAmigo();
+        Engine.RunSeconds(1);
+        Assert.Equal("A-B", PhotonNetwork.room.name); // me-friend
+        Assert.True(requests.IsSendingARequest() && PhotonManager.isPrivateMatch && row.cancelar.activeSelf);
+        Engine.RunSeconds(31); // nobody joins: the challenge times out
+        Assert.Null(PhotonNetwork.room);
+        Assert.False(requests.IsSendingARequest() || PhotonManager.isPrivateMatch || row.cancelar.activeSelf);
+        Assert.True(row.retar.gameObject.activeSelf);
+
+        UIOverlayManager.CrearOverlayReto(FacebookFacade.GetFriendData("B"), "B"); // B's challenge arrives
+        UIOverlayHasSidoRetado.instance.AceptarReto();
+        Assert.True(requests.IsAcceptingARequest() && PhotonManager.isPrivateMatch);
+        Engine.RunSeconds(2); // B's room "B-A" is not there in the stand-in: no match starts
+        Assert.Equal("Friends", Scene);
+        UIOverlayHasSidoRetado.instance.RechazarReto();
+        Assert.False(requests.IsAcceptingARequest());
+        Assert.Null(UIOverlayHasSidoRetado.instance);
+    }
+
+    [Fact]
+    public void Friend_challenge_cancelled_leaves_the_room_and_its_timeout()
+    {
+        Start();
+        Amigo row = FriendsScreenWith("C");
+        row.RetarAmigo();
+        Engine.RunSeconds(1);
+        Assert.Equal("A-C", PhotonNetwork.room.name);
+        Assert.False(Live<FriendManager>().scrollView.vertical);
+        row.CancelarReto();
+        Engine.RunSeconds(1);
+        Assert.Null(PhotonNetwork.room);
+        Assert.False(FriendRequestManager.GetInstance().IsSendingARequest() || row.cancelar.activeSelf || row.retado);
+        Assert.True(row.retar.gameObject.activeSelf && Live<FriendManager>().scrollView.vertical);
+        row.retar.gameObject.SetActive(false); // the timeout, were it still pending, would show it again
+        Engine.RunSeconds(31);
+        Assert.False(row.retar.gameObject.activeSelf);
+    }
+
+    // ---- J06 tournament -------------------------------------------------------------------
+
+    static void ReloadHome()
+    {
+        Home old = Home.instance;
+        SceneLoadingManager.instance.LoadHomeAsync();
+        Assert.True(RunUntil(() => Home.instance != null && Home.instance != old, 10));
+        Engine.RunSeconds(1);
+    }
+
+    static PopupOverlay OpenArena()
+    {
+        Live<Home>().LoadTorneo();
+        return Wait<PopupOverlay>(p => true);
+    }
+
+    static TournamentController ToTournamentScreen()
+    {
+        SceneManager.LoadScene("Torneo");
+        return Wait<TournamentController>(t => true);
+    }
+
+    static void EndRound(bool won)
+    {
+        int played = Tournament.numWins + Tournament.numLosses;
+        var stats = new DailyRewardsManager.MatchStatisticsForRewards { localScore = won ? 4 : 1, awayScore = won ? 1 : 4, isTorneo = true };
+        ServicesTournament.GetInstance().EndMatch(stats, "m" + played, "k", 0);
+        Assert.True(RunUntil(() => Tournament.numWins + Tournament.numLosses > played, 10));
+    }
+
+    [Fact]
+    public void J06_register_with_coins_play_the_rounds_against_the_bot_and_collect_the_reward()
+    {
+        Player.FreeTournament = false;
+        Start();
+        int coins = Player.Coins;
+        OpenArena().PagarCoins();
+        TournamentController screen = Wait<TournamentController>(t => true);
+        Assert.Equal(coins - Config.tournamentRegisterPrice, User.instance.coins);
+        Assert.Equal(User.instance.coins, Player.Coins);
+        Assert.Equal(TournamentStatus.started, Tournament.status);
+        while (Player.TournamentStatus == 2)
+        {
+            int played = Player.TournamentWins + Player.TournamentLosses;
+            screen.PlayMatch();
+            GameManager gm = Wait<GameManager>(g => g.gameStarted);
+            CardData[] botCards = gm.remotePlayer.GetComponentsInChildren<CardUI>().Select(c => c.getCardData()).ToArray();
+            Assert.Equal(Config.BOT_ARENA_HAND_SIZE[Tournament.numWins], botCards.Length); // hand size by round
+            Assert.All(botCards, c => Assert.Contains(Tournament.lineup, p => p.Key == c.Id)); // the tournament line-up
+            PlayUserTurns();
+            Wait<FinalScreenNormal>(f => true).ContinueToCardScreen();
+            Assert.Equal(played + 1, Player.TournamentWins + Player.TournamentLosses);
+            Assert.Equal(Player.TournamentWins, Tournament.numWins);
+            Wait<ArenaInscriptionController>(a => a.tournamentEntry.activeSelf);
+            Live<ArenaController>().EnterTournament();
+            screen = Wait<TournamentController>(t => true);
+        }
+        Assert.False(screen.jugarPartido.gameObject.activeSelf);
+        int wins = Player.TournamentWins;
+        coins = User.instance.coins;
+        screen.GetReward();
+        Wait<OverlayFinalTorneo>(o => true).SalirMenuPrincipal();
+        Assert.Equal(coins + Tournament.GetRewards(wins)[0].quantity, User.instance.coins);
+        Assert.Equal(Player.Coins, User.instance.coins);
+        Assert.Equal(TournamentStatus.unregistered, Tournament.status);
+        Assert.True(RunUntil(() => Scene == "Home", 10));
+    }
+
+    [Fact]
+    public void Tournament_register_needs_the_price_or_free_access_and_the_min_league()
+    {
+        Player.FreeTournament = false;
+        Player.Coins = Config.tournamentRegisterPrice - 1;
+        Start();
+        OpenArena().PagarCoins();
+        Engine.RunSeconds(2);
+        Assert.NotNull(Live<UIOverlayFTB>()); // not enough coins
+        Assert.Equal(0, Player.TournamentStatus);
+        Assert.Equal(Config.tournamentRegisterPrice - 1, Player.Coins);
+
+        Config.tournamentMinLeague = User.instance.league - 1;
+        ReloadHome();
+        PopupOverlay popup = OpenArena();
+        Assert.False(popup.btnCoins.gameObject.activeSelf || popup.btnMoney.gameObject.activeSelf);
+
+        Config.tournamentMinLeague = User.instance.league;
+        Player.FreeTournament = User.instance.FreeTournament = true;
+        ReloadHome();
+        OpenArena().PagarCoins(); // free access, whatever the coins
+        Wait<TournamentController>(t => true);
+        Assert.Equal(2, Player.TournamentStatus);
+        Assert.Equal(Config.tournamentRegisterPrice - 1, Player.Coins);
+        Assert.False(User.instance.FreeTournament || Player.FreeTournament);
+    }
+
+    [Fact]
+    public void Tournament_wins_and_losses_count_and_the_round_moves_on()
+    {
+        Start();
+        ServicesTournament.GetInstance().Register();
+        Wait<TournamentController>(t => true);
+        EndRound(won: true);
+        Assert.Equal((1, 0, TournamentRound.semiFinals, TournamentRoundStatus.notPlayed), (Tournament.numWins, Tournament.numLosses, Tournament.round, Tournament.roundStatus));
+        Assert.Equal(Tournament.GetRewards(1), Tournament.currentRewards);
+        TournamentController screen = ToTournamentScreen();
+        Assert.Same(screen.imagesContainer.path_won, screen.MatchIzquierda.sprite); // quarter-final won
+        Assert.Same(screen.imagesContainer.path_current, screen.MatchCentral.sprite); // semi-final next
+
+        EndRound(won: false);
+        Assert.Equal((1, 1, TournamentRound.semiFinals, TournamentRoundStatus.lost, TournamentStatus.finished),
+            (Tournament.numWins, Tournament.numLosses, Tournament.round, Tournament.roundStatus, Tournament.status));
+        screen = ToTournamentScreen();
+        Assert.Same(screen.imagesContainer.match_lost, screen.MatchPathCentral.sprite);
+        Assert.False(screen.jugarPartido.gameObject.activeSelf); // only the reward is left
+        Assert.Equal(1, screen.GetNumWins());
+    }
+
+    // The prize by the place reached: 0 first-round loss, 1 semi-final, 2 final lost, 3 winner.
+    [Theory]
+    [InlineData(0, 100, -1)]
+    [InlineData(1, 500, 2)]
+    [InlineData(2, 1000, 1)]
+    [InlineData(3, 2000, 0)]
+    public void Tournament_reward_by_position(int wins, int prizeCoins, int medal)
+    {
+        Start();
+        ServicesTournament.GetInstance().Register();
+        Wait<TournamentController>(t => true);
+        for (int i = 0; i < wins; i++)
+        {
+            EndRound(won: true);
+        }
+        if (wins < 3)
+        {
+            EndRound(won: false);
+        }
+        TournamentController screen = ToTournamentScreen();
+        Assert.Equal(wins, screen.GetNumWins());
+        int coins = Player.Coins;
+        screen.GetReward();
+        OverlayFinalTorneo overlay = Wait<OverlayFinalTorneo>(o => true);
+        Assert.Equal(coins + prizeCoins, User.instance.coins); // the server's new balance
+        Assert.Equal(medal < 0, overlay.noWin.activeSelf);
+        if (medal >= 0)
+        {
+            Assert.Same(screen.imagesContainer.anillos[medal], overlay.medalla.sprite);
+            Assert.Equal("X" + prizeCoins, overlay.numPacks.text);
+        }
+    }
+}
