@@ -1047,8 +1047,6 @@ public class GameManager : MonoBehaviour
             win = 2;
             abandonado = HAS_LEFT_BY_AFK;
             StartCoroutine(ShowDefeatScreenRoutine(true));
-            if (User.instance.league == 0)
-                StartCoroutine(ShowFinalScreenLegend(true));
             StoreMatchResult();
         }
 
