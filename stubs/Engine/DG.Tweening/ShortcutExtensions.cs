@@ -51,37 +51,29 @@ namespace DG.Tweening
 
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            return Make(target, duration, () =>
-            {
-                Quaternion s = target.rotation;
-                if (mode == RotateMode.WorldAxisAdd)
-                {
-                    return p => target.rotation = Quaternion.Euler(endValue * p) * s;
-                }
-                if (mode == RotateMode.LocalAxisAdd)
-                {
-                    return p => target.rotation = s * Quaternion.Euler(endValue * p);
-                }
-                Quaternion e = Quaternion.Euler(endValue);
-                return p => target.rotation = p >= 1f ? e : Quaternion.Lerp(s, e, p);
-            });
+            return Rotate(target, () => target.rotation, q => target.rotation = q, endValue, duration, mode);
         }
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
+            return Rotate(target, () => target.localRotation, q => target.localRotation = q, endValue, duration, mode);
+        }
+
+        static Tweener Rotate(Transform target, System.Func<Quaternion> get, System.Action<Quaternion> set, Vector3 endValue, float duration, RotateMode mode)
+        {
             return Make(target, duration, () =>
             {
-                Quaternion s = target.localRotation;
+                Quaternion s = get();
                 if (mode == RotateMode.WorldAxisAdd)
                 {
-                    return p => target.localRotation = Quaternion.Euler(endValue * p) * s;
+                    return p => set(Quaternion.Euler(endValue * p) * s);
                 }
                 if (mode == RotateMode.LocalAxisAdd)
                 {
-                    return p => target.localRotation = s * Quaternion.Euler(endValue * p);
+                    return p => set(s * Quaternion.Euler(endValue * p));
                 }
                 Quaternion e = Quaternion.Euler(endValue);
-                return p => target.localRotation = p >= 1f ? e : Quaternion.Lerp(s, e, p);
+                return p => set(p >= 1f ? e : Quaternion.Lerp(s, e, p));
             });
         }
 
