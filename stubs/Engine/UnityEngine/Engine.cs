@@ -541,7 +541,7 @@ namespace UnityEngine
                 }
                 if (p != null)
                 {
-                    p.children.Remove(go.transform);
+                    p.children.RemoveAll(t => ReferenceEquals(t, go.transform));
                     go.transform.parentTransform = null;
                 }
             }
@@ -554,7 +554,7 @@ namespace UnityEngine
                 Component c = (Component)obj;
                 Sleep(c);
                 DestroyComponent(c);
-                c.attachedGameObject.components.Remove(c);
+                c.attachedGameObject.components.RemoveAll(x => ReferenceEquals(x, c));
             }
             else
             {
