@@ -96,6 +96,11 @@ public class HomeTests : GameRun
         MessagesOverlayManager overlay = Live<MessagesOverlayManager>();
         Assert.True(RunUntil(() => overlay.messagesHolder.childCount == 3, 5));
         Assert.Equal(0, Home.pendingMessages);
+        GameObject first = overlay.messagesHolder.GetChild(0).gameObject;
+        Live<Home>().LoadMessages(); // reopened: the old rows leave the holder
+        Assert.True(RunUntil(() => first == null, 5));
+        Engine.RunFrames(1);
+        Assert.Equal(3, overlay.messagesHolder.childCount);
         MessageUI recruit = overlay.messagesHolder.GetChild(1).GetComponent<MessageUI>();
         Assert.Equal("New warriors joined the recruit.", recruit.bodyUI.text);
         recruit.GoTo();
