@@ -47,8 +47,8 @@ public class OverlayFinalTorneo : MonoBehaviour
     {
         win.SetActive(false);
         noWin.SetActive(true);
-        titulo.text = I18NDictionary.Get("fin_tor_def_title");
-        subtitulo.text = I18NDictionary.Get("fin_tor_def_subtitle");
+        titulo.text = I18NDictionary.Get("tournament", "fin_tor_def_title");
+        subtitulo.text = I18NDictionary.Get("tournament", "fin_tor_def_subtitle");
         descripcion.text = string.Empty;
     }
 
@@ -60,9 +60,9 @@ public class OverlayFinalTorneo : MonoBehaviour
         // loss in the semifinal.
         medalla.sprite = container.anillos[0];
 
-        titulo.text = I18NDictionary.Get("fin_tor_title_1");
-        subtitulo.text = I18NDictionary.Get("fin_tor_subtitle_1");
-        descripcion.text = I18NDictionary.Get("fin_tor_description_1");
+        titulo.text = I18NDictionary.Get("tournament", "fin_tor_title_1");
+        subtitulo.text = I18NDictionary.Get("tournament", "fin_tor_subtitle_1");
+        descripcion.text = I18NDictionary.Get("tournament", "fin_tor_description_1");
         ConfigureReward(reward);
     }
 
@@ -72,9 +72,9 @@ public class OverlayFinalTorneo : MonoBehaviour
         ImagenesTorneo container = TournamentController.instance.imagesContainer;
         medalla.sprite = container.anillos[1];
 
-        titulo.text = I18NDictionary.Get("fin_tor_title_2");
-        subtitulo.text = I18NDictionary.Get("fin_tor_subtitle_2");
-        descripcion.text = I18NDictionary.Get("fin_tor_description_2");
+        titulo.text = I18NDictionary.Get("tournament", "fin_tor_title_2");
+        subtitulo.text = I18NDictionary.Get("tournament", "fin_tor_subtitle_2");
+        descripcion.text = I18NDictionary.Get("tournament", "fin_tor_description_2");
         ConfigureReward(reward);
     }
 
@@ -84,9 +84,9 @@ public class OverlayFinalTorneo : MonoBehaviour
         ImagenesTorneo container = TournamentController.instance.imagesContainer;
         medalla.sprite = container.anillos[2];
 
-        titulo.text = I18NDictionary.Get("fin_tor_title_3");
-        subtitulo.text = I18NDictionary.Get("fin_tor_subtitle_3");
-        descripcion.text = I18NDictionary.Get("fin_tor_description_3");
+        titulo.text = I18NDictionary.Get("tournament", "fin_tor_title_3");
+        subtitulo.text = I18NDictionary.Get("tournament", "fin_tor_subtitle_3");
+        descripcion.text = I18NDictionary.Get("tournament", "fin_tor_description_3");
         ConfigureReward(reward);
     }
 

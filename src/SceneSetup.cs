@@ -136,6 +136,12 @@ public static class SceneSetup
         ImagenesTorneo images = (ImagenesTorneo)Make("imagesContainer", null, typeof(ImagenesTorneo)).GetComponent<ImagenesTorneo>();
         Built<TournamentController>().imagesContainer = images;
         Fill(images, 3); // a medal per final position
+        // the reward button's label, keyed by its name until a first-round loss makes it continue
+        // (added outside `built`, so that Link gives its Button and Text to no other field)
+        Built<TournamentController>().recogerRecompensa = Make("recogerRecompensa", null).AddComponent<UnityEngine.UI.Button>();
+        GameObject label = Make("bt_claim", Built<TournamentController>().recogerRecompensa.transform);
+        label.AddComponent<UnityEngine.UI.Text>();
+        label.AddComponent<I18N>().section = "tournament";
     }
 
     /// <summary>

@@ -428,7 +428,7 @@ public class TournamentController : MonoBehaviour
         } else if (round == TournamentRound.semiFinals) {
             key = "text_SemiFinal";
         }
-        phaseText.text = I18NDictionary.Get(key, null, null);
+        phaseText.text = I18NDictionary.Get("tournament", key, null);
     }
 
     public void GetReward()

@@ -187,6 +187,7 @@ public class TutorialTournamentTests : GameRun
         int coins = Player.Coins;
         OpenArena().PagarCoins();
         TournamentController screen = Wait<TournamentController>(t => true);
+        Assert.Equal("QUARTER-FINALS", screen.phaseText.text);
         Assert.Equal(coins - Config.tournamentRegisterPrice, User.instance.coins);
         Assert.Equal(User.instance.coins, Player.Coins);
         Assert.Equal(TournamentStatus.started, Tournament.status);
@@ -210,7 +211,9 @@ public class TutorialTournamentTests : GameRun
         int wins = Player.TournamentWins;
         coins = User.instance.coins;
         screen.GetReward();
-        Wait<OverlayFinalTorneo>(o => true).SalirMenuPrincipal();
+        OverlayFinalTorneo end = Wait<OverlayFinalTorneo>(o => true);
+        Assert.All(new[] { end.titulo.text, end.subtitulo.text }, t => Assert.NotEmpty(t));
+        end.SalirMenuPrincipal();
         Assert.Equal(coins + Tournament.GetRewards(wins)[0].quantity, User.instance.coins);
         Assert.Equal(Player.Coins, User.instance.coins);
         Assert.Equal(TournamentStatus.unregistered, Tournament.status);
@@ -287,6 +290,7 @@ public class TutorialTournamentTests : GameRun
         }
         TournamentController screen = ToTournamentScreen();
         Assert.Equal(wins, screen.GetNumWins());
+        Assert.Equal(wins == 0 ? "CONTINUE" : "CLAIM", screen.recogerRecompensa.GetComponentInChildren<UnityEngine.UI.Text>().text);
         int coins = Player.Coins;
         screen.GetReward();
         OverlayFinalTorneo overlay = Wait<OverlayFinalTorneo>(o => true);
