@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using VoxelBusters.NativePlugins;
@@ -124,16 +125,18 @@ public class ShopTests : GameRun
     {
         Start();
         ShopManager shop = OpenShop();
-        Billing.TestPaymentsSucceed = true;
-        try
-        {
-            shop.gemsProducts[1].Buy();
-            Engine.RunSeconds(2);
-        }
-        finally
-        {
-            Billing.TestPaymentsSucceed = false;
-        }
+        BillingTransaction answer = null;
+        BuyProductCompletion seen = (transactions, error) => answer = transactions[0];
+        Billing.DidReceiveTransactionInfoEvent += seen;
+        shop.gemsProducts[1].Buy();
+        Engine.RunSeconds(2);
+        Billing.DidReceiveTransactionInfoEvent -= seen;
+
+        // Only test code makes a purchase paid: the store's answer comes again, PURCHASED.
+        typeof(BillingTransaction).GetProperty("TransactionState").SetValue(answer, eBillingTransactionState.PURCHASED);
+        BuyProductCompletion store = (BuyProductCompletion)typeof(Billing).GetField("DidReceiveTransactionInfoEvent", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        store(new[] { answer }, null);
+        Engine.RunSeconds(2);
         Assert.NotNull(Live<UIOverlayFTB>()); // the error overlay of status -6001
         AssertNoPaymentPending();
         Assert.False(User.instance.isPayer());

@@ -14,16 +14,9 @@ namespace VoxelBusters.NativePlugins
         public static event RequestForBillingProductsCompletion DidFinishProductsRequestEvent;
         public static event BuyProductCompletion DidReceiveTransactionInfoEvent;
 
-        // ONLY TESTS may set this (from code among the tests): when true a purchase ends PURCHASED.
-        // The game itself never sets it; it stays false, so every purchase ends FAILED (unpaid).
-        public static bool TestPaymentsSucceed;
-
-        private static int purchases;
-
         public void RequestForBillingProducts(BillingProduct[] _productsList)
         {
-            BillingProduct[] listed = (_productsList ?? new BillingProduct[0])
-                .Where(p => p != null)
+            BillingProduct[] listed = _productsList
                 .Select(p => new BillingProduct { ProductIdentifier = p.ProductIdentifier, IsConsumable = p.IsConsumable })
                 .ToArray();
             if (DidFinishProductsRequestEvent != null)
@@ -34,22 +27,9 @@ namespace VoxelBusters.NativePlugins
 
         public void BuyProduct(string _productID)
         {
-            BillingTransaction transaction = new BillingTransaction { ProductIdentifier = _productID };
-            string error = null;
-            if (TestPaymentsSucceed)
-            {
-                purchases++;
-                transaction.TransactionState = eBillingTransactionState.PURCHASED;
-                transaction.TransactionIdentifier = "TEST-" + purchases;
-                transaction.RawPurchaseData = "{\"orderId\":\"TEST-" + purchases + "\",\"productId\":\"" + _productID + "\",\"purchaseToken\":\"TEST-" + purchases + "\"}";
-            }
-            else
-            {
-                transaction.TransactionState = eBillingTransactionState.FAILED;
-                error = "Payment failed";
-                transaction.Error = error;
-                Debug.Log("Billing: purchase of " + _productID + " failed");
-            }
+            string error = "Payment failed";
+            BillingTransaction transaction = new BillingTransaction { ProductIdentifier = _productID, TransactionState = eBillingTransactionState.FAILED, Error = error };
+            Debug.Log("Billing: purchase of " + _productID + " failed");
             if (DidReceiveTransactionInfoEvent != null)
             {
                 DidReceiveTransactionInfoEvent(new BillingTransaction[] { transaction }, error);
@@ -78,7 +58,7 @@ namespace VoxelBusters.NativePlugins
         // The product identifier is the Android one, as on the game's platform.
         public static BillingProduct Create(string _name, bool _isConsumable, params PlatformID[] _platformIDs)
         {
-            PlatformID id = (_platformIDs ?? new PlatformID[0]).FirstOrDefault(p => p != null && p.Platform == PlatformID.ePlatform.ANDROID);
+            PlatformID id = _platformIDs.FirstOrDefault(p => p.Platform == PlatformID.ePlatform.ANDROID);
             return new BillingProduct { Name = _name, IsConsumable = _isConsumable, ProductIdentifier = id == null ? null : id.Value };
         }
     }
