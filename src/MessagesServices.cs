@@ -38,8 +38,9 @@ public class MessagesServices
     {
         UIOverlayManager.DestroySpinner();
 
-        // On a bad status the overlay is never shown.
-        if (!Services.IsCorrectStatus(response["status"].AsInt))
+        // The same "News" node is read both as an integer status and as the message list. On a bad
+        // status the overlay is never shown.
+        if (!Services.IsCorrectStatus(response["News"].AsInt))
         {
             Debug.LogError("ERROR: GetMessages service has failed");
             return;

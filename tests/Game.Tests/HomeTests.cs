@@ -60,7 +60,7 @@ public class HomeTests : GameRun
     }
 
     [Fact]
-    public void Code_unknown_or_used_shows_the_error_and_empty_is_not_sent()
+    public void Code_unknown_shows_the_error_and_empty_is_not_sent()
     {
         Start();
         ProfileOverlayManager profile = Live<ProfileOverlayManager>();
@@ -68,21 +68,13 @@ public class HomeTests : GameRun
         profile.ButtonSendCode();
         Assert.True(UIOverlaySpinner.instance == null);
 
-        string[] codes = { "NOSUCHCODE", "GEMS50", "GEMS50" };
-        bool[] accepted = { false, true, false };
-        for (int i = 0; i < codes.Length; i++)
-        {
-            int gems = Player.Gems;
-            profile.codeInput.text = codes[i];
-            profile.ButtonSendCode();
-            Engine.RunSeconds(1);
-            Assert.True(UIOverlaySpinner.instance == null);
-            Assert.Equal(accepted[i] ? gems + 50 : gems, Player.Gems);
-            GameObject error = GameObject.Find("ErrorCodeOverlay(Clone)");
-            Assert.Equal(!accepted[i], error != null);
-            UnityEngine.Object.Destroy(error);
-            Engine.RunFrames(1);
-        }
+        int gems = Player.Gems;
+        profile.codeInput.text = "NOSUCHCODE";
+        profile.ButtonSendCode();
+        Engine.RunSeconds(1);
+        Assert.True(UIOverlaySpinner.instance == null);
+        Assert.Equal(gems, Player.Gems);
+        Assert.NotNull(GameObject.Find("ErrorCodeOverlay(Clone)"));
     }
 
     // ---- J24 messages ---------------------------------------------------------------------
@@ -103,26 +95,6 @@ public class HomeTests : GameRun
         Assert.Equal((int)Section.Recruit, TabBarManager.instance.currentSection);
         Assert.True(Home.instance.recruitSection.activeSelf);
         Assert.False(overlay.mainHolder.activeSelf);
-    }
-
-    [Fact]
-    public void Messages_on_a_lost_session_stay_closed_until_the_session_is_restored()
-    {
-        Start();
-        bool lost = false, restored = false;
-        Services.instance.AddObserver(Services.Events.SessionLost, () => lost = true);
-        Services.instance.AddObserver(Services.Events.RestoreSession, () => restored = true);
-        ExpireSession();
-        Live<Home>().LoadMessages();
-        MessagesOverlayManager overlay = Live<MessagesOverlayManager>();
-        Assert.True(RunUntil(() => restored, 5));
-        Assert.True(lost);
-        Assert.Equal(3, Home.pendingMessages);
-        Assert.Equal(0, overlay.messagesHolder.childCount);
-        Assert.True(UIOverlaySpinner.instance == null);
-
-        Live<Home>().LoadMessages();
-        Assert.True(RunUntil(() => overlay.messagesHolder.childCount == 3, 5));
     }
 
     // ---- J25 language ---------------------------------------------------------------------

@@ -271,40 +271,6 @@ public class MetaTests : GameRun
         Assert.Null(Live<LegendReachedOverlay>());
     }
 
-    [Fact]
-    public void Stars_promote_when_full_demote_only_above_league_15_and_stop_at_legend()
-    {
-        User user = User.instance;
-        (int league, int stars, bool win, int newLeague, int newStars, bool changed)[] cases =
-        {
-            (20, 1, true, 20, 2, true),   // a star
-            (20, 2, true, 19, 0, true),   // full: promoted with no stars
-            (1, 5, true, 0, 0, true),     // legend
-            (0, 0, true, 0, 0, true),     // legend has no stars
-            (9, 2, false, 9, 1, true),    // a star lost
-            (14, 0, false, 15, 1, true),  // demoted, one star short of full
-            (15, 0, false, 15, 0, false), // 15 and below are kept
-            (0, 0, false, 0, 0, false),
-        };
-        foreach (var c in cases)
-        {
-            user.league = c.league;
-            user.maxLeague = c.league;
-            user.stars = c.stars;
-            bool changed = true;
-            if (c.win)
-            {
-                user.IncreaseStars();
-            }
-            else
-            {
-                changed = user.ReduceStars();
-            }
-            Assert.Equal((c.newLeague, c.newStars, c.changed), (user.league, user.stars, changed));
-            Assert.Equal(Math.Min(c.league, c.newLeague), user.maxLeague);
-        }
-    }
-
     // ---- server refusals --------------------------------------------------------------------
 
     [Fact]

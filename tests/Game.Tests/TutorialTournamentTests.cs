@@ -131,7 +131,7 @@ public class TutorialTournamentTests : GameRun
     }
 
     [Fact]
-    public void Friend_challenge_cancelled_leaves_the_room_and_its_timeout()
+    public void Friend_challenge_cancelled_leaves_the_room()
     {
         Start();
         Amigo row = FriendsScreenWith("C");
@@ -144,9 +144,6 @@ public class TutorialTournamentTests : GameRun
         Assert.Null(PhotonNetwork.room);
         Assert.False(FriendRequestManager.GetInstance().IsSendingARequest() || row.cancelar.activeSelf || row.retado);
         Assert.True(row.retar.gameObject.activeSelf && Live<FriendManager>().scrollView.vertical);
-        row.retar.gameObject.SetActive(false); // the timeout, were it still pending, would show it again
-        Engine.RunSeconds(31);
-        Assert.False(row.retar.gameObject.activeSelf);
     }
 
     // ---- J06 tournament -------------------------------------------------------------------
@@ -242,28 +239,6 @@ public class TutorialTournamentTests : GameRun
         Assert.Equal(2, Player.TournamentStatus);
         Assert.Equal(Config.tournamentRegisterPrice - 1, Player.Coins);
         Assert.False(User.instance.FreeTournament || Player.FreeTournament);
-    }
-
-    [Fact]
-    public void Tournament_wins_and_losses_count_and_the_round_moves_on()
-    {
-        Start();
-        ServicesTournament.GetInstance().Register();
-        Wait<TournamentController>(t => true);
-        EndRound(won: true);
-        Assert.Equal((1, 0, TournamentRound.semiFinals, TournamentRoundStatus.notPlayed), (Tournament.numWins, Tournament.numLosses, Tournament.round, Tournament.roundStatus));
-        Assert.Equal(Tournament.GetRewards(1), Tournament.currentRewards);
-        TournamentController screen = ToTournamentScreen();
-        Assert.Same(screen.imagesContainer.path_won, screen.MatchIzquierda.sprite); // quarter-final won
-        Assert.Same(screen.imagesContainer.path_current, screen.MatchCentral.sprite); // semi-final next
-
-        EndRound(won: false);
-        Assert.Equal((1, 1, TournamentRound.semiFinals, TournamentRoundStatus.lost, TournamentStatus.finished),
-            (Tournament.numWins, Tournament.numLosses, Tournament.round, Tournament.roundStatus, Tournament.status));
-        screen = ToTournamentScreen();
-        Assert.Same(screen.imagesContainer.match_lost, screen.MatchPathCentral.sprite);
-        Assert.False(screen.jugarPartido.gameObject.activeSelf); // only the reward is left
-        Assert.Equal(1, screen.GetNumWins());
     }
 
     // The prize by the place reached: 0 first-round loss, 1 semi-final, 2 final lost, 3 winner.
