@@ -40,12 +40,12 @@ public class PRINOTRATransaction
 
     public void SetFormVariables(WWWForm form)
     {
-        form.AddField("referencia", reference ?? string.Empty);
-        form.AddField("transactionId", transactionIdentifier ?? string.Empty);
-        form.AddField("productId", productIdentifier ?? string.Empty);
-        form.AddField("purchaseData", rawPurchaseData ?? string.Empty);
+        form.AddField("referencia", reference);
+        form.AddField("transactionId", transactionIdentifier);
+        form.AddField("productId", productIdentifier);
+        form.AddField("purchaseData", rawPurchaseData);
         form.AddField("idProduct", productId);
         form.AddField("price", price.ToString(CultureInfo.InvariantCulture));
-        form.AddField("currency", currencyCode ?? string.Empty);
+        form.AddField("currency", currencyCode);
     }
 }

@@ -37,7 +37,7 @@ public class PaymentsBackup
 
     public void SaveTemporalPayment(string reference)
     {
-        PlayerPrefs.SetString(TemporalKey, reference ?? string.Empty);
+        PlayerPrefs.SetString(TemporalKey, reference);
         PlayerPrefs.Save();
     }
 
@@ -47,10 +47,10 @@ public class PaymentsBackup
     /// </summary>
     public void SavePayment(BillingTransaction transaction, string reference)
     {
-        PlayerPrefs.SetString(ReferenceKey, reference ?? PlayerPrefs.GetString(TemporalKey));
-        PlayerPrefs.SetString(TransactionKey, transaction.TransactionIdentifier ?? string.Empty);
-        PlayerPrefs.SetString(ProductKey, transaction.ProductIdentifier ?? string.Empty);
-        PlayerPrefs.SetString(PurchaseDataKey, transaction.RawPurchaseData ?? string.Empty);
+        PlayerPrefs.SetString(ReferenceKey, reference == null ? PlayerPrefs.GetString(TemporalKey) : reference);
+        PlayerPrefs.SetString(TransactionKey, transaction.TransactionIdentifier);
+        PlayerPrefs.SetString(ProductKey, transaction.ProductIdentifier);
+        PlayerPrefs.SetString(PurchaseDataKey, transaction.RawPurchaseData);
         PlayerPrefs.Save();
     }
 
