@@ -190,6 +190,7 @@ public class Services : MonoBehaviour
         User.instance.Load(data);
         I18NDictionary.InitXML();
         I18NDictionary.InitServer(data["texts"]);
+        Tournament.GetRewardList().Clear(); // Config.Init adds the tournament rewards again
         Config.Init(data["config"]);
         CardRepository.Instance.Init(data["cards"]);
         User.instance.LoadCards(data);
