@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -20,11 +18,6 @@ public class CollectionController : MonoBehaviour
 
     public int currentPage = 0;
 
-    /// <summary>
-    /// The user's cards, highest rarity first, then highest level, then by name.
-    /// </summary>
-    private List<KeyValuePair<int, CardData>> localList = new List<KeyValuePair<int, CardData>>();
-
     void Awake()
     {
         instance = this;
@@ -36,7 +29,7 @@ public class CollectionController : MonoBehaviour
     }
 
     /// <summary>
-    /// Rebuilds the list and the current page, after a sale or when the screen opens.
+    /// Recounts the owned cards and refills the current page, after a sale or when the screen opens.
     /// </summary>
     public void recarga()
     {
@@ -46,12 +39,7 @@ public class CollectionController : MonoBehaviour
 
     public void BuildAndSortLocalList()
     {
-        localList = User.instance.collection
-            .OrderByDescending(kvp => kvp.Value.Rarity)
-            .ThenByDescending(kvp => kvp.Value.level)
-            .ThenBy(kvp => kvp.Value.Name)
-            .ToList();
-        ownedText.text = localList.Count + " / " + CardRepository.Instance.cards.Count;
+        ownedText.text = User.instance.collection.Count + " / " + CardRepository.Instance.cards.Count;
     }
 
     public void FillPageCurrent()

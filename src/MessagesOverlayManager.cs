@@ -127,14 +127,6 @@ public class MessagesOverlayManager : MonoBehaviour
         instance = this;
     }
 
-    void Update()
-    {
-        if (mainHolder.activeSelf && Input.GetKeyDown(KeyCode.Escape) && BackControlManager.CanProcessEscapeButton())
-        {
-            Hide();
-        }
-    }
-
     /// <summary>
     /// Opening the list counts the messages as read, so the Home badge goes.
     /// </summary>

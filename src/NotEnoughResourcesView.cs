@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Popup shown when the player cannot pay: it names the currency that is short (gems, coins or
-/// runes) and can send the player to the shop.
+/// runes).
 /// </summary>
 public class NotEnoughResourcesView : MonoBehaviour
 {
@@ -11,24 +11,15 @@ public class NotEnoughResourcesView : MonoBehaviour
 
     public GameObject mainHolder;
     public TMP_Text message;
-    public GameObject goToShopButton;
 
     void Awake()
     {
         instance = this;
     }
 
-    void Update()
-    {
-        if (mainHolder.activeSelf && Input.GetKeyDown(KeyCode.Escape) && BackControlManager.CanProcessEscapeButton())
-        {
-            Hide();
-        }
-    }
-
     /// <summary>
-    /// gems: gems are short, otherwise coins; runes overrides both. showShopButton offers the way to
-    /// the shop.
+    /// gems: gems are short, otherwise coins; runes overrides both. The view has no shop button, so
+    /// showShopButton changes nothing.
     /// </summary>
     public void Init(bool gems, bool showShopButton, bool runes)
     {
@@ -45,7 +36,6 @@ public class NotEnoughResourcesView : MonoBehaviour
             message.text = I18NDictionary.Get("error", "error_not_enough_coins", "Coins insuficientes");
         }
 
-        goToShopButton.SetActive(showShopButton);
         BackControlManager.SetPopupActive(true);
         mainHolder.SetActive(true);
     }
@@ -54,11 +44,5 @@ public class NotEnoughResourcesView : MonoBehaviour
     {
         mainHolder.SetActive(false);
         BackControlManager.SetPopupActive(false);
-    }
-
-    public void GoToShop()
-    {
-        Hide();
-        TabBarManager.instance.ChangeScreen((int)Section.Shop);
     }
 }

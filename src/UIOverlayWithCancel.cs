@@ -10,7 +10,6 @@ using UnityEngine.UI;
 /// </summary>
 public class UIOverlayWithCancel : UIOverlayFTB
 {
-    public Button btnCancel;
     public TMP_Text acceptText;
     public TMP_Text cancelText;
 

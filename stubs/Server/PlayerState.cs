@@ -24,7 +24,7 @@ namespace Server
         public string DeviceId, Session, Name, Language = "en", DeviceToken = "";
         public int Coins = 2000, Gems = 100, Runes = 20, League = 20, MaxLeague = 20, Stars;
         public int PendingPacks = 1, PendingPacksPremium, MatchesPlayed, MatchesWon, PacksOpened;
-        public bool TutorialDone, Payer, FreeTournament = true;
+        public bool TutorialDone, FreeTournament = true;
         public JsonObject Offer; // the shop offer the login hands out (none unless set)
         public readonly Dictionary<int, OwnedCard> Cards = new Dictionary<int, OwnedCard>();
         public readonly List<int>[] LineUps = { new List<int>(), new List<int>(), new List<int>() };
@@ -132,11 +132,6 @@ namespace Server
         public JsonArray CollectionJson()
         {
             return new JsonArray(Cards.Values.Select(c => (JsonNode)CardJson(c)).ToArray());
-        }
-
-        public JsonArray LineUpJson(int n)
-        {
-            return new JsonArray(LineUps[n - 1].Where(Cards.ContainsKey).Select(id => (JsonNode)CardJson(Cards[id])).ToArray());
         }
 
         public JsonArray MissionsJson()

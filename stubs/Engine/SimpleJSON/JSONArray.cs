@@ -52,11 +52,6 @@ namespace SimpleJSON
             m_List.Add(aItem);
         }
 
-        public IEnumerator<JSONNode> GetEnumerator()
-        {
-            return ((IEnumerable<JSONNode>)m_List.ToArray()).GetEnumerator();
-        }
-
         internal override void Write(StringBuilder sb)
         {
             sb.Append('[');

@@ -67,16 +67,6 @@ namespace SimpleJSON
             m_Dict[aKey] = aItem;
         }
 
-        public override JSONNode Remove(string aKey)
-        {
-            JSONNode node;
-            if (!m_Dict.Remove(aKey, out node))
-            {
-                return null;
-            }
-            return node;
-        }
-
         internal override void Write(StringBuilder sb)
         {
             sb.Append('{');

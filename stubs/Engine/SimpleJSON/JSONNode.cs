@@ -50,11 +50,6 @@ namespace SimpleJSON
             Add("", aItem);
         }
 
-        public virtual JSONNode Remove(string aKey)
-        {
-            return null;
-        }
-
         public virtual int AsInt
         {
             get
@@ -100,11 +95,6 @@ namespace SimpleJSON
         public JSONArray AsArray
         {
             get { return this as JSONArray; }
-        }
-
-        public JSONClass AsObject
-        {
-            get { return this as JSONClass; }
         }
 
         internal virtual void Write(StringBuilder sb)

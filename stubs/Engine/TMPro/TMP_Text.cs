@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro's TMP_Text: holds its text, size and colour (nothing is drawn).
+// Stand-in for TextMeshPro's TMP_Text: holds its text and colour (nothing is drawn).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,18 +7,6 @@ namespace TMPro
     public class TMP_Text : MaskableGraphic
     {
         public string text { get; set; } = "";
-        public float fontSize { get; set; } = 36f;
-
-        public float alpha
-        {
-            get { return color.a; }
-            set
-            {
-                Color c = color;
-                c.a = value;
-                color = c;
-            }
-        }
 
         public void SetText(string sourceText)
         {

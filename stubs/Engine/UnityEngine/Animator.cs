@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         private readonly HashSet<string> triggers = new HashSet<string>();
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
@@ -18,11 +17,7 @@ namespace UnityEngine
         public int playedStateHash { get; private set; }
 
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
         public void SetInteger(string name, int value) { ints[name] = value; }
-        public int GetInteger(string name) { int v; return ints.TryGetValue(name, out v) ? v : 0; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { float v; return floats.TryGetValue(name, out v) ? v : 0f; }
         public void SetTrigger(string name) { triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
 
@@ -53,7 +48,6 @@ namespace UnityEngine
         {
             bools.Clear();
             ints.Clear();
-            floats.Clear();
             triggers.Clear();
         }
     }

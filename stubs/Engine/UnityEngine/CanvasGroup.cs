@@ -1,10 +1,8 @@
-// Stand-in for UnityEngine's CanvasGroup: holds alpha and whether its UI takes input.
+// Stand-in for UnityEngine's CanvasGroup: holds its alpha.
 namespace UnityEngine
 {
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }

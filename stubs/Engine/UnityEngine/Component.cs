@@ -30,12 +30,6 @@ namespace UnityEngine
             set { attachedGameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return attachedGameObject.tag; }
-            set { attachedGameObject.tag = value; }
-        }
-
         public T GetComponent<T>()
         {
             return (T)(object)attachedGameObject.GetComponent(typeof(T), false);

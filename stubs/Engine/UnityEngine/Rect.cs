@@ -17,6 +17,5 @@ namespace UnityEngine
         }
 
         public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-        public Vector2 size { get { return new Vector2(width, height); } }
     }
 }

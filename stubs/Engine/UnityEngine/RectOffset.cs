@@ -1,12 +1,9 @@
-// Stand-in for UnityEngine's RectOffset: left, right, top and bottom paddings.
+// Stand-in for UnityEngine's RectOffset: its left padding (the one the game reads).
 namespace UnityEngine
 {
     [System.Serializable]
     public class RectOffset
     {
         public int left;
-        public int right;
-        public int top;
-        public int bottom;
     }
 }

@@ -6,8 +6,6 @@ namespace UnityEngine
         private Material[] shared = { new Material() };
         private bool instanced;
 
-        public bool enabled { get; set; } = true;
-
         public Material[] sharedMaterials
         {
             get { return (Material[])shared.Clone(); }
@@ -53,20 +51,6 @@ namespace UnityEngine
             set
             {
                 shared = (Material[])value.Clone();
-                instanced = true;
-            }
-        }
-
-        public Material material
-        {
-            get
-            {
-                Material[] all = materials;
-                return all.Length > 0 ? all[0] : null;
-            }
-            set
-            {
-                sharedMaterial = value;
                 instanced = true;
             }
         }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's TextAsset: a file under Resources/ as text and bytes.
+// Stand-in for UnityEngine's TextAsset: a file under Resources/ as text.
 using System.Text;
 
 namespace UnityEngine
@@ -23,11 +23,6 @@ namespace UnityEngine
                 string s = Encoding.UTF8.GetString(data);
                 return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
             }
-        }
-
-        public byte[] bytes
-        {
-            get { return data; }
         }
     }
 }

@@ -18,19 +18,9 @@ namespace UnityEngine
             get { return Engine.FrameTime * scale; }
         }
 
-        public static float unscaledDeltaTime
-        {
-            get { return Engine.FrameTime; }
-        }
-
         public static float time
         {
             get { return (float)timeD; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)unscaledD; }
         }
 
         public static float realtimeSinceStartup

@@ -46,15 +46,6 @@ namespace UnityEngine
             request.Wait();
         }
 
-        public bool isDone
-        {
-            get
-            {
-                Wait();
-                return true;
-            }
-        }
-
         public string error
         {
             get

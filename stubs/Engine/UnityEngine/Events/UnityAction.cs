@@ -1,11 +1,7 @@
-// Stand-in for UnityEngine.Events' UnityAction delegates (0 to 3 arguments).
+// Stand-in for UnityEngine.Events' UnityAction delegates (none and two arguments).
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 }

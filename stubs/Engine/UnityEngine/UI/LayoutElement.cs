@@ -7,6 +7,5 @@ namespace UnityEngine.UI
     {
         public bool ignoreLayout { get; set; }
         public float preferredHeight { get; set; } = -1f;
-        public float preferredWidth { get; set; } = -1f;
     }
 }
