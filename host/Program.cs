@@ -85,8 +85,11 @@ public static class Program
             case "drag":
                 Drag(int.Parse(w[1]), int.Parse(w[2]), int.Parse(w[3]));
                 break;
+            case "rival":
+                Rival(w.Skip(1).Select(int.Parse).ToArray());
+                break;
             default:
-                Console.WriteLine("[host] commands: tap Class.Method [args] | drag SLOT ROW COLUMN | key NAME | wait SECONDS | quit");
+                Console.WriteLine("[host] commands: tap Class.Method [args] | tap BUTTON | drag SLOT ROW COLUMN | rival [CARD LEVEL ROW COLUMN] | key NAME | wait SECONDS | quit");
                 break;
         }
     }
@@ -95,6 +98,11 @@ public static class Program
     static void Tap(string target, string[] args)
     {
         int dot = target.LastIndexOf('.');
+        if (dot < 0)
+        {
+            Click(target);
+            return;
+        }
         string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
         Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == typeName || t.FullName == typeName);
         if (type == null)
@@ -144,7 +152,57 @@ public static class Program
         card.BeginDrag();
         BoardManager.instance.SetSelectedCell(cell, card.card.getCardData());
         card.PointerUp();
-        Console.WriteLine("[host] drag " + slot + " to " + row + "," + column + (cell.getPlayerToken() != before ? ": played" : ": refused"));
+        Console.WriteLine("[host] drag " + slot + " to " + row + "," + column + (cell.getPlayerToken() != before ? ": played " + Token(cell) : ": refused"));
+    }
+
+    // The button of that name is clicked: the event system selects it and its onClick runs.
+    static void Click(string name)
+    {
+        GameObject go = GameObject.Find(name);
+        UnityEngine.UI.Button button = go == null ? null : go.GetComponent<UnityEngine.UI.Button>();
+        if (button == null || !button.interactable)
+        {
+            Console.WriteLine("[host] no live button " + name);
+            return;
+        }
+        UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(go);
+        button.onClick.Invoke();
+        Console.WriteLine("[host] " + name + " clicked");
+    }
+
+    // Without arguments a rival joins the room this device waits in; with them the rival plays that
+    // card at that level on a cell, sent as the game sends its own play (the catalogue record and "nivel").
+    static void Rival(int[] a)
+    {
+        if (a.Length == 0)
+        {
+            Console.WriteLine("[host] rival " + (PhotonNetwork.RivalJoins() ? "joins the room" : "cannot join: no room waiting"));
+            return;
+        }
+        SimpleJSON.JSONNode data = SimpleJSON.JSON.Parse(CardRepository.Instance.cards[a[0]].rawData.ToString());
+        data["nivel"] = a[1].ToString();
+        data["skill"] = "0";
+        var play = new ExitGames.Client.Photon.Hashtable();
+        play[(byte)1] = a[0];
+        play[(byte)2] = a[2];
+        play[(byte)3] = a[3];
+        play[(byte)4] = data.ToString();
+        if (!PhotonNetwork.RaiseEventAsRival(NetworkManager.EvTileClick, play))
+        {
+            Console.WriteLine("[host] no rival in a room");
+            return;
+        }
+        Engine.Step();
+        Cell cell = BoardManager.instance.GetCell(a[2], a[3]);
+        Console.WriteLine("[host] rival plays " + a[0] + " to " + a[2] + "," + a[3] + ": " + Token(cell) + ", score " + GameManager.instance.userPlayer.score + "-" + GameManager.instance.remotePlayer.score);
+    }
+
+    // The token on a cell: its card, owner and sides (top, right, bottom, left) with the cell's bonus.
+    static string Token(Cell cell)
+    {
+        PlayerToken t = cell.getPlayerToken();
+        return t == null ? "empty" : t.getData().Id + (t.owner == GameManager.instance.userPlayer ? " (user) " : " (rival) ")
+            + t.getTopAttack() + "/" + t.getRightAttack() + "/" + t.getBottomAttack() + "/" + t.getLeftAttack();
     }
 
     // A plain class's single instance: its static instance/Instance member or GetInstance().

@@ -162,7 +162,23 @@ public static class SceneSetup
         vs.gameObject.SetActive(false);
         CardArt();
         Fill(Built<FindRivalController>(), 4);
-        Fill(Built<EmojiMenuController>(), 5);
+        Built<NetworkUIManager>().cancelLookingForOpponentButton = Built<FindRivalController>().cancelBtn = Make("cancelBtn", finder.transform); // one button, which the finder hides
+        EmojiMenuController emojis = Built<EmojiMenuController>();
+        Fill(emojis, 5);
+        emojis.EmojiMenu = Make("EmojiMenu", emojis.transform);
+        emojis.SentEmojisParent = Make("SentEmojisParent", emojis.transform);
+        emojis.SentText = Make("SentText", emojis.transform);
+        foreach (GameObject hidden in new[] { emojis.EmojiMenu, emojis.SentEmojisParent, emojis.SentText })
+        {
+            hidden.SetActive(false); // the menu opens on ShowMenu while no sent message shows
+        }
+        for (int i = 1; i <= (int)EmojiMenuController.Emojis.TEXT_ADIOS; i++)
+        {
+            // the menu's buttons, one per message; each sends what it holds when clicked
+            GameObject button = Make(((EmojiMenuController.Emojis)i).ToString(), emojis.EmojiMenu.transform, typeof(UnityEngine.UI.Button), typeof(EmojiButton));
+            button.GetComponent<EmojiButton>().emoji = (EmojiMenuController.Emojis)i;
+            button.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(emojis.SendEmoji);
+        }
         Fill(Built<LightManager>(), 4);
         foreach (string screen in new[] { "FinalScreenNormal", "FinalScreenWin" })
         {

@@ -241,6 +241,7 @@ public class Services : MonoBehaviour
         User.instance.Load(response["Users"]);
         User.instance.tutorialFinished |= tutorialFinished;
         User.instance.LoadCards(response["Users"]);
+        User.instance.ChangeValuesIfBotCard(); // the cards were copied from the catalogue the tutorial's bot rerolled
     }
 
     public void logout()

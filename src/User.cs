@@ -413,6 +413,8 @@ public class User
             }
             CardData fresh = new CardData();
             fresh.CopyValues(repository.cards[card.Id]);
+            // the catalogue's record keeps the edges as loaded, whatever the reroll did to the entry
+            fresh.SetAttackValues(fresh.rawData["top"].AsInt, fresh.rawData["bottom"].AsInt, fresh.rawData["left"].AsInt, fresh.rawData["right"].AsInt);
             fresh.level = card.level;
             fresh.SetPowerValuesFromLevel();
             card.SetAttackValues(fresh.Top, fresh.Bottom, fresh.Left, fresh.Right);

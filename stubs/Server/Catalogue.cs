@@ -67,7 +67,7 @@ namespace Server
                     ["top"] = c.Top, ["bottom"] = c.Bottom, ["left"] = c.Left, ["right"] = c.Right,
                     ["tutorial_bot"] = c.TutorialBot ? 1 : 0, ["image_server"] = 0, ["position"] = 1 + c.Id % 4,
                     ["shiny"] = 0, ["nickname"] = c.Name.Split(' ')[0], ["description"] = "A made-up warrior of tribe " + c.Team + ".",
-                    ["skill"] = 0, ["status"] = 0, ["level_start"] = 1, ["level"] = 1,
+                    ["skill"] = 0, ["status"] = 0, ["level_start"] = 1,
                 });
             }
             return a;

@@ -87,6 +87,7 @@ namespace Server
                 if (won)
                 {
                     p.MatchesWon++;
+                    p.Gems++; // the gem the reply gives for a win
                     p.CountMission(2, 1);
                     if (p.League > 0 && p.Stars < Full(p.League))
                     {

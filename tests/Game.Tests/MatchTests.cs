@@ -17,9 +17,17 @@ public class MatchTests : GameRun
     static BoardManager Board => BoardManager.instance;
 
     // Opens a ranked match from Home and runs until play begins; without bonus the cells are neutral.
-    void StartMatch(bool bonus = false)
+    // afterTutorial: the device is new and leaves the tutorial first, whose bot rerolls the catalogue's
+    // starting commons before the collection is reloaded.
+    void StartMatch(bool bonus = false, bool afterTutorial = false)
     {
-        Start();
+        Start(!afterTutorial);
+        if (afterTutorial)
+        {
+            var before = User.instance.collection;
+            Live<TutorialGameManager>().RestartGame();
+            Assert.True(RunUntil(() => User.instance.collection != before && SceneManager.GetActiveScene().name == "Home", 30), "reloaded at home");
+        }
         Live<Home>().LoadGame();
         Assert.True(RunUntil(() => Gm != null && Gm.gameStarted, 90), "match started");
         if (!bonus)
@@ -34,8 +42,7 @@ public class MatchTests : GameRun
         Start();
         Live<Home>().LoadGame();
         Assert.True(RunUntil(() => PhotonNetwork.inRoom, 30), "room");
-        PhotonNetwork.room.playerCount = 2;
-        NetworkManager.instance.OnPhotonPlayerConnected(new PhotonPlayer());
+        Assert.True(PhotonNetwork.RivalJoins());
         Assert.True(RunUntil(() => Gm.gameStarted, 60), "match started");
         Assert.False(Gm.remotePlayer.playAsBot);
         Board.celdasReglasEspeciales.DeleteAllBonus();
@@ -98,15 +105,19 @@ public class MatchTests : GameRun
     [Fact]
     public void J02_ranked_match_against_the_bot_is_played_out_stored_and_rewarded()
     {
-        StartMatch(bonus: true);
+        StartMatch(bonus: true, afterTutorial: true);
         Assert.True(Gm.remotePlayer.playAsBot);
-        int played = Player.MatchesPlayed, coins = User.instance.coins, stars = User.instance.stars;
+        int played = Player.MatchesPlayed, coins = User.instance.coins, stars = User.instance.stars, gems = User.instance.gems;
         while (!Gm.gameEnded)
         {
             Assert.True(RunUntil(() => Gm.gameEnded || GameManager.turn > 0 && !Board.clearingBoard, 60), "user's turn");
             if (!Gm.gameEnded)
             {
-                Assert.True(Board.PlayCard(UserTurn(), Board.GetFirstEmptyCell()));
+                CardUI card = UserTurn();
+                CardData d = card.getCardData();
+                Server.CardDef c = Server.Catalogue.Card(d.Id); // a starting card at level 1 plays at the catalogue's values
+                Assert.Equal((c.Top, c.Right, c.Bottom, c.Left), (d.Top, d.Right, d.Bottom, d.Left));
+                Assert.True(Board.PlayCard(card, Board.GetFirstEmptyCell()));
             }
         }
         Assert.True(Board.IsBoardFull());
@@ -116,9 +127,10 @@ public class MatchTests : GameRun
         int bonus = user > rival ? Config.coinsWin : user == rival ? Config.coinsDraw : 0;
         Assert.Equal(coins + user * Config.coinsFlip + bonus, User.instance.coins);
         Assert.Equal(user > rival ? stars + 1 : stars, User.instance.stars); // league 20 loses no star
+        Assert.Equal(user > rival ? gems + 1 : gems, User.instance.gems);
         Assert.Equal(0, Gm.userPlayer.afkPlayCounter);
         int first = Gm.cartasJugadas[0]; // the server keeps what the screen gave
-        Assert.Equal((User.instance.coins, User.instance.stars, User.instance.GetCard(first).counter), (Player.Coins, Player.Stars, Player.Cards[first].Quantity));
+        Assert.Equal((User.instance.coins, User.instance.stars, User.instance.gems, User.instance.GetCard(first).counter), (Player.Coins, Player.Stars, Player.Gems, Player.Cards[first].Quantity));
     }
 
     // ---- J03 a rival's play over the network -------------------------------------------------
@@ -132,16 +144,19 @@ public class MatchTests : GameRun
         Cell next = Board.getNeighbours(target)[0];
         PlayerToken mine = Place(next.row, next.column, Gm.userPlayer, Card(0, 0, 0, 0));
         Hashtable play = new Hashtable();
-        play[(byte)1] = 1101;
+        play[(byte)1] = 1103;
         play[(byte)2] = target.row;
         play[(byte)3] = target.column;
-        JSONNode sent = JSON.Parse(CardRepository.Instance.GetCardData(1101).rawData.ToString()); // as the rival's client sends it
-        sent["nivel"] = "1";
+        JSONNode sent = JSON.Parse(CardRepository.Instance.GetCardData(1103).rawData.ToString()); // as the rival's client sends its card
+        sent["nivel"] = "3";
         sent["skill"] = "0";
         play[(byte)4] = sent.ToString();
-        PhotonNetwork.OnEventCall(NetworkManager.EvTileClick, play, 2);
-        Assert.Equal(1101, target.getPlayerToken().getData().Id);
-        Assert.Same(Gm.remotePlayer, target.getPlayerToken().owner);
+        Assert.True(PhotonNetwork.RaiseEventAsRival(NetworkManager.EvTileClick, play));
+        Engine.Step();
+        PlayerToken played = target.getPlayerToken();
+        Assert.Equal(1103, played.getData().Id);
+        Assert.Equal((3, 3, 4, 6), (played.getTopAttack(), played.getRightAttack(), played.getBottomAttack(), played.getLeftAttack())); // the catalogue's 3/3/3/5 raised once for level 3
+        Assert.Same(Gm.remotePlayer, played.owner);
         Assert.Same(Gm.remotePlayer, mine.owner);
         Assert.Equal(1, Gm.remotePlayer.score);
         Assert.True(RunUntil(() => GameManager.turn > 0, 15), "the user's turn follows");
@@ -232,7 +247,9 @@ public class MatchTests : GameRun
         Player.Stars = 1;
         StartMatch();
         int played = Player.MatchesPlayed;
-        OptionsManager.instance.OpenOptionsPanel();
+        Input.PressKey(KeyCode.Escape); // Back opens the options
+        Engine.Step();
+        Assert.True(OptionsManager.instance.optionsPanel.activeSelf);
         OptionsManager.instance.QuitGame();
         Assert.True(Gm.gameEnded && Gm.playerHasLeft());
         Assert.True(RunUntil(() => Player.MatchesPlayed > played && Live<FinalScreenNormal>() != null, 15), "loss stored");
@@ -273,10 +290,9 @@ public class MatchTests : GameRun
         EmojiMenuController emoji = EmojiMenuController.instance;
         emoji.ShowMenu();
         Assert.True(emoji.EmojiMenu.activeSelf);
-        GameObject button = new GameObject("Angry");
-        button.AddComponent<EmojiButton>().emoji = EmojiMenuController.Emojis.EMOJI_ANGRY;
+        GameObject button = GameObject.Find("EMOJI_ANGRY"); // a click selects the button and runs its onClick
         EventSystem.current.SetSelectedGameObject(button);
-        emoji.SendEmoji();
+        button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
         Assert.False(emoji.EmojiMenu.activeSelf);
         Assert.True(emoji.SentEmojis[0].activeSelf);
         Assert.False(emoji.unaVezPorPartido);

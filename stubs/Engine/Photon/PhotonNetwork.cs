@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic's PhotonNetwork: a local stand-in of the multiplayer service; callbacks arrive as messages on SendMonoMessageTargets a frame later; random joins fail, created rooms stay with one player, events reach nobody, friends are offline.
+// Stand-in for Photon PUN classic's PhotonNetwork: a local stand-in of the multiplayer service; callbacks arrive as messages on SendMonoMessageTargets a frame later; random joins fail, created rooms stay with one player until RivalJoins, whose events RaiseEventAsRival delivers; ours reach nobody; friends are offline.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -217,6 +217,35 @@ public static class PhotonNetwork
     public static bool RaiseEvent(byte eventCode, object eventContent, bool sendReliable, RaiseEventOptions options)
     {
         return inRoom && eventCode < 200;
+    }
+
+    // A rival enters the room this client waits in (the host's "rival" command, or a test).
+    public static bool RivalJoins()
+    {
+        if (room == null || room.playerCount > 1)
+        {
+            return false;
+        }
+        room.playerCount = 2;
+        Enqueue(() => Send("OnPhotonPlayerConnected", new PhotonPlayer { ID = 2 }));
+        return true;
+    }
+
+    // The rival in the room raises an event; it reaches this client's OnEventCall a frame later.
+    public static bool RaiseEventAsRival(byte eventCode, object eventContent)
+    {
+        if (room == null || room.playerCount < 2)
+        {
+            return false;
+        }
+        Enqueue(() =>
+        {
+            if (OnEventCall != null)
+            {
+                OnEventCall(eventCode, eventContent, 2);
+            }
+        });
+        return true;
     }
 
     public static void Disconnect()
