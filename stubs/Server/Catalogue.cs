@@ -16,7 +16,7 @@ namespace Server
     {
         public static readonly List<CardDef> Cards = new List<CardDef>();
         public static readonly int[] SellPrice = { 0, 10, 25, 60, 150, 400, 1000 };
-        public const int PackPrice = 500, PremiumPackPrice = 1500, TournamentPrice = 1000;
+        public const int PackPrice = 500, PremiumPackPrice = 1500, TournamentPrice = 1000, TutorialReward = 50;
 
         static readonly string[][] Names =
         {
@@ -96,7 +96,7 @@ namespace Server
                 ["config_match_making_division"] = "2", ["config_videos_prob"] = "1", ["config_account_allow_display"] = "1",
                 ["config_max_days_without_rate"] = "7", ["config_caras_bundle_version"] = "1",
                 ["config_tournament_price"] = TournamentPrice.ToString(), ["config_tournament_minLeague"] = "20",
-                ["are_daily_rewards_open"] = true, ["over_time_active"] = true, ["config_tutorial_reward"] = 50,
+                ["are_daily_rewards_open"] = true, ["over_time_active"] = true, ["config_tutorial_reward"] = TutorialReward,
                 ["config_tutorial_active"] = "1", ["configuracion_warrior_levels"] = levels,
                 ["config_tournament_rewards"] = TournamentRewards(), ["config_bot_hand_arena"] = new JsonArray(5, 5, 5, 6, 7, 7, 8, 8, 9, 10, 10, 10),
                 ["config_special_rules"] = new JsonObject
@@ -106,14 +106,18 @@ namespace Server
                     ["block_match"] = new JsonObject { ["affected_cells_max"] = 2 },
                 },
                 ["config_tutoriales"] = new JsonArray(Tut(1), Tut(2), Tut(3)),
-                ["config_tournament_type_rewards_1"] = 1, ["config_tournament_rewards_1"] = 500,
-                ["config_tournament_type_rewards_2"] = 2, ["config_tournament_rewards_2"] = 20,
-                ["config_tournament_type_rewards_3"] = 3, ["config_tournament_rewards_3"] = 5,
                 ["config_localPushes_general"] = "1",
             };
             for (int i = 1; i <= 6; i++)
             {
                 c["config_sell_card" + i] = SellPrice[i];
+            }
+            // the sign-up popup's prize for 1, 2 and 3 wins: the first item of the tier that Tournament/getReward pays
+            for (int i = 1; i <= 3; i++)
+            {
+                var first = TournamentRewards()[i]["reward"][0];
+                c["config_tournament_type_rewards_" + i] = (int)first["type"];
+                c["config_tournament_rewards_" + i] = (int)first["quantity"];
             }
             for (int i = 1; i <= 16; i++)
             {
@@ -239,7 +243,15 @@ namespace Server
 
         public static readonly string[] AchievementTitles = { "Finish the tutorial", "Play 3 matches", "Win 5 matches", "Open a pack" };
         public static readonly int[] AchievementGoals = { 1, 3, 5, 1 };
+        // Mission types as the client counts them (DailyRewardsManager.ProgressMission): 1 a won match, 3 a won
+        // tournament match, 9 flips; and their goals.
+        public static readonly int[] MissionTypes = { 1, 3, 9 };
         public static readonly int[] MissionGoals = { 1, 2, 10 };
+
+        public static int MissionGoal(int type)
+        {
+            return MissionGoals[System.Array.IndexOf(MissionTypes, type)];
+        }
 
         // The texts in the player's language: Spanish ("es") replaces the lines it has, the rest stays English.
         public static JsonObject Texts(string language)
@@ -271,8 +283,8 @@ namespace Server
             "coin_confirmation|earn_coins|coins?", "coin_confirmation|earn_extra_coins|extra coins.", "coin_confirmation|you_will_also_get|You will also get",
             "collection|completed|Completed", "collection|reward|Reward",
             "daily_rewards|daily_rewards_special_title|SPECIAL MISSION", "daily_rewards|mision_especial|Special mission",
-            "daily_rewards|mision|Mission", "daily_rewards|misiones_header|MISSIONS", "daily_rewards|daily_rewards_mission_title_1|Play a match",
-            "daily_rewards|daily_rewards_mission_title_2|Win matches", "daily_rewards|daily_rewards_mission_title_3|Flip cards",
+            "daily_rewards|mision|Mission", "daily_rewards|misiones_header|MISSIONS", "daily_rewards|daily_rewards_mission_title_1|Win a match",
+            "daily_rewards|daily_rewards_mission_title_3|Win tournament matches", "daily_rewards|daily_rewards_mission_title_9|Flip cards",
             "error|error_connection_lost|Connection lost.", "error|error_not_enough_coins|Not enough coins",
             "error|error_not_enough_gems|Not enough gems", "error|error_not_enough_runes|Not enough runes", "error|error_opponent_disconnected|Opponent disconnected.",
             "friends|en_partida|Playing", "friends|game_defeat|YOU LOSE", "friends|game_draw|DRAW", "friends|game_victory|VICTORY!", "friends|friend_online|Online",

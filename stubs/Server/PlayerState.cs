@@ -35,14 +35,15 @@ namespace Server
         public readonly HashSet<int> FirstPullUsed = new HashSet<int>();
         public readonly int[] AchievementStatus = new int[Catalogue.AchievementTitles.Length];
         public readonly int[] MissionProgress = new int[3];
-        public readonly int[] MissionType = { 1, 2, 3 };
+        public readonly int[] MissionType = (int[])Catalogue.MissionTypes.Clone();
         public readonly bool[] MissionCollected = new bool[3];
         public bool FinalRewardCollected;
         // The league of an ended season whose prize is still to collect (-1 none), the start-of-season
-        // gift ("2=1000": type=amount;...) still to show, and the day (unix days) of the last login.
+        // gift ("2=1000": type=amount;...) still to show, the day (unix days) of the last login, and the
+        // end (unix seconds) of the season of the last login (0 before the first).
         public int SeasonPrize = -1;
         public string SeasonReward = "0";
-        public long LastLoginDay = -1;
+        public long LastLoginDay = -1, SeasonEnd;
         public int TournamentStatus, TournamentWins, TournamentLosses, TournamentRoundStatus;
         public readonly List<int> TournamentLineUp = new List<int>();
         public readonly Dictionary<int, DateTime> SkillCooldowns = new Dictionary<int, DateTime>();
@@ -66,7 +67,6 @@ namespace Server
             }
             LineUps[1].AddRange(LineUps[0]);
             LineUps[2].AddRange(LineUps[0]);
-            MissionProgress[0] = 1;
         }
 
         public int Price(int rarity)
@@ -144,7 +144,7 @@ namespace Server
             var a = new JsonArray();
             for (int i = 0; i < 3; i++)
             {
-                int goal = Catalogue.MissionGoals[MissionType[i] - 1];
+                int goal = Catalogue.MissionGoal(MissionType[i]);
                 a.Add(new JsonObject
                 {
                     ["id"] = i + 1, ["level"] = 1, ["type"] = MissionType[i], ["quantity_required"] = goal,

@@ -116,14 +116,14 @@ namespace Server
                 {
                     return Status(3, "unknown mission");
                 }
-                p.MissionType[i] = p.MissionType[i] % 3 + 1;
+                p.MissionType[i] = Catalogue.MissionTypes[(Array.IndexOf(Catalogue.MissionTypes, p.MissionType[i]) + 1) % 3];
                 p.MissionProgress[i] = 0;
                 return p.MissionsData();
             });
             On("DailyRewards/getMissionReward", (p, f) =>
             {
                 int i = Int(f, "id_mission") - 1;
-                if (i < 0 || i > 2 || p.MissionCollected[i] || p.MissionProgress[i] < Catalogue.MissionGoals[p.MissionType[i] - 1])
+                if (i < 0 || i > 2 || p.MissionCollected[i] || p.MissionProgress[i] < Catalogue.MissionGoal(p.MissionType[i]))
                 {
                     return Status(3, "mission not complete");
                 }

@@ -10,29 +10,37 @@ namespace Server
     {
         int keys;
 
+        // One season schedule while the server runs: seasons follow each other from its start, each of the
+        // setting GAME_SEASON_SECONDS (14 days when unset).
+        readonly long seasonsFrom = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        readonly long seasonSeconds = long.TryParse(Environment.GetEnvironmentVariable("GAME_SEASON_SECONDS"), out long s) && s > 0 ? s : 14 * 86400;
+
         void AddTypedRoutes()
         {
             On("Users/login", (p, f) =>
             {
                 p.Language = Field(f, "language", p.Language);
                 var bonus = DailyBonus(p);
+                CloseSeason(p);
+                // the start-of-season gift ("1=gems;2=coins;3=runes") is shown once and credited whole; its coins
+                // after the reply is made, as the client adds them itself when the gift is opened
+                int Gift(string type) => p.SeasonReward.Split(';').Where(g => g.StartsWith(type + "=")).Sum(g => int.Parse(g.Substring(2)));
+                p.Gems += Gift("1");
+                p.Runes += Gift("3");
                 var users = Login(p);
                 users["daily_bonus_coins"] = bonus;
                 users["season_prize"] = p.SeasonPrize >= 0 ? p.SeasonPrize : null;
-                // the start-of-season gift is shown once; the client adds its coins itself when it is opened
-                foreach (string gift in p.SeasonReward.Split(';'))
-                {
-                    if (gift.StartsWith("2="))
-                    {
-                        p.Coins += int.Parse(gift.Substring(2));
-                    }
-                }
+                p.Coins += Gift("2");
                 p.SeasonReward = "0";
                 return Ok(new JsonObject { ["Users"] = users });
             });
             On("Users/reload", (p, f) =>
             {
-                p.TutorialDone |= Int(f, "tutorialDone") == 1;
+                if (Int(f, "tutorialDone") == 1 && !p.TutorialDone)
+                {
+                    p.TutorialDone = true;
+                    p.Gems += Catalogue.TutorialReward; // what the tutorial's end screen shows
+                }
                 return Ok(new JsonObject { ["Users"] = Login(p) });
             });
             On("Users/logout", (p, f) => Ok(new JsonObject()));
@@ -72,8 +80,7 @@ namespace Server
                 int local = Int(f, "local_score"), away = Int(f, "away_score");
                 bool left = Int(f, "abandonado") > 0, won = local > away && !left, lost = local < away || left;
                 p.MatchesPlayed++;
-                p.CountMission(1, 1);
-                p.CountMission(3, local);
+                p.CountMission(9, left ? 0 : local);
                 p.Coins += local * 2 + (won ? 20 : lost ? 0 : 10);
                 // as the client's final screen: exp to the first six played cards unless lost, stars and league as User.IncreaseStars/ReduceStars
                 foreach (string id in lost ? new string[0] : Field(f, "cards_played", "").Split(',', StringSplitOptions.RemoveEmptyEntries).Take(6))
@@ -87,7 +94,7 @@ namespace Server
                 if (won)
                 {
                     p.MatchesWon++;
-                    p.CountMission(2, 1);
+                    p.CountMission(1, 1);
                     if (p.League > 0 && p.Stars < Full(p.League))
                     {
                         p.Stars++;
@@ -208,9 +215,13 @@ namespace Server
                 bool left = Int(f, "abandonado") > 0, won = local > away && !left, lost = local < away || left;
                 p.Coins += local * 2 + (won ? 20 : lost ? 0 : 10); // as the client's final screen, as in Matches/storeResult
                 p.TournamentRoundStatus = won ? (p.TournamentWins >= 2 ? 2 : 0) : 1; // a won round moves on to the next, not yet played
+                p.CountMission(9, left ? 0 : local);
                 if (won)
                 {
                     p.TournamentWins++;
+                    p.Gems++; // the round's gem, as the reply gives the client
+                    p.CountMission(1, 1);
+                    p.CountMission(3, 1);
                 }
                 else
                 {
@@ -229,13 +240,41 @@ namespace Server
                     return Status(3, "tournament not finished");
                 }
                 var tier = Catalogue.TournamentRewards().Last(t => int.Parse((string)t["from"]) <= p.TournamentWins);
-                var reward = tier["reward"][0].DeepClone();
-                p.Give(reward);
+                foreach (var item in tier["reward"].AsArray())
+                {
+                    p.Give(item);
+                }
+                var reward = tier["reward"][0].DeepClone(); // the client shows the tier's first item and takes the balances
                 p.TournamentStatus = 0;
                 var node = p.TournamentJson();
                 node["reward"] = reward;
                 return Ok(new JsonObject { ["Tournament"] = node, ["coins"] = p.Coins, ["gems"] = p.Gems, ["runes"] = p.Runes });
             });
+        }
+
+        long SeasonEnd(long now)
+        {
+            return seasonsFrom + ((now - seasonsFrom) / seasonSeconds + 1) * seasonSeconds;
+        }
+
+        // A season that ended since the player's last login closes for the player as the client expects: the
+        // prize for the league reached, a start-of-season gift by that league, and a new season's stars (from
+        // the legend league back to league 1, as SeasonRewardCtrl.ComenzarTemporada sets league and maxLeague there).
+        void CloseSeason(PlayerState p)
+        {
+            long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            if (p.SeasonEnd > 0 && p.SeasonEnd <= now)
+            {
+                int n = 21 - p.League;
+                p.SeasonPrize = p.League;
+                p.SeasonReward = "1=" + n + ";2=" + 50 * n + ";3=" + (1 + n / 5);
+                p.Stars = 0;
+                if (p.League == 0)
+                {
+                    p.League = p.MaxLeague = 1;
+                }
+            }
+            p.SeasonEnd = SeasonEnd(now);
         }
 
         // Today's coin bonus, credited on the first login of a later day than the last login (none on the very first).
@@ -317,7 +356,7 @@ namespace Server
                 ["id"] = p.Id, ["name"] = p.Name, ["idFB"] = "", ["pais"] = "ES", ["registerDate"] = p.RegisterDate,
                 ["coins"] = p.Coins, ["gems"] = p.Gems, ["runes"] = p.Runes,
                 ["league"] = p.League, ["maxLeague"] = p.MaxLeague, ["stars"] = p.Stars, ["legendRank"] = 0,
-                ["season_start"] = now - 86400 * 3, ["season_end"] = now + 86400 * 11, ["season_next"] = now + 86400 * 12, ["seasonReward"] = p.SeasonReward,
+                ["season_start"] = SeasonEnd(now) - seasonSeconds, ["season_end"] = SeasonEnd(now), ["season_next"] = SeasonEnd(now), ["seasonReward"] = p.SeasonReward,
                 ["pendingPacks"] = p.PendingPacks, ["pendingPacksPremium"] = p.PendingPacksPremium, ["franchise"] = 1,
                 ["lineup_active"] = p.ActiveLineUp, ["isPayer"] = 0, ["free_tournament"] = p.FreeTournament ? 1 : 0, ["bot_matches"] = 0,
                 ["coins_limit_reached"] = 0, ["coins_limit_just_reached"] = 0, ["tutorial_done"] = p.TutorialDone ? 1 : 0,
@@ -334,7 +373,7 @@ namespace Server
                 ["session"] = p.Session, ["user"] = user, ["config"] = config, ["cards"] = Catalogue.CardsJson(),
                 ["collection"] = p.CollectionJson(), ["lineups"] = lineups, ["skills"] = p.SkillsJson(), ["texts"] = Catalogue.Texts(p.Language),
                 ["products"] = Catalogue.Products(), ["tournament"] = p.TournamentJson(), ["achievements"] = achievements,
-                ["season_rewards"] = Catalogue.SeasonRewards(), ["season_time_left"] = 86400 * 11, ["coins_shop"] = Catalogue.CoinsShop(),
+                ["season_rewards"] = Catalogue.SeasonRewards(), ["season_time_left"] = SeasonEnd(now) - now, ["coins_shop"] = Catalogue.CoinsShop(),
                 ["daily_bonus_coins"] = null,
                 ["daily_bonus_gems"] = null, ["daily_rewards"] = p.MissionsData(), ["gachas"] = GachasJson(p),
                 ["pending_achievements"] = achievements.Count(a => (int)a["status"] == 1), ["pending_messages"] = Catalogue.News().Count,

@@ -145,11 +145,23 @@ public class MetaTests : GameRun
     [Fact]
     public void J19_missions_replace_one_claim_each_then_the_final_reward()
     {
-        Player.MissionProgress[1] = 2; // the first two missions are done, the third is not
+        Player.MissionProgress[1] = 2; // the second mission is done, the third is not
         Start();
-        int coins = Player.Coins, copies = Player.Cards[1201].Quantity;
+        foreach (bool won in new[] { false, true }) // stored as GameManager.StoreMatchResult does, counted as its final screen does
+        {
+            var stats = new DailyRewardsManager.MatchStatisticsForRewards { localScore = won ? 4 : 1, awayScore = won ? 1 : 4 };
+            int played = Player.MatchesPlayed;
+            Services.instance.storeMatchResult(stats, "bot", "k", 0);
+            Assert.True(RunUntil(() => Player.MatchesPlayed > played, 5));
+            User.instance.dailyRewardsData.ProgressMissions(stats);
+            Assert.Equal(won ? 1 : 0, Player.MissionProgress[0]); // type 1: a won match
+            Assert.Equal(Player.MissionProgress[0], User.instance.dailyRewardsData.missions[0].quantity);
+        }
+        int coins = Player.Coins, userCoins = User.instance.coins, copies = Player.Cards[1201].Quantity;
         Live<DailyRewardsHomeButton>().OpenRewardsOverlay();
         DailyRewardOverlayController overlay = DailyRewardOverlayController.instance;
+        Assert.True(overlay.Finished1Block.activeSelf); // the mission the win just did
+        overlay.Reload();
         Assert.True(overlay.MisionesBlock.activeSelf);
         Assert.Equal("<#ffffffaa>1</color>/1", overlay.mision1.txProgreso.text);
         Assert.Equal("X 100", overlay.mision1.txReward.text);
@@ -176,7 +188,7 @@ public class MetaTests : GameRun
         Assert.True(RunUntil(() => User.instance.dailyRewardsData.missions.Count == 0, 5));
         Engine.RunFrames(2);
         Assert.Equal(coins + 200, Player.Coins);
-        Assert.Equal(Player.Coins, User.instance.coins);
+        Assert.Equal(userCoins + 200, User.instance.coins); // the matches' coins are the final screen's
         Assert.Equal(copies + 1, Player.Cards[1201].Quantity);
         Assert.Equal(Player.Cards[1201].Quantity, User.instance.GetCard(1201).counter);
         Assert.True(overlay.WaitingBlock.activeSelf);
@@ -211,22 +223,34 @@ public class MetaTests : GameRun
     // ---- J21 seasons ----------------------------------------------------------------------
 
     [Fact]
-    public void J21_season_prize_opens_once_and_is_claimed_and_the_reward_list_shows_the_leagues()
+    public void J21_an_ended_season_gives_its_gift_and_prize_once_and_the_reward_list_shows_the_leagues()
     {
-        Player.SeasonPrize = 12;
+        Player.League = 12;
+        Player.Stars = 2;
+        Player.SeasonEnd = 1; // the season of the last login has ended
+        int coins = Player.Coins, gems = Player.Gems, runes = Player.Runes;
         Start();
+        Assert.Equal((12, 0), (User.instance.league, User.instance.stars)); // a new season's stars
+        SeasonRewardCtrl gift = Live<SeasonRewardCtrl>(); // for league 12: 9 gems, 450 coins, 2 runes
+        Assert.Equal((450, 0), (gift.cantidadCoins, gift.cantidadEstrellas));
+        gift.ChargeReward();
+        gift.Abrir_Recompensa_1();
+        gift.Fin_animacion_explosion(1); // the opening animation's event
+        Assert.True(gift._boton_Continuar.activeSelf);
+        gift.Continuar();
+        gift.ComenzarTemporada();
+        Engine.RunFrames(2);
+        Assert.Equal(12, User.instance.league);
         Assert.Single(UnityEngine.Object.FindObjectsOfType<SeasonPrizeController>());
         SeasonPrizeController prize = Live<SeasonPrizeController>();
         Assert.Equal("12", prize.divNumber.GetComponent<TMPro.TextMeshProUGUI>().text);
-        int coins = Player.Coins, gems = Player.Gems;
         prize.ClaimReward();
         Assert.True(RunUntil(() => Live<SeasonPrizeController>() == null, 5));
-        Assert.Equal(coins + 900, Player.Coins);
-        Assert.Equal(gems + 9, Player.Gems);
-        Assert.Equal(Player.Coins, User.instance.coins);
-        Assert.Equal(Player.Gems, User.instance.gems);
+        Assert.Equal((coins + 450 + 900, gems + 9 + 9, runes + 2), (Player.Coins, Player.Gems, Player.Runes));
+        Assert.Equal((Player.Coins, Player.Gems, Player.Runes), (User.instance.coins, User.instance.gems, User.instance.runes));
         ReloadHome();
         Assert.Null(Live<SeasonPrizeController>());
+        Assert.Null(Live<SeasonRewardCtrl>());
 
         Live<Home>().LoadSeasonRewards();
         SeasonRewardOverlayController list = SeasonRewardOverlayController.instance;
@@ -235,30 +259,9 @@ public class MetaTests : GameRun
     }
 
     [Fact]
-    public void J21_season_gift_credits_its_coins_keeps_the_division_and_legend_overlay_opens_once()
+    public void J21_legend_overlay_opens_once()
     {
-        Player.SeasonReward = "2=1000";
-        Player.League = 7;
-        Player.Stars = 2;
         Start();
-        SeasonRewardCtrl gift = Live<SeasonRewardCtrl>();
-        Assert.Equal(1000, gift.cantidadCoins);
-        Assert.Equal(0, gift.cantidadEstrellas);
-        int coins = User.instance.coins;
-        gift.ChargeReward();
-        gift.Abrir_Recompensa_1();
-        gift.Fin_animacion_explosion(1); // the opening animation's event
-        Assert.True(gift._boton_Continuar.activeSelf);
-        gift.Continuar();
-        gift.ComenzarTemporada();
-        Engine.RunFrames(2);
-        Assert.Equal(coins + 1000, User.instance.coins);
-        Assert.Equal(Player.Coins, User.instance.coins);
-        Assert.Equal(7, User.instance.league);
-        Assert.Equal(2, User.instance.stars);
-        ReloadHome();
-        Assert.Null(Live<SeasonRewardCtrl>());
-
         User.instance.league = 1;
         User.instance.stars = 5;
         User.instance.IncreaseStars(); // the win that reaches the legend league

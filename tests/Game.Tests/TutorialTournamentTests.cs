@@ -51,6 +51,7 @@ public class TutorialTournamentTests : GameRun
     public void J04_first_start_tutorial_played_through_ends_in_home_marked_done()
     {
         Start(tutorialDone: false);
+        int gems = Player.Gems;
         BoardManager board = BoardManager.instance;
         TutorialGameManager gm = Live<TutorialGameManager>();
         for (int i = 0; i < 3; i++)
@@ -85,6 +86,8 @@ public class TutorialTournamentTests : GameRun
         Assert.True(RunUntil(() => Scene == "Home", 10));
         Assert.True(Player.TutorialDone);
         Assert.True(User.instance.tutorialFinished);
+        Assert.Equal(gems + Config.gemsRewardInTutorial, Player.Gems); // what the end screen shows
+        Assert.Equal(Player.Gems, User.instance.gems);
 
         Live<Home>().LoadTutorial(); // Home's own entry opens it again
         Assert.True(RunUntil(() => Live<TutorialGameManager>() != null, 5));
@@ -185,11 +188,17 @@ public class TutorialTournamentTests : GameRun
         Player.FreeTournament = false;
         Start();
         int coins = Player.Coins;
-        OpenArena().PagarCoins();
+        PopupOverlay popup = OpenArena();
+        RewardPRINOTRA second = Tournament.GetRewards(2)[0];
+        Assert.Equal(second.GetQuantity() + " " + second.GetName(), popup.recompensa2.text); // the prizes shown are the tiers paid
+        popup.PagarCoins();
         TournamentController screen = Wait<TournamentController>(t => true);
         Assert.Equal(coins - Config.tournamentRegisterPrice, User.instance.coins);
         Assert.Equal(User.instance.coins, Player.Coins);
         Assert.Equal(TournamentStatus.started, Tournament.status);
+        EndRound(won: true); // two rounds won, then the rest played
+        EndRound(won: true);
+        screen = ToTournamentScreen();
         while (Player.TournamentStatus == 2)
         {
             int played = Player.TournamentWins + Player.TournamentLosses;
@@ -207,12 +216,16 @@ public class TutorialTournamentTests : GameRun
             screen = Wait<TournamentController>(t => true);
         }
         Assert.False(screen.jugarPartido.gameObject.activeSelf);
-        int wins = Player.TournamentWins;
-        coins = User.instance.coins;
+        int wins = Player.TournamentWins, gems = User.instance.gems;
+        Assert.True(wins >= 2); // a tier with gems
+        coins = Player.Coins; // the client's coins follow the reply's
+        Assert.Equal(Player.Gems, gems); // each won round's gem on both sides
         screen.GetReward();
         Wait<OverlayFinalTorneo>(o => true).SalirMenuPrincipal();
-        Assert.Equal(coins + Tournament.GetRewards(wins)[0].quantity, User.instance.coins);
-        Assert.Equal(Player.Coins, User.instance.coins);
+        var tier = Tournament.GetRewards(wins); // paid whole
+        Assert.Equal(coins + tier.Where(r => r.type == RewardTypes.Coins).Sum(r => r.quantity), User.instance.coins);
+        Assert.Equal(gems + tier.Where(r => r.type == RewardTypes.Gems).Sum(r => r.quantity), User.instance.gems);
+        Assert.Equal((Player.Coins, Player.Gems), (User.instance.coins, User.instance.gems));
         Assert.Equal(TournamentStatus.unregistered, Tournament.status);
         Assert.True(RunUntil(() => Scene == "Home", 10));
     }
