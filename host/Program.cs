@@ -13,8 +13,14 @@ public static class Program
     {
         var server = new Server.GameServer();
         server.Verbose = true;
-        string url = server.Start();
+        // A GAME_SERVER_URL already set joins that server (a second device); the server also plays the push service.
+        string url = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        if (string.IsNullOrEmpty(url))
+        {
+            url = server.Start();
+        }
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", url.TrimEnd('/'));
+        Environment.SetEnvironmentVariable("PUSH_SERVICE_URL", url.TrimEnd('/') + "/push");
         Console.WriteLine("[host] server stand-in at " + url);
 
         var lines = new BlockingCollection<string>();

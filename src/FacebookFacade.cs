@@ -196,10 +196,21 @@ public class FacebookFacade : MonoBehaviour
         }
         userFBId = AccessToken.CurrentAccessToken.UserId;
         Notify(Events.DoLogin, null);
-        if (!autoLogin)
+        if (autoLogin)
+        {
+            LoadProfile();
+            return;
+        }
+        // The server links the account to this Facebook id and answers it as idFB.
+        Services.instance.Login(() =>
         {
             Notify(Events.DoServerLogin, null);
-        }
+            LoadProfile();
+        }, userFBId);
+    }
+
+    private void LoadProfile()
+    {
         LoadRivalImage(userFBId);
         GetFriends();
     }

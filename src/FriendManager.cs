@@ -125,7 +125,7 @@ public class FriendManager : MonoBehaviour
        
     }
     /// <summary>
-    /// Sorts again and counts online friends.
+    /// Sorts again and shows the count of online friends.
     /// </summary>
     public void UpdateLabelCuentaAmigos() {
         int cuantosOnline = 0;
@@ -136,6 +136,7 @@ public class FriendManager : MonoBehaviour
                 cuantosOnline++;
             }
         }
+        numeroAmigos.text = cuantosOnline.ToString();
     }
 
     /// <summary>

@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// A match between two friends: the challenger opens the private room "me-friend" and waits for
-/// the friend, who joins it on accepting. Each side loads the Game scene as a private match once
-/// both are in the room. The flags stay set until FinishRequest, so the room is kept meanwhile.
+/// A match between two friends: the challenger opens the private room "me-friend", the server
+/// pushes the challenge (and its cancel) to the friend, who joins the room on accepting. Each side
+/// loads the Game scene as a private match once both are in the room. The flags stay set until
+/// FinishRequest, so the room is kept meanwhile.
 /// </summary>
 public class FriendRequestManager
 {
@@ -45,6 +46,7 @@ public class FriendRequestManager
             FinishRequest();
             return false;
         }
+        Services.instance.SendMatchPush(friendId, 1);
         return true;
     }
 
@@ -55,7 +57,7 @@ public class FriendRequestManager
         photonManager.AddObserver(PhotonManager.Events.JoinedRoom, StartMatch);
         if (!photonManager.JoinPrivateMatch(friendId))
         {
-            acceptingRequest = false;
+            CancelRequest();
         }
     }
 
@@ -73,11 +75,15 @@ public class FriendRequestManager
     }
 
     /// <summary>
-    /// Drops the request of either side: the private room is left and an open challenge overlay
-    /// is closed.
+    /// Drops the request of either side: the private room is left, a challenged friend is told and
+    /// an open challenge overlay is closed.
     /// </summary>
     public void CancelRequest()
     {
+        if (sendingRequest)
+        {
+            Services.instance.SendMatchPush(requestedFriend.GetID(), 2);
+        }
         if (sendingRequest || acceptingRequest)
         {
             PhotonManager.instance.CancelPrivateMatch();

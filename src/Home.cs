@@ -351,6 +351,7 @@ public class Home : MonoBehaviour
         {
             FacebookFacade facebookInstance = FacebookFacade.instance;
             facebookInstance.AddObserver(FacebookFacade.Events.DoLogin, InitFacebook);
+            facebookInstance.DoLogin(true);
         }
 
         isAccountOpen = false;

@@ -478,6 +478,19 @@ public class NetworkManager : Photon.PunBehaviour {
         instance.CancelRequestingMatch();
     }
 
+    /// <summary>
+    /// The friend's room is not there: the accepted challenge ends as a cancelled one does.
+    /// </summary>
+    public override void OnPhotonJoinRoomFailed(object[] codeAndMsg)
+    {
+        base.OnPhotonJoinRoomFailed(codeAndMsg);
+        FriendRequestManager instance = FriendRequestManager.GetInstance();
+        if (instance.IsAcceptingARequest())
+        {
+            instance.CancelRequest();
+        }
+    }
+
     public override void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer)
     {
         base.OnPhotonPlayerDisconnected(otherPlayer);

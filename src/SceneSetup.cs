@@ -23,7 +23,7 @@ public static class SceneSetup
         SceneManager.sceneBuilders["Tutorial"] = () => Build(() => Match(true));
         SceneManager.sceneBuilders["Selection"] = () => Build(Selection);
         SceneManager.sceneBuilders["Torneo"] = () => Build(Torneo);
-        SceneManager.sceneBuilders["Friends"] = () => Build(() => Roots(typeof(FriendManager), typeof(CanvasOverlayManager)));
+        SceneManager.sceneBuilders["Friends"] = () => Build(Friends);
         // the rate prompt, season prize and legend overlays: their prefabs carry their scripts, which nothing asks the prefabs for
         ((GameObject)Resources.Load("UI/Prefabs/RateNuevo")).GetComponent<RateNuevo>();
         ((GameObject)Resources.Load("UI/Prefabs/SeasonPrizeOverlay")).GetComponent<SeasonPrizeController>();
@@ -45,6 +45,12 @@ public static class SceneSetup
             typeof(FTBRateMyAppWrapper), typeof(AnalyticsFTB), typeof(LoadingScreenSingleton));
         Make("PhotonManager", null, typeof(PhotonManager), typeof(NetworkManager));
         Roots(typeof(LoadingController));
+    }
+
+    private static void Friends()
+    {
+        Roots(typeof(FriendManager), typeof(CanvasOverlayManager));
+        Built<FriendManager>().prefabAmigos = Resources.Load<GameObject>("SceneSetup/Amigo").GetComponent<Amigo>(); // the friend row, live once placed
     }
 
     private static void Home()

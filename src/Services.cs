@@ -160,12 +160,14 @@ public class Services : MonoBehaviour
     }
 
     /// <summary>
-    /// Logs in with the device id and, once the reply has filled the game's data, calls onDone.
-    /// A failed login is only logged and onDone is not called.
+    /// Logs in with the device id (and a Facebook id to link, if given) and, once the reply has
+    /// filled the game's data, calls onDone. A failed login is only logged and onDone is not called.
     /// </summary>
-    public void Login(Action onDone)
+    public void Login(Action onDone, string idFB = "")
     {
-        StartCoroutine(Post("Users", "login", LoginForm(), response =>
+        WWWForm form = LoginForm();
+        form.AddField("idFB", idFB);
+        StartCoroutine(Post("Users", "login", form, response =>
         {
             if (!IsCorrectStatus(response["status"].AsInt))
             {
@@ -287,6 +289,18 @@ public class Services : MonoBehaviour
         WWWForm form = new WWWForm();
         form.AddField("token", token);
         GetService("Users", "storeDeviceToken", form, null);
+    }
+
+    /// <summary>
+    /// Has the server push a friend-match notice to the friend's devices: type 1 a challenge (the
+    /// server adds this player's idFB), type 2 its cancel.
+    /// </summary>
+    public void SendMatchPush(string friendId, int type)
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("idFB", friendId);
+        form.AddField("type", type);
+        GetService("Users", "sendPush", form, null);
     }
 
     public void SendDeepLinks(string link)

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -106,6 +107,11 @@ namespace Server
                 Write(ctx, Png, "image/png");
                 return;
             }
+            if (path.StartsWith("push/"))
+            {
+                Write(ctx, Encoding.UTF8.GetBytes(TakePushes(path.Substring(5)).ToJsonString()), "application/json");
+                return;
+            }
             string body = new StreamReader(ctx.Request.InputStream, Encoding.UTF8).ReadToEnd();
             var form = ParseForm(body);
             foreach (var kv in ParseForm(ctx.Request.Url.Query.TrimStart('?')))
@@ -146,6 +152,28 @@ namespace Server
                 return Status(1, "session lost");
             }
             return route(player, form);
+        }
+
+        // The push service's part: a device fetches (once) the pushes kept for its token.
+        JsonArray TakePushes(string token)
+        {
+            var pushes = new JsonArray();
+            lock (gate)
+            {
+                foreach (var p in players.Values.Where(o => token != "" && o.DeviceToken == token))
+                {
+                    foreach (var push in p.Pushes)
+                    {
+                        pushes.Add(push);
+                    }
+                    p.Pushes.Clear();
+                }
+            }
+            if (Verbose && pushes.Count > 0)
+            {
+                Console.WriteLine("[server] push to " + token + ": " + pushes.ToJsonString());
+            }
+            return pushes;
         }
 
         static void Write(HttpListenerContext ctx, byte[] bytes, string type)

@@ -21,7 +21,8 @@ namespace Server
     public class PlayerState
     {
         public int Id;
-        public string DeviceId, Session, Name, Language = "en", DeviceToken = "";
+        public string DeviceId, Session, Name, Language = "en", DeviceToken = "", IdFB = "";
+        public readonly List<JsonObject> Pushes = new List<JsonObject>(); // kept for the device until it fetches them
         public int Coins = 2000, Gems = 100, Runes = 20, League = 20, MaxLeague = 20, Stars;
         public int PendingPacks = 1, PendingPacksPremium, MatchesPlayed, MatchesWon, PacksOpened;
         public bool TutorialDone, Payer, FreeTournament = true;

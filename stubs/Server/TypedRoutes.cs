@@ -14,6 +14,7 @@ namespace Server
         {
             On("Users/login", (p, f) =>
             {
+                p.IdFB = Field(f, "idFB", p.IdFB); // a Facebook login links the account
                 p.Language = Field(f, "language", p.Language);
                 var bonus = DailyBonus(p);
                 var users = Login(p);
@@ -35,7 +36,7 @@ namespace Server
                 p.TutorialDone |= Int(f, "tutorialDone") == 1;
                 return Ok(new JsonObject { ["Users"] = Login(p) });
             });
-            On("Users/logout", (p, f) => Ok(new JsonObject()));
+            On("Users/logout", (p, f) => { p.IdFB = ""; return Ok(new JsonObject()); });
             On("Users/changeLanguage", (p, f) =>
             {
                 p.Language = Field(f, "language", "en");
@@ -51,6 +52,16 @@ namespace Server
             });
             On("Users/storeDeviceToken", (p, f) => { p.DeviceToken = Field(f, "token", ""); return Ok(new JsonObject()); });
             On("Users/deepLinks", (p, f) => Ok(new JsonObject()));
+            // A friend-match notice (type 1 a challenge, 2 its cancel) kept for each device linked to the friend's idFB.
+            On("Users/sendPush", (p, f) =>
+            {
+                var friends = players.Values.Where(o => p.IdFB != "" && o.IdFB == Field(f, "idFB", "-")).ToList();
+                foreach (var o in friends)
+                {
+                    o.Pushes.Add(new JsonObject { ["type"] = Field(f, "type", ""), ["idFB"] = p.IdFB });
+                }
+                return friends.Count > 0 ? Ok(new JsonObject()) : Status(3, "no device of that friend");
+            });
             On("Utils/setNewText", (p, f) => Ok(new JsonObject()));
             On("ADS/getUserActiveADS", (p, f) => Ok(new JsonObject { ["ADS"] = Ads() }));
 
@@ -314,7 +325,7 @@ namespace Server
             }
             var user = new JsonObject
             {
-                ["id"] = p.Id, ["name"] = p.Name, ["idFB"] = "", ["pais"] = "ES", ["registerDate"] = p.RegisterDate,
+                ["id"] = p.Id, ["name"] = p.Name, ["idFB"] = p.IdFB, ["pais"] = "ES", ["registerDate"] = p.RegisterDate,
                 ["coins"] = p.Coins, ["gems"] = p.Gems, ["runes"] = p.Runes,
                 ["league"] = p.League, ["maxLeague"] = p.MaxLeague, ["stars"] = p.Stars, ["legendRank"] = 0,
                 ["season_start"] = now - 86400 * 3, ["season_end"] = now + 86400 * 11, ["season_next"] = now + 86400 * 12, ["seasonReward"] = p.SeasonReward,

@@ -21,6 +21,17 @@ public abstract class GameRun : IDisposable
         Engine.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         User.instance = new User();
+        Settings(null, null);
+    }
+
+    // The settings that name the Facebook user and friends ("id:name,..."; none: a login answers
+    // cancelled), the friends online on Photon and, with a user, the push service (the server's part).
+    protected static void Settings(string facebookUser, string friends, string online = null)
+    {
+        Environment.SetEnvironmentVariable("FACEBOOK_USER", facebookUser);
+        Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", friends);
+        Environment.SetEnvironmentVariable("PHOTON_ONLINE", online);
+        Environment.SetEnvironmentVariable("PUSH_SERVICE_URL", facebookUser == null ? null : Services.serverUrl + "/push");
     }
 
     protected Server.PlayerState Player => server.Player(SystemInfo.deviceUniqueIdentifier);

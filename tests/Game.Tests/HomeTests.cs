@@ -29,7 +29,7 @@ public class HomeTests : GameRun
     // ---- J22 friends ----------------------------------------------------------------------
 
     [Fact]
-    public void J22_friends_screen_lists_no_friends_without_facebook_and_back_goes_home()
+    public void J22_friends_screen_lists_the_facebook_friends_with_presence_and_none_without_facebook()
     {
         Start();
         Live<Home>().LoadFriends();
@@ -39,6 +39,22 @@ public class HomeTests : GameRun
         Assert.Empty(Live<FriendManager>().objetosAmigos);
         Input.PressKey(KeyCode.Escape);
         Assert.True(RunUntil(() => Scene == "Home", 5));
+
+        Settings("fb-ann", "fb-bea:Bea,fb-cal:Cal", "fb-cal");
+        Player.IdFB = "fb-ann"; // linked before: the start logs in to Facebook again
+        Engine.Reset();
+        Start();
+        Assert.True(FacebookFacade.IsCorrectFacebookUser());
+        Live<Home>().LoadFriends();
+        Live<AnimationEvent>().GoFriends();
+        Assert.True(RunUntil(() => Scene == "Friends", 5));
+        Engine.RunSeconds(1);
+        FriendManager friends = Live<FriendManager>();
+        Assert.Equal(new[] { "BEA", "CAL" }, friends.objetosAmigos.Select(a => a.nombre.text).OrderBy(n => n));
+        Engine.RunSeconds(5); // the presence poll
+        Assert.Equal(new[] { "CAL", "BEA" }, friends.objetosAmigos.Select(a => a.nombre.text)); // online first
+        Assert.True(friends.objetosAmigos[0].retar.gameObject.activeSelf && !friends.objetosAmigos[1].retar.gameObject.activeSelf);
+        Assert.Equal("1", friends.numeroAmigos.text);
     }
 
     // ---- J23 redeem a code ----------------------------------------------------------------
@@ -203,7 +219,7 @@ public class HomeTests : GameRun
     // ---- J27 Facebook ---------------------------------------------------------------------
 
     [Fact]
-    public void J27_facebook_login_is_cancelled_and_leaves_the_account_unlinked()
+    public void J27_facebook_login_links_the_account_and_logs_out_and_without_a_user_is_cancelled()
     {
         Start();
         Live<Home>().FacebookButton();
@@ -212,15 +228,22 @@ public class HomeTests : GameRun
         Assert.False(FacebookFacade.IsLoggedIn());
         Assert.Equal(1, PlayerPrefs.GetInt("Conectado"));
         Assert.True(Live<ProfileOverlayManager>().facebookConnectButton.gameObject.activeSelf);
-    }
 
-    [Fact]
-    public void Facebook_button_on_a_linked_account_logs_out_on_the_server()
-    {
-        Start();
-        User.instance.idFB = "10001";
+        Settings("fb-ann", null);
+        Live<Home>().FacebookButton();
+        Assert.True(RunUntil(() => User.instance.HasFacebook(), 5));
+        Assert.Equal("fb-ann", Player.IdFB);
+        Assert.Equal("fb-ann", User.instance.idFB);
+        Assert.True(FacebookFacade.IsCorrectFacebookUser());
+        ProfileOverlayManager profile = Live<ProfileOverlayManager>();
+        profile.gameObject.SetActive(false);
+        profile.gameObject.SetActive(true); // the profile opened again shows the account linked
+        Assert.True(profile.facebookLogoutButton.gameObject.activeSelf && !profile.facebookConnectButton.gameObject.activeSelf);
+
         Live<Home>().FacebookButton();
         Assert.True(RunUntil(() => !User.instance.HasFacebook(), 5));
+        Assert.Equal("", Player.IdFB);
+        Assert.False(FacebookFacade.IsLoggedIn());
     }
 
     // ---- J28 rate the app -----------------------------------------------------------------

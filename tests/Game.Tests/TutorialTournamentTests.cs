@@ -106,10 +106,19 @@ public class TutorialTournamentTests : GameRun
     }
 
     [Fact]
-    public void J05_challenge_opens_the_private_room_times_out_and_accepting_tries_the_friends_room()
+    public void J05_challenge_and_its_time_out_are_pushed_to_the_friend_and_a_pushed_challenge_without_room_ends()
     {
+        Settings("A", "B:Bea", "B");
+        Server.PlayerState friend = server.Player("device-B");
+        friend.IdFB = "B";
         Start();
-        Amigo row = FriendsScreenWith("B");
+        Live<Home>().FacebookButton();
+        Assert.True(RunUntil(() => User.instance.HasFacebook(), 5));
+        Live<Home>().LoadFriends();
+        Live<AnimationEvent>().GoFriends();
+        Assert.True(RunUntil(() => Scene == "Friends", 5));
+        Engine.RunSeconds(6); // the presence poll finds B online
+        Amigo row = Live<FriendManager>().objetosAmigos.Single();
         FriendRequestManager requests = FriendRequestManager.GetInstance();
         row.RetarAmigo();
         Engine.RunSeconds(1);
@@ -118,16 +127,15 @@ public class TutorialTournamentTests : GameRun
         Engine.RunSeconds(31); // nobody joins: the challenge times out
         Assert.Null(PhotonNetwork.room);
         Assert.False(requests.IsSendingARequest() || PhotonManager.isPrivateMatch || row.cancelar.activeSelf);
-        Assert.True(row.retar.gameObject.activeSelf);
+        Assert.Equal(new[] { "{\"type\":\"1\",\"idFB\":\"A\"}", "{\"type\":\"2\",\"idFB\":\"A\"}" }, friend.Pushes.Select(p => p.ToJsonString()));
 
-        UIOverlayManager.CrearOverlayReto(FacebookFacade.GetFriendData("B"), "B"); // B's challenge arrives
+        Player.Pushes.Add(new System.Text.Json.Nodes.JsonObject { ["type"] = "1", ["idFB"] = "B" }); // B's challenge, kept for this device
+        Assert.True(RunUntil(() => UIOverlayHasSidoRetado.instance != null, 3));
         UIOverlayHasSidoRetado.instance.AceptarReto();
         Assert.True(requests.IsAcceptingARequest() && PhotonManager.isPrivateMatch);
-        Engine.RunSeconds(2); // B's room "B-A" is not there in the stand-in: no match starts
+        Assert.True(RunUntil(() => UIOverlayHasSidoRetado.instance == null, 2)); // B's room "B-A" is not on this Photon
+        Assert.False(requests.IsAcceptingARequest() || PhotonManager.isPrivateMatch);
         Assert.Equal("Friends", Scene);
-        UIOverlayHasSidoRetado.instance.RechazarReto();
-        Assert.False(requests.IsAcceptingARequest());
-        Assert.Null(UIOverlayHasSidoRetado.instance);
     }
 
     [Fact]

@@ -1,5 +1,8 @@
-// Stand-in for the Facebook SDK's Facebook.Unity.FB: nobody is logged in, a login answers cancelled, dialogs answer cancelled, Graph API calls answer an error, app events are logged.
+// Stand-in for the Facebook SDK's Facebook.Unity.FB: a login succeeds as the user the FACEBOOK_USER setting names (else it answers cancelled), the Graph call /me/friends answers the friends FACEBOOK_FRIENDS lists ("id:name,..."), other Graph calls answer an error, dialogs answer cancelled, app events are logged.
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 
 namespace Facebook.Unity
@@ -23,12 +26,13 @@ namespace Facebook.Unity
 
         public static bool IsLoggedIn
         {
-            get { return false; }
+            get { return AccessToken.CurrentAccessToken != null; }
         }
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
             IsInitialized = true;
+            AccessToken.CurrentAccessToken = null;
             if (onInitComplete != null)
             {
                 onInitComplete();
@@ -37,15 +41,21 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
-            Debug.Log("FB: login cancelled");
+            string user = Environment.GetEnvironmentVariable("FACEBOOK_USER");
+            if (!string.IsNullOrEmpty(user))
+            {
+                AccessToken.CurrentAccessToken = new AccessToken(user);
+            }
+            Debug.Log(IsLoggedIn ? "FB: logged in as " + user : "FB: login cancelled");
             if (callback != null)
             {
-                callback(new FacebookResult(true, null));
+                callback(new FacebookResult(!IsLoggedIn, null));
             }
         }
 
         public static void LogOut()
         {
+            AccessToken.CurrentAccessToken = null;
         }
 
         public static void GetAppLink(FacebookDelegate<IAppLinkResult> callback)
@@ -67,6 +77,15 @@ namespace Facebook.Unity
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
+            if (IsLoggedIn && query.StartsWith("/me/friends"))
+            {
+                string list = Environment.GetEnvironmentVariable("FACEBOOK_FRIENDS");
+                JsonArray data = new JsonArray((list == null ? "" : list).Split(',', StringSplitOptions.RemoveEmptyEntries)
+                    .Select(f => (JsonNode)new JsonObject { ["id"] = f.Split(':')[0], ["name"] = f.Substring(f.IndexOf(':') + 1) }).ToArray());
+                Debug.Log("FB: API " + query + " answered " + data.Count + " friends");
+                callback(new FacebookResult(false, null, new JsonObject { ["data"] = data }.ToJsonString()));
+                return;
+            }
             Debug.Log("FB: API " + method + " " + query + " answered: not logged in");
             if (callback != null)
             {

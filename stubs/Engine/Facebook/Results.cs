@@ -27,22 +27,28 @@ namespace Facebook.Unity
 
     internal class FacebookResult : ILoginResult, IGraphResult, IAppRequestResult, IAppLinkResult
     {
-        public FacebookResult(bool cancelled, string error)
+        public FacebookResult(bool cancelled, string error, string rawResult = "")
         {
             Cancelled = cancelled;
             Error = error;
+            RawResult = rawResult;
         }
 
         public string Error { get; private set; }
         public bool Cancelled { get; private set; }
-        public string RawResult { get { return ""; } }
+        public string RawResult { get; private set; }
         public string Url { get { return ""; } }
     }
 
-    // Nobody is logged in, so there is no current token.
+    // The token of the user FB logged in; none while logged out.
     public class AccessToken
     {
-        public static AccessToken CurrentAccessToken { get; private set; }
+        internal AccessToken(string userId)
+        {
+            UserId = userId;
+        }
+
+        public static AccessToken CurrentAccessToken { get; internal set; }
 
         public string UserId { get; private set; }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic's FriendInfo: a friend's name and online state (always offline here).
+// Stand-in for Photon PUN classic's FriendInfo: a friend's name and online state (offline unless a setting says, see PhotonNetwork).
 public class FriendInfo
 {
     public string Name { get; internal set; }

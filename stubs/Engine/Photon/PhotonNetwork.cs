@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic's PhotonNetwork: a local stand-in of the multiplayer service; callbacks arrive as messages on SendMonoMessageTargets a frame later; random joins fail, created rooms stay with one player, events reach nobody, friends are offline.
+// Stand-in for Photon PUN classic's PhotonNetwork: a local stand-in of the multiplayer service; callbacks arrive as messages on SendMonoMessageTargets a frame later; random joins fail, created rooms stay with one player, events reach nobody, friends are offline unless the PHOTON_ONLINE setting lists them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -197,7 +197,7 @@ public static class PhotonNetwork
         return true;
     }
 
-    // Everyone is reported offline.
+    // No other player connects here: a friend is online when the PHOTON_ONLINE setting lists them ("id,...").
     public static bool FindFriends(string[] friendsToFind)
     {
         if (!isConnected || networkingPeer.Server == ServerConnection.GameServer || friendsToFind == null)
@@ -207,7 +207,8 @@ public static class PhotonNetwork
         string[] names = (string[])friendsToFind.Clone();
         Enqueue(() =>
         {
-            Friends = names.Select(n => new FriendInfo { Name = n }).ToList();
+            string[] online = (Environment.GetEnvironmentVariable("PHOTON_ONLINE") + "").Split(',');
+            Friends = names.Select(n => new FriendInfo { Name = n, IsOnline = online.Contains(n) }).ToList();
             Send("OnUpdatedFriendList", null);
         });
         return true;

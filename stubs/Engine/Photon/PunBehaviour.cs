@@ -13,6 +13,7 @@ namespace Photon
         public virtual void OnJoinedRoom() { }
         public virtual void OnLeftRoom() { }
         public virtual void OnPhotonRandomJoinFailed(object[] codeAndMsg) { }
+        public virtual void OnPhotonJoinRoomFailed(object[] codeAndMsg) { }
         public virtual void OnPhotonPlayerConnected(PhotonPlayer newPlayer) { }
         public virtual void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer) { }
         public virtual void OnUpdatedFriendList() { }

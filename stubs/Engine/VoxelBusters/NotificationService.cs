@@ -1,7 +1,8 @@
-// Stand-in for VoxelBusters NativePlugins' NotificationService, CrossPlatformNotification and their enums: scheduled local notifications are kept in a list that can be read back; no remote notification ever arrives.
+// Stand-in for VoxelBusters NativePlugins' NotificationService, CrossPlatformNotification and their enums: scheduled local notifications are kept in a list that can be read back; with the PUSH_SERVICE_URL setting, registering gives the device id as the push token and the remote notifications kept there for it arrive, fetched each second.
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using SimpleJSON;
 using UnityEngine;
 
 namespace VoxelBusters.NativePlugins
@@ -37,6 +38,7 @@ namespace VoxelBusters.NativePlugins
 
         private readonly List<CrossPlatformNotification> scheduled = new List<CrossPlatformNotification>();
         private int nextId;
+        private RemoteNotificationReceiver receiver;
 
         // The local notifications scheduled and not cancelled, in scheduling order.
         public IList<CrossPlatformNotification> ScheduledLocalNotifications
@@ -46,6 +48,27 @@ namespace VoxelBusters.NativePlugins
 
         public void RegisterNotificationTypes(NotificationType _notificationTypes)
         {
+            string service = Environment.GetEnvironmentVariable("PUSH_SERVICE_URL");
+            if (string.IsNullOrEmpty(service) || receiver != null)
+            {
+                return;
+            }
+            GameObject go = new GameObject("RemoteNotifications");
+            UnityEngine.Object.DontDestroyOnLoad(go);
+            receiver = go.AddComponent<RemoteNotificationReceiver>();
+            receiver.url = service.TrimEnd('/') + "/" + SystemInfo.deviceUniqueIdentifier;
+            if (DidFinishRegisterForRemoteNotificationEvent != null)
+            {
+                DidFinishRegisterForRemoteNotificationEvent(SystemInfo.deviceUniqueIdentifier, null);
+            }
+        }
+
+        internal static void Receive(CrossPlatformNotification _notification)
+        {
+            if (DidReceiveRemoteNotificationEvent != null)
+            {
+                DidReceiveRemoteNotificationEvent(_notification);
+            }
         }
 
         public void ClearNotifications()
@@ -64,6 +87,36 @@ namespace VoxelBusters.NativePlugins
         public void CancelAllLocalNotification()
         {
             scheduled.Clear();
+        }
+    }
+
+    // The hidden object that fetches, each second, the notifications the push service keeps for this device.
+    public class RemoteNotificationReceiver : MonoBehaviour
+    {
+        internal string url;
+        private float next;
+
+        private void Update()
+        {
+            if (Time.time < next)
+            {
+                return;
+            }
+            next = Time.time + 1f;
+            WWW www = new WWW(url);
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                return;
+            }
+            foreach (JSONNode push in JSON.Parse(www.text).Childs)
+            {
+                Hashtable userInfo = new Hashtable();
+                foreach (string key in push.Keys)
+                {
+                    userInfo[key] = push[key].Value;
+                }
+                NotificationService.Receive(new CrossPlatformNotification { UserInfo = userInfo });
+            }
         }
     }
 
