@@ -19,6 +19,7 @@ namespace Server
         {
             On("Users/login", (p, f) =>
             {
+                p.IdFB = Field(f, "idFB", p.IdFB); // a Facebook login links the account
                 p.Language = Field(f, "language", p.Language);
                 var bonus = DailyBonus(p);
                 CloseSeason(p);
@@ -43,7 +44,7 @@ namespace Server
                 }
                 return Ok(new JsonObject { ["Users"] = Login(p) });
             });
-            On("Users/logout", (p, f) => Ok(new JsonObject()));
+            On("Users/logout", (p, f) => { p.IdFB = ""; return Ok(new JsonObject()); });
             On("Users/changeLanguage", (p, f) =>
             {
                 p.Language = Field(f, "language", "en");
@@ -59,6 +60,16 @@ namespace Server
             });
             On("Users/storeDeviceToken", (p, f) => { p.DeviceToken = Field(f, "token", ""); return Ok(new JsonObject()); });
             On("Users/deepLinks", (p, f) => Ok(new JsonObject()));
+            // A friend-match notice (type 1 a challenge, 2 its cancel) kept for each device linked to the friend's idFB.
+            On("Users/sendPush", (p, f) =>
+            {
+                var friends = players.Values.Where(o => p.IdFB != "" && o.IdFB == Field(f, "idFB", "-")).ToList();
+                foreach (var o in friends)
+                {
+                    o.Pushes.Add(new JsonObject { ["type"] = Field(f, "type", ""), ["idFB"] = p.IdFB });
+                }
+                return friends.Count > 0 ? Ok(new JsonObject()) : Status(3, "no device of that friend");
+            });
             On("Utils/setNewText", (p, f) => Ok(new JsonObject()));
             On("ADS/getUserActiveADS", (p, f) => Ok(new JsonObject { ["ADS"] = Ads() }));
 
@@ -354,7 +365,7 @@ namespace Server
             }
             var user = new JsonObject
             {
-                ["id"] = p.Id, ["name"] = p.Name, ["idFB"] = "", ["pais"] = "ES", ["registerDate"] = p.RegisterDate,
+                ["id"] = p.Id, ["name"] = p.Name, ["idFB"] = p.IdFB, ["pais"] = "ES", ["registerDate"] = p.RegisterDate,
                 ["coins"] = p.Coins, ["gems"] = p.Gems, ["runes"] = p.Runes,
                 ["league"] = p.League, ["maxLeague"] = p.MaxLeague, ["stars"] = p.Stars, ["legendRank"] = 0,
                 ["season_start"] = SeasonEnd(now) - seasonSeconds, ["season_end"] = SeasonEnd(now), ["season_next"] = SeasonEnd(now), ["seasonReward"] = p.SeasonReward,
