@@ -60,6 +60,23 @@ public class CollectionController : MonoBehaviour
     }
 
     /// <summary>
+    /// The sell-repeated button: the dialog with the spare copies by rarity that the sale takes (reward
+    /// cards keep theirs).
+    /// </summary>
+    public void SellRepeated()
+    {
+        int[] spares = new int[7];
+        foreach (CardData card in User.instance.collection.Values)
+        {
+            if (!card.IsReward)
+            {
+                spares[card.Rarity] += card.counter;
+            }
+        }
+        UIOverlayManager.CreateTextOverlaySellRepeat("", spares.Sum() > 0, spares[5], spares[4], spares[3], spares[2], spares[1]);
+    }
+
+    /// <summary>
     /// Tribe tab: 0 to 3 are the four tribes, 4 the cards of several tribes.
     /// </summary>
     public void SelectPage(int pageIndex)

@@ -103,8 +103,8 @@ public class CollectionServices
         {
             User.instance.LevelUpCardOfUser(LineupCardController.cardToLvlUp.data, cdTemp);
         }
-        // A coins value of 0 or missing keeps the local balance instead of setting it to zero.
-        if (response["coins"].AsInt != 0)
+        // A missing coins value keeps the local balance; a 0 (the last coins spent) sets it.
+        if (response["coins"] != null)
         {
             User.instance.coins = response["coins"].AsInt;
         }

@@ -135,12 +135,12 @@ public class Packs : MonoBehaviour
 
 		// Does not have sufficient coins
 		if(estoyEnPremium && User.instance.coins < Config.premiumPackPrice){
-			UIOverlayManager.CreateCoinsErrorOverlay(I18NDictionary.Get("error_not_enough_coins"), null);
+			UIOverlayManager.CreateCoinsErrorOverlay(I18NDictionary.Get("error", "error_not_enough_coins", "Coins insuficientes"), null);
 			return;
 		}
 
 		if(!estoyEnPremium && User.instance.coins < Config.packPrice){
-			UIOverlayManager.CreateCoinsErrorOverlay(I18NDictionary.Get("error_not_enough_coins"), null);
+			UIOverlayManager.CreateCoinsErrorOverlay(I18NDictionary.Get("error", "error_not_enough_coins", "Coins insuficientes"), null);
 			return;
 		}
 

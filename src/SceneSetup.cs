@@ -24,8 +24,9 @@ public static class SceneSetup
         SceneManager.sceneBuilders["Selection"] = () => Build(Selection);
         SceneManager.sceneBuilders["Torneo"] = () => Build(Torneo);
         SceneManager.sceneBuilders["Friends"] = () => Build(() => Roots(typeof(FriendManager), typeof(CanvasOverlayManager)));
-        // the rate prompt, season prize and legend overlays: their prefabs carry their scripts, which nothing asks the prefabs for
+        // the rate prompt, season prize, legend and line-up welcome overlays: their prefabs carry their scripts, which nothing asks the prefabs for
         ((GameObject)Resources.Load("UI/Prefabs/RateNuevo")).GetComponent<RateNuevo>();
+        ((GameObject)Resources.Load("Tutorial/WelcomeLineUpTutorial")).GetComponent<WelcomeLineUpMessage>();
         ((GameObject)Resources.Load("UI/Prefabs/SeasonPrizeOverlay")).GetComponent<SeasonPrizeController>();
         ((GameObject)Resources.Load("UI/Prefabs/LegendReachedOverlay")).GetComponent<LegendReachedOverlay>();
     }
@@ -72,8 +73,9 @@ public static class SceneSetup
         CollectionController collection = home.collectionAlbumsSection.GetComponent<CollectionController>();
         collection.scroll = (UnityEngine.UI.ScrollRect)Make("scroll", null, typeof(UnityEngine.UI.ScrollRect)).GetComponent<UnityEngine.UI.ScrollRect>();
         collection.page = (CollectionPage)Make("page", collection.scroll.transform, typeof(CollectionPage)).GetComponent<CollectionPage>(); // awake before the screen opens
-        home.shopSection = Section("shopSection", typeof(ShopManager), typeof(Packs));
+        home.shopSection = Section("shopSection", typeof(ShopManager), typeof(Packs), typeof(VisionFichas));
         Fill(home.shopSection.GetComponent<ShopManager>(), 8); // gem and coin pack slots; rewardIcons[7] is the plus sign
+        PackTokens(home.shopSection.GetComponent<VisionFichas>());
         home.arenaSection = Section("arenaSection", typeof(ArenaController));
         Built<ArenaInscriptionController>().inscriptionPopup = Section("inscriptionPopup", typeof(PopupOverlay)); // register with coins or money
         home.recruitSection = Section("recruitSection", typeof(RecruitController));
@@ -83,8 +85,7 @@ public static class SceneSetup
             .GetComponent<UnityEngine.UI.Extensions.HorizontalScrollSnap>();
         recruit.gachaHolder = recruit.scroll.transform; // the scroll snap's pages are the gacha cards
         recruit.gachaPrefab = Resources.Load<GameObject>("SceneSetup/GachaCard");
-        Fill(recruit, 3); // a currency icon per PayType
-        recruit.gachaList.Clear(); // its cards come from the server's gachas
+        recruit.tipoMonedas = new[] { new Sprite(), new Sprite(), new Sprite() }; // a currency icon per PayType; its cards come from the server's gachas
         recruit.confirmationPanel = Make("confirmationPanel", recruit.transform);
         recruit.confirmationPanel.SetActive(false);
         Fill(recruit.gachaPrefab.GetComponent<GachaView>(), 3);
@@ -92,7 +93,9 @@ public static class SceneSetup
         NotEnoughResourcesView shortage = Built<NotEnoughResourcesView>();
         shortage.mainHolder = Make("mainHolder", shortage.transform);
         shortage.mainHolder.SetActive(false); // popups start hidden
-        Fill(Built<CollectionOverlayController>(), 5); // per rarity; the level-up animation's four sides
+        CollectionOverlayController cardOverlay = Built<CollectionOverlayController>();
+        Fill(cardOverlay, 5); // per rarity; the level-up animation's four sides
+        cardOverlay.cardObj = Make("cardObj", cardOverlay.transform, typeof(CardUI)).GetComponent<CardUI>(); // its card shows (and is tapped) with it
         Fill(Make("RewardHelper", null, typeof(RewardHelper)).GetComponent<RewardHelper>(), 9); // an icon per RewardTypes
         home.FriendsSection = Section("FriendsSection");
         home.dailyBonusCoinsPrefab = Resources.Load<GameObject>("SceneSetup/DailyBonusCoins").GetComponent<DailyBonusViewCoins>();
@@ -112,8 +115,22 @@ public static class SceneSetup
     }
 
     /// <summary>
-    /// The line-up editor after the first pack: its album pages of pageSize card slots, the coins
-    /// bar's canvas and the (hidden) selection tutorial.
+    /// The opened pack's five tokens: the animated children of tokensParent that the reveal counts
+    /// from 1, each with its texture.
+    /// </summary>
+    private static void PackTokens(VisionFichas reveal)
+    {
+        reveal.tokensParent = Make("tokensParent", reveal.transform, typeof(Animator)).GetComponent<Animator>();
+        reveal._Fichas_ocultas = new List<TokenTextureController>();
+        for (int i = 0; i < 5; i++)
+        {
+            reveal._Fichas_ocultas.Add(Make("Token" + i, reveal.tokensParent.transform, typeof(TokenTextureController)).GetComponent<TokenTextureController>());
+        }
+    }
+
+    /// <summary>
+    /// The line-up editor after the first pack: its album pages of pageSize card slots (a tap adds
+    /// the card), the coins bar's canvas and the (hidden) selection tutorial.
     /// </summary>
     private static void Selection()
     {
@@ -124,6 +141,17 @@ public static class SceneSetup
         album.padreBarra = Make("Canvas", null, typeof(Canvas));
         album.pageSize = 12;
         Fill(album, album.pageSize);
+        foreach (GameObject[] panel in new[] { album.pageCards, album.prevPageCards, album.nextPageCards })
+        {
+            foreach (GameObject slot in panel)
+            {
+                slot.AddComponent<SelectionCardController>().Init(slot.GetComponent<CardUI>()); // a tap or a drop adds its card
+            }
+        }
+        foreach (LineUpCardUI slot in album.lineUpCards)
+        {
+            slot.cardUI = Make("cardUI", slot.transform, typeof(CardUI)).GetComponent<CardUI>(); // its own card, not a page's
+        }
     }
 
     /// <summary>

@@ -25,6 +25,9 @@ public class UIManager : MonoBehaviour
         cardHistory.gameObject.SetActive(false);
         cardOverlay.gameObject.SetActive(true);
         cardOverlay.Init(data, isLvlUp, true);
+        // The collection is a screen of Home, not the "Collection" scene the card looks for: opened
+        // from it, a tap on the card sells a copy.
+        cardOverlay.cardObj.isColeccion = CollectionController.instance != null && CollectionController.instance.isActiveAndEnabled;
     }
 
     public void OpenCardHistory(CardData data)

@@ -48,11 +48,11 @@ public class UIOverlaySellRepeat : MonoBehaviour
     {
         if (hasRepeated)
         {
-            message.text = I18NDictionary.Get("collection_are_you_sure", null, null);
+            message.text = I18NDictionary.Get("collection", "collection_are_you_sure", "Are you sure you want to sell your repeated cards?");
         }
         else
         {
-            message.text = I18NDictionary.Get("collection_no_repeated_cards", null, null);
+            message.text = I18NDictionary.Get("collection", "collection_no_repeated_cards", "You have no repeated cards.");
         }
     }
 

@@ -136,6 +136,10 @@ namespace Server
             On("Packs/openPackPremium", (p, f) => OpenPack(p, true));
             On("Skills/buyCooldown", (p, f) =>
             {
+                if (!p.SkillCooldowns.TryGetValue(Int(f, "idSkill"), out var end) || end <= DateTime.UtcNow)
+                {
+                    return Status(3, "skill not cooling down");
+                }
                 if (p.Gems < 10)
                 {
                     return Status(2, "not enough gems");

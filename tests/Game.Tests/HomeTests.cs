@@ -309,33 +309,45 @@ public class HomeTests : GameRun
     {
         int cardId = Player.LineUps[0][0];
         Player.Cards[cardId].Level = 3;
+        Player.Gems = 15;
         Start();
         Live<Home>().LoadSelection();
         Engine.RunFrames(2);
         LineupController lineup = LineupController.instance;
         SkillCard skill = lineup.skillsSection.GetComponentsInChildren<SkillCard>()[0];
-        skill.OnClickCard();
-        Assert.True(skill.equiparButton.activeSelf);
-        skill.Usar();
-        lineup.skillOverlay.AsignarSkill();
-        Card(cardId).OnClickCard();
-        Assert.True(RunUntil(() => Player.Cards[cardId].Skill == 1, 5));
-        Assert.Equal(SkillStatus.Equipped, skill.data.status);
+        for (int round = 0; round < 2; round++)
+        {
+            skill.OnClickCard();
+            Assert.True(skill.equiparButton.activeSelf);
+            skill.Usar();
+            if (round == 0)
+            {
+                lineup.skillOverlay.PagarDesbloqueo(); // not cooling down: the server refuses, no gems taken
+                Engine.RunSeconds(1);
+                Assert.Equal(15, Player.Gems);
+            }
+            lineup.skillOverlay.AsignarSkill();
+            Card(cardId).OnClickCard();
+            Assert.True(RunUntil(() => Player.Cards[cardId].Skill == 1, 5));
+            Assert.Equal(SkillStatus.Equipped, skill.data.status);
 
-        Card(cardId).DesequiparSkill();
-        lineup.skillOverlay.DesequiparSkill();
-        Assert.True(RunUntil(() => Player.SkillCooldowns.ContainsKey(1), 5));
-        Engine.RunFrames(2);
+            Card(cardId).DesequiparSkill();
+            lineup.skillOverlay.DesequiparSkill();
+            Assert.True(RunUntil(() => Player.SkillCooldowns.ContainsKey(1), 5));
+            Engine.RunFrames(2);
+            Assert.Equal(SkillStatus.Cooldown, skill.data.status);
+            Assert.Equal(0, User.instance.GetCard(cardId).skill);
+
+            skill.OnClickCard();
+            lineup.skillOverlay.PagarDesbloqueo();
+            Engine.RunSeconds(1);
+            Assert.Equal(Player.Gems, User.instance.gems);
+        }
+        // 15 gems paid the first cooldown (10); the second finds 5 and opens the shortage view.
+        Assert.Equal(5, Player.Gems);
         Assert.Equal(SkillStatus.Cooldown, skill.data.status);
-        Assert.Equal(0, User.instance.GetCard(cardId).skill);
-
-        int gems = Player.Gems;
-        skill.OnClickCard();
-        lineup.skillOverlay.PagarDesbloqueo();
-        Assert.True(RunUntil(() => skill.data.status == SkillStatus.Available, 5));
-        Assert.Equal(gems - 10, Player.Gems);
-        Assert.Equal(Player.Gems, User.instance.gems);
-        Assert.False(Player.SkillCooldowns.ContainsKey(1));
+        Assert.True(Player.SkillCooldowns.ContainsKey(1));
+        Assert.Equal("Not enough gems", NotEnoughResourcesView.instance.message.text);
     }
 
     [Fact]

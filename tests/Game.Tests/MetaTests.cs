@@ -35,15 +35,28 @@ public class MetaTests : GameRun
     public void J16_album_edit_is_stored_and_goes_back_home()
     {
         Start();
-        albumController album = OpenAlbum();
+        // The first pack starts the line-up tutorial: closing its tokens welcomes the player to the album.
+        TabBarManager.instance.ChangeScreen((int)Section.Shop);
+        Engine.RunFrames(2);
+        Packs.instance.OpenPack();
+        Assert.True(RunUntil(() => User.instance.pendingPacks == 0, 10));
+        Packs.instance.ActivarBotones(); // the door animation's event
+        Packs.instance.CerrarPuertas();
+        Live<WelcomeLineUpMessage>().Close();
+        Engine.RunFrames(2);
+        Assert.Equal("Selection", Scene);
+        albumController album = Live<albumController>();
+        album.selectionTutorial.PhaseTwo(); // its step that takes a card out
         LineUpCardUI slot = album.lineUpCards[0];
         int removed = slot.data.Id;
         slot.OnClick();
         Assert.Equal("11/16", album.vacancyText.text);
+        album.selectionTutorial.PhaseFour(); // its step that puts one in
         CardUI bench = album.pageCards[0].GetComponent<CardUI>();
         int added = bench.getCardData().Id;
-        album.AddCardLineUp(bench);
+        album.pageCards[0].GetComponent<SelectionCardController>().PointerUp(); // a tap on the card
         Assert.Equal("12/16", album.vacancyText.text);
+        Assert.Equal(5, album.selectionTutorial.phase);
         Assert.Same(User.instance.GetCard(added), User.instance.lineUpCards[added]); // the owned card, at its level
         Assert.NotEqual(added, album.pageCards[0].GetComponent<CardUI>().getCardData().Id); // it left the bench
 

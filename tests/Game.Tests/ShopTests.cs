@@ -187,6 +187,7 @@ public class ShopTests : GameRun
         packs.BuyPackWithCoins();
         Engine.RunSeconds(1);
         Assert.Equal("ErrorCoinsOverlay(Clone)", Live<UIOverlayFTB>().name);
+        Assert.Equal("Not enough coins", Live<UIOverlayFTB>().message.text);
         Assert.Equal(100, Player.Coins);
         Assert.Equal(0, Player.PendingPacks);
         Assert.Equal(1, Player.PendingPacksPremium);
@@ -205,7 +206,8 @@ public class ShopTests : GameRun
     {
         Start();
         RecruitController recruit = OpenRecruit();
-        recruit.gachaList[0].OpenConfirmation(); // the gem gacha: 30, then 40 for the second pick
+        Assert.Same(recruit.gachaList[0], Live<GachaView>()); // no blank card besides the server's gachas
+        Live<GachaView>().OpenConfirmation(); // the gem gacha: 30, then 40 for the second pick
         Assert.True(recruit.confirmationPanel.activeSelf);
         Assert.Equal("30", recruit.confirmationPanelPrice.text);
         recruit.BuyGacha();
@@ -295,18 +297,24 @@ public class ShopTests : GameRun
     [Fact]
     public void J14_level_up_a_card_from_the_collection()
     {
-        Player.Cards[1101].Quantity = 5; // rarity 1: level 2 takes 2 copies and 100 coins
+        Player.Cards[1101].Quantity = 5; // rarity 1: level 2 takes 2 copies and 100 coins, level 3 3 and 150
+        Player.Coins = 100;
         Start();
         CardTile(1101).OnClickLvlUpCard();
         CollectionOverlayController overlay = CollectionOverlayController.instance;
         Assert.True(overlay.gameObject.activeSelf);
         overlay.SubirLevel();
         Assert.True(RunUntil(() => User.instance.GetCard(1101).level == 2, 10));
-        Assert.Equal(1900, User.instance.coins);
+        Assert.Equal(0, User.instance.coins); // the last coins spent
         Assert.Equal(3, User.instance.GetCard(1101).counter);
         Assert.Equal(2, Player.Cards[1101].Level);
         Assert.Equal(3, Player.Cards[1101].Quantity);
         AssertBalancesMatchServer();
+
+        Engine.RunSeconds(2); // the level-up animation
+        overlay.SubirLevel(); // the experience for level 3, no coins: the shortage view, no request
+        Assert.True(ShortageShown("error_not_enough_coins"));
+        Assert.Equal(2, Player.Cards[1101].Level);
     }
 
     [Fact]
@@ -341,27 +349,24 @@ public class ShopTests : GameRun
     public void J15_sell_one_card_then_all_repeated()
     {
         Start();
-        // Rarity 2, three spare copies, 25 coins each. The dialog opens as CardUI.CartaPulsada opens it (which
-        // reacts only in a "Collection" scene that the code never loads).
-        TabBarManager.instance.ChangeScreen((int)Section.Collection);
-        UIOverlayManager.CreateTextOverlaySellCard(1201, RarityDontDestroy.instance.GetPrice(RarityDontDestroy.Types.Star));
+        // Rarity 2, three spare copies, 25 coins each: its card overlay, opened from the collection, sells a copy.
+        CardTile(1201); // a tap on the tile opens its overlay
+        UIManager.instance.cardOverlay.cardObj.CartaPulsada();
         UIOverlaySellCard sell = Live<UIOverlaySellCard>();
         Assert.Equal("25", sell.coins.text);
+        Assert.Equal("Sell one copy of this card?", sell.message.text);
         sell.venderCarta();
         Assert.True(RunUntil(() => User.instance.coins == 2025, 10));
         Assert.Equal(2, User.instance.GetCard(1201).counter);
         Assert.Equal(2, Player.Cards[1201].Quantity);
         AssertBalancesMatchServer();
 
-        int[] spares = new int[6];
-        foreach (CardData card in User.instance.collection.Values)
-        {
-            spares[card.Rarity] += card.counter;
-        }
-        UIOverlayManager.CreateTextOverlaySellRepeat("", true, spares[5], spares[4], spares[3], spares[2], spares[1]);
+        CollectionController.instance.SellRepeated();
         UIOverlaySellRepeat repeat = Live<UIOverlaySellRepeat>();
         int total = int.Parse(repeat.coins.text);
-        Assert.Equal(spares[1] * 10 + spares[2] * 25, total);
+        Assert.Equal(User.instance.collection.Values.Sum(c => c.counter * (c.Rarity == 1 ? 10 : 25)), total);
+        Assert.Equal("12", repeat.numberPro.text); // the twelve rarity-1 cards' spare copies
+        Assert.Equal("Are you sure you want to sell your repeated cards?", repeat.message.text);
         repeat.venderCartas();
         Assert.True(RunUntil(() => User.instance.coins == 2025 + total, 10));
         Assert.All(User.instance.collection.Values, c => Assert.Equal(0, c.counter));
