@@ -1,3 +1,4 @@
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -45,6 +46,23 @@ public class CollectionController : MonoBehaviour
     public void FillPageCurrent()
     {
         page.FillPage((Team)currentPage);
+    }
+
+    /// <summary>
+    /// The sell-repeated button: the dialog with the spare copies by rarity that the sale takes (reward
+    /// cards keep theirs).
+    /// </summary>
+    public void SellRepeated()
+    {
+        int[] spares = new int[7];
+        foreach (CardData card in User.instance.collection.Values)
+        {
+            if (!card.IsReward)
+            {
+                spares[card.Rarity] += card.counter;
+            }
+        }
+        UIOverlayManager.CreateTextOverlaySellRepeat("", spares.Sum() > 0, spares[5], spares[4], spares[3], spares[2], spares[1]);
     }
 
     /// <summary>
