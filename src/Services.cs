@@ -331,7 +331,7 @@ public class Services : MonoBehaviour
 
     public static void SetMatchFormVariables(WWWForm form, DailyRewardsManager.MatchStatisticsForRewards stats, string key, int abandonado)
     {
-        form.AddField("key", key ?? string.Empty);
+        form.AddField("key", key);
         form.AddField("abandonado", abandonado);
         form.AddField("local_score", stats.localScore);
         form.AddField("away_score", stats.awayScore);
