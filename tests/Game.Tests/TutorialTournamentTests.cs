@@ -242,7 +242,7 @@ public class TutorialTournamentTests : GameRun
     public void Tournament_register_needs_the_price_or_free_access_and_the_min_league()
     {
         Player.FreeTournament = false;
-        Player.Coins = Config.tournamentRegisterPrice - 1;
+        Player.Coins = Server.Catalogue.TournamentPrice - 1; // Config is read at login
         Start();
         OpenArena().PagarCoins();
         Engine.RunSeconds(2);
