@@ -113,9 +113,10 @@ namespace Server
                 c["config_sell_card" + i] = SellPrice[i];
             }
             // the sign-up popup's prize for 1, 2 and 3 wins: the first item of the tier that Tournament/getReward pays
+            var tiers = TournamentRewards();
             for (int i = 1; i <= 3; i++)
             {
-                var first = TournamentRewards()[i]["reward"][0];
+                var first = tiers[i]["reward"][0];
                 c["config_tournament_type_rewards_" + i] = (int)first["type"];
                 c["config_tournament_rewards_" + i] = (int)first["quantity"];
             }

@@ -362,6 +362,7 @@ namespace Server
         JsonObject Login(PlayerState p)
         {
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            long seasonEnd = SeasonEnd(now);
             var config = Catalogue.Config();
             foreach (var kv in Ads())
             {
@@ -372,7 +373,7 @@ namespace Server
                 ["id"] = p.Id, ["name"] = p.Name, ["idFB"] = p.IdFB, ["pais"] = "ES", ["registerDate"] = p.RegisterDate,
                 ["coins"] = p.Coins, ["gems"] = p.Gems, ["runes"] = p.Runes,
                 ["league"] = p.League, ["maxLeague"] = p.MaxLeague, ["stars"] = p.Stars, ["legendRank"] = 0,
-                ["season_start"] = SeasonEnd(now) - seasonSeconds, ["season_end"] = SeasonEnd(now), ["season_next"] = SeasonEnd(now), ["seasonReward"] = p.SeasonReward,
+                ["season_start"] = seasonEnd - seasonSeconds, ["season_end"] = seasonEnd, ["season_next"] = seasonEnd, ["seasonReward"] = p.SeasonReward,
                 ["pendingPacks"] = p.PendingPacks, ["pendingPacksPremium"] = p.PendingPacksPremium, ["franchise"] = 1,
                 ["lineup_active"] = p.ActiveLineUp, ["isPayer"] = 0, ["free_tournament"] = p.FreeTournament ? 1 : 0, ["bot_matches"] = 0,
                 ["coins_limit_reached"] = 0, ["coins_limit_just_reached"] = 0, ["tutorial_done"] = p.TutorialDone ? 1 : 0,
@@ -389,7 +390,7 @@ namespace Server
                 ["session"] = p.Session, ["user"] = user, ["config"] = config, ["cards"] = Catalogue.CardsJson(),
                 ["collection"] = p.CollectionJson(), ["lineups"] = lineups, ["skills"] = p.SkillsJson(), ["texts"] = Catalogue.Texts(p.Language),
                 ["products"] = Catalogue.Products(), ["tournament"] = p.TournamentJson(), ["achievements"] = achievements,
-                ["season_rewards"] = Catalogue.SeasonRewards(), ["season_time_left"] = SeasonEnd(now) - now, ["coins_shop"] = Catalogue.CoinsShop(),
+                ["season_rewards"] = Catalogue.SeasonRewards(), ["season_time_left"] = seasonEnd - now, ["coins_shop"] = Catalogue.CoinsShop(),
                 ["daily_bonus_coins"] = null,
                 ["daily_bonus_gems"] = null, ["daily_rewards"] = p.MissionsData(), ["gachas"] = GachasJson(p),
                 ["pending_achievements"] = achievements.Count(a => (int)a["status"] == 1), ["pending_messages"] = Catalogue.News().Count,
