@@ -384,7 +384,7 @@ public class Services : MonoBehaviour
     }
 
     // SHOP AND PACKS -----------------------------------------------------
-    private static void UpdateHeader()
+    public static void UpdateHeader()
     {
         if (UserHeaderInfo.instance != null)
         {

@@ -30,7 +30,17 @@ public static class ServicesSeasonReward
             return;
 		}
 		SeasonPrizeController.instance.Hide();
-		Services.SetBalances(response["Rewards"]);
+        // The prize credits only what it gives: the reply's balances also hold an unopened start-of-season gift.
+        foreach (JSONNode reward in response["Rewards"]["received_reward"].Childs)
+        {
+            switch ((RewardTypes)reward["type"].AsInt)
+            {
+                case RewardTypes.Coins: User.instance.coins += reward["quantity"].AsInt; break;
+                case RewardTypes.Gems: User.instance.gems += reward["quantity"].AsInt; break;
+                case RewardTypes.Runes: User.instance.runes += reward["quantity"].AsInt; break;
+            }
+        }
+        Services.UpdateHeader();
         AnaliticasSeasonReward(response);
 	}
 

@@ -133,6 +133,10 @@ public class HomeTests : GameRun
         Assert.Equal("es", PlayerPrefs.GetString("Language"));
         Assert.Equal("es", Player.Language);
         Assert.Equal("En línea", I18NDictionary.Get("friends", "friend_online", "?"));
+        Engine.Reset(); // a later start of the app keeps the language
+        Start();
+        Assert.Equal("es", Player.Language);
+        Assert.Equal("En línea", I18NDictionary.Get("friends", "friend_online", "?"));
     }
 
     [Fact]
@@ -162,6 +166,11 @@ public class HomeTests : GameRun
         ProfileOverlayManager profile = Live<ProfileOverlayManager>();
         profile.SoundButton();
         Assert.Equal(0, PlayerPrefs.GetInt("master_sound"));
+        Assert.False(SoundMenu.instance.audio.enabled);
+        Assert.True(profile.soundOffButton.activeSelf);
+        Engine.Reset(); // a later start of the app keeps the switch
+        Start();
+        profile = Live<ProfileOverlayManager>();
         Assert.False(SoundMenu.instance.audio.enabled);
         Assert.True(profile.soundOffButton.activeSelf);
         profile.SoundButton();

@@ -246,6 +246,11 @@ public class MetaTests : GameRun
         Assert.Equal((12, 0), (User.instance.league, User.instance.stars)); // a new season's stars
         SeasonRewardCtrl gift = Live<SeasonRewardCtrl>(); // for league 12: 9 gems, 450 coins, 2 runes
         Assert.Equal((450, 0), (gift.cantidadCoins, gift.cantidadEstrellas));
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<SeasonPrizeController>());
+        SeasonPrizeController prize = Live<SeasonPrizeController>();
+        Assert.Equal("12", prize.divNumber.GetComponent<TMPro.TextMeshProUGUI>().text);
+        prize.ClaimReward(); // the prize before the gift is opened
+        Assert.True(RunUntil(() => Live<SeasonPrizeController>() == null, 5));
         gift.ChargeReward();
         gift.Abrir_Recompensa_1();
         gift.Fin_animacion_explosion(1); // the opening animation's event
@@ -254,11 +259,6 @@ public class MetaTests : GameRun
         gift.ComenzarTemporada();
         Engine.RunFrames(2);
         Assert.Equal(12, User.instance.league);
-        Assert.Single(UnityEngine.Object.FindObjectsOfType<SeasonPrizeController>());
-        SeasonPrizeController prize = Live<SeasonPrizeController>();
-        Assert.Equal("12", prize.divNumber.GetComponent<TMPro.TextMeshProUGUI>().text);
-        prize.ClaimReward();
-        Assert.True(RunUntil(() => Live<SeasonPrizeController>() == null, 5));
         Assert.Equal((coins + 450 + 900, gems + 9 + 9, runes + 2), (Player.Coins, Player.Gems, Player.Runes));
         Assert.Equal((Player.Coins, Player.Gems, Player.Runes), (User.instance.coins, User.instance.gems, User.instance.runes));
         ReloadHome();

@@ -226,7 +226,10 @@ public class ShopTests : GameRun
             Assert.True(RunUntil(() => view.newCardPanel.gameObject.activeSelf, 10));
             int card = view.data.picked[pos];
             Assert.True(User.instance.hasCard(card));
-            Assert.Equal(Player.Cards[card].Quantity, User.instance.GetCard(card).counter);
+            CardData owned = User.instance.GetCard(card);
+            int counter = owned.counter;
+            owned.UpdateAsRewardCard(); // a reward card counts its team's cards, not the server's copies
+            Assert.Equal(owned.IsReward ? owned.counter : Player.Cards[card].Quantity, counter);
             view.newCardPanel.FinishEvolution(); // continue
             Assert.True(RunUntil(() => !view.newCardPanel.gameObject.activeSelf, 10));
         }

@@ -140,6 +140,7 @@ namespace UnityEngine
             inFrame = false;
             SceneManager.ResetAll();
             Resources.ResetAll();
+            PlayerPrefs.Save(); // written at the end of a run, as Unity does at quit
             PlayerPrefs.ResetMemory();
             Input.ResetAll();
             Time.ResetAll();
