@@ -206,12 +206,13 @@ public static class SceneSetup
         EmojiMenuController emojis = Built<EmojiMenuController>();
         Fill(emojis, 5);
         emojis.EmojiMenu = Make("EmojiMenu", emojis.transform);
-        emojis.SentEmojisParent = Make("SentEmojisParent", emojis.transform);
-        emojis.SentText = Make("SentText", emojis.transform);
+        emojis.SentEmojisParent = Make("SentEmojisParent", emojis.transform, typeof(DisableSelf), typeof(AnimationEventTimer));
+        emojis.SentText = Make("SentText", emojis.transform, typeof(DisableSelf), typeof(AnimationEventTimer));
         foreach (GameObject hidden in new[] { emojis.EmojiMenu, emojis.SentEmojisParent, emojis.SentText })
         {
             hidden.SetActive(false); // the menu opens on ShowMenu while no sent message shows
         }
+        emojis.SentEmojisParent.GetComponent<AnimationEventTimer>().message = emojis.SentText.GetComponent<AnimationEventTimer>().message = "DisableMe"; // their animation hides them
         for (int i = 1; i <= (int)EmojiMenuController.Emojis.TEXT_ADIOS; i++)
         {
             // the menu's buttons, one per message; each sends what it holds when clicked

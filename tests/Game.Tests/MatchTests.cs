@@ -296,6 +296,15 @@ public class MatchTests : GameRun
         Assert.False(emoji.EmojiMenu.activeSelf);
         Assert.True(emoji.SentEmojis[0].activeSelf);
         Assert.False(emoji.unaVezPorPartido);
+        emoji.ShowMenu(); // shut while the sent bubble shows; open again once its animation hides it
+        Assert.False(emoji.EmojiMenu.activeSelf);
+        Assert.True(RunUntil(() => !emoji.SentEmojisParent.activeSelf, 5));
+        emoji.ShowMenu();
+        button = GameObject.Find("TEXT_HOLA");
+        EventSystem.current.SetSelectedGameObject(button);
+        button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(emoji.SentText.activeSelf);
+        Assert.NotEmpty(emoji.sentText.text);
 
         PhotonNetwork.OnEventCall(NetworkManager.EvChatMessage, EmojiMenuController.Emojis.TEXT_HOLA, 2);
         Assert.True(emoji.ReceivedText.activeSelf);
