@@ -134,7 +134,7 @@ public class LineupController : MonoBehaviour
         sd.cooldownEnd = System.DateTime.Now.AddHours(24);
         sd.cardEquippedId = 0;
 
-        Services.instance.StoreSelection(User.instance.lineUpCards);
+        Services.instance.StoreSelection(User.instance.lineUpCards, cd);
         Init();
     }
 

@@ -533,9 +533,10 @@ public class Services : MonoBehaviour
     }
 
     /// <summary>
-    /// Saves the active line-up: its card ids and each card's skill as id:skill.
+    /// Saves the active line-up: its card ids and each card's skill as id:skill, plus unequipped:0
+    /// for a card whose skill came off, wherever that card is.
     /// </summary>
-    public void StoreSelection(Dictionary<int, CardData> lineUp)
+    public void StoreSelection(Dictionary<int, CardData> lineUp, CardData unequipped = null)
     {
         List<string> players = new List<string>();
         List<string> skills = new List<string>();
@@ -543,6 +544,10 @@ public class Services : MonoBehaviour
         {
             players.Add(card.Id.ToString());
             skills.Add(card.Id + ":" + card.skill);
+        }
+        if (unequipped != null)
+        {
+            skills.Add(unequipped.Id + ":0");
         }
         WWWForm form = new WWWForm();
         form.AddField("lineup", User.instance.GetLineUpActive());

@@ -330,10 +330,17 @@ public class HomeTests : GameRun
             Card(cardId).OnClickCard();
             Assert.True(RunUntil(() => Player.Cards[cardId].Skill == 1, 5));
             Assert.Equal(SkillStatus.Equipped, skill.data.status);
+            if (round == 1) // swapped out for a bench card first: its unequip still reaches the server
+            {
+                Card(1201).SelectToSwapFrom();
+                Card(cardId).OnClickCard();
+                Assert.True(RunUntil(() => !Player.LineUps[0].Contains(cardId), 5));
+            }
 
             Card(cardId).DesequiparSkill();
             lineup.skillOverlay.DesequiparSkill();
             Assert.True(RunUntil(() => Player.SkillCooldowns.ContainsKey(1), 5));
+            Assert.Equal(0, Player.Cards[cardId].Skill);
             Engine.RunFrames(2);
             Assert.Equal(SkillStatus.Cooldown, skill.data.status);
             Assert.Equal(0, User.instance.GetCard(cardId).skill);
@@ -383,6 +390,7 @@ public class HomeTests : GameRun
     static LineupCardController Card(int id)
     {
         Engine.RunFrames(1);
-        return LineupController.instance.lineupSection.GetComponentsInChildren<LineupCardController>().First(c => c.data.Id == id);
+        LineupController lineup = LineupController.instance;
+        return lineup.lineupSection.GetComponentsInChildren<LineupCardController>().Concat(lineup.benchSection.GetComponentsInChildren<LineupCardController>()).First(c => c.data.Id == id);
     }
 }
