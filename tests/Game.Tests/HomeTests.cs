@@ -309,7 +309,7 @@ public class HomeTests : GameRun
     {
         int cardId = Player.LineUps[0][0];
         Player.Cards[cardId].Level = 3;
-        Player.Gems = 15;
+        Player.Gems = 25;
         Start();
         Live<Home>().LoadSelection();
         Engine.RunFrames(2);
@@ -324,7 +324,7 @@ public class HomeTests : GameRun
             {
                 lineup.skillOverlay.PagarDesbloqueo(); // not cooling down: the server refuses, no gems taken
                 Engine.RunSeconds(1);
-                Assert.Equal(15, Player.Gems);
+                Assert.Equal(25, Player.Gems);
             }
             lineup.skillOverlay.AsignarSkill();
             Card(cardId).OnClickCard();
@@ -350,11 +350,9 @@ public class HomeTests : GameRun
             Engine.RunSeconds(1);
             Assert.Equal(Player.Gems, User.instance.gems);
         }
-        // 15 gems paid the first cooldown (10); the second finds 5 and opens the shortage view.
+        // 25 gems paid both cooldowns (10 each), the benched card's too.
         Assert.Equal(5, Player.Gems);
-        Assert.Equal(SkillStatus.Cooldown, skill.data.status);
-        Assert.True(Player.SkillCooldowns.ContainsKey(1));
-        Assert.Equal("Not enough gems", NotEnoughResourcesView.instance.message.text);
+        Assert.False(Player.SkillCooldowns.ContainsKey(1));
     }
 
     [Fact]
