@@ -318,7 +318,7 @@ public class HomeTests : GameRun
     {
         int cardId = Player.LineUps[0][0];
         Player.Cards[cardId].Level = 3;
-        Player.Gems = 15;
+        Player.Gems = 25;
         Start();
         Live<Home>().LoadSelection();
         Engine.RunFrames(2);
@@ -333,16 +333,23 @@ public class HomeTests : GameRun
             {
                 lineup.skillOverlay.PagarDesbloqueo(); // not cooling down: the server refuses, no gems taken
                 Engine.RunSeconds(1);
-                Assert.Equal(15, Player.Gems);
+                Assert.Equal(25, Player.Gems);
             }
             lineup.skillOverlay.AsignarSkill();
             Card(cardId).OnClickCard();
             Assert.True(RunUntil(() => Player.Cards[cardId].Skill == 1, 5));
             Assert.Equal(SkillStatus.Equipped, skill.data.status);
+            if (round == 1) // swapped out for a bench card first: its unequip still reaches the server
+            {
+                Card(1201).SelectToSwapFrom();
+                Card(cardId).OnClickCard();
+                Assert.True(RunUntil(() => !Player.LineUps[0].Contains(cardId), 5));
+            }
 
             Card(cardId).DesequiparSkill();
             lineup.skillOverlay.DesequiparSkill();
             Assert.True(RunUntil(() => Player.SkillCooldowns.ContainsKey(1), 5));
+            Assert.Equal(0, Player.Cards[cardId].Skill);
             Engine.RunFrames(2);
             Assert.Equal(SkillStatus.Cooldown, skill.data.status);
             Assert.Equal(0, User.instance.GetCard(cardId).skill);
@@ -352,11 +359,9 @@ public class HomeTests : GameRun
             Engine.RunSeconds(1);
             Assert.Equal(Player.Gems, User.instance.gems);
         }
-        // 15 gems paid the first cooldown (10); the second finds 5 and opens the shortage view.
+        // 25 gems paid both cooldowns (10 each), the benched card's too.
         Assert.Equal(5, Player.Gems);
-        Assert.Equal(SkillStatus.Cooldown, skill.data.status);
-        Assert.True(Player.SkillCooldowns.ContainsKey(1));
-        Assert.Equal("Not enough gems", NotEnoughResourcesView.instance.message.text);
+        Assert.False(Player.SkillCooldowns.ContainsKey(1));
     }
 
     [Fact]
@@ -392,6 +397,7 @@ public class HomeTests : GameRun
     static LineupCardController Card(int id)
     {
         Engine.RunFrames(1);
-        return LineupController.instance.lineupSection.GetComponentsInChildren<LineupCardController>().First(c => c.data.Id == id);
+        LineupController lineup = LineupController.instance;
+        return lineup.lineupSection.GetComponentsInChildren<LineupCardController>().Concat(lineup.benchSection.GetComponentsInChildren<LineupCardController>()).First(c => c.data.Id == id);
     }
 }
