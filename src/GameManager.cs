@@ -285,12 +285,12 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Any previous room is left first, so matchmaking always starts from outside a room.
+    /// A private match keeps its room; otherwise any previous room is left first, so matchmaking
+    /// always starts from outside a room.
     /// </summary>
     void InitMatch()
     {
         NetworkManager NM = NetworkManager.instance;
-		NM.LeaveRoom ();
         if (PhotonManager.isPrivateMatch)
         {
             conAmigo = true;
@@ -303,11 +303,13 @@ public class GameManager : MonoBehaviour
             }
 
             IncreaseFriendMatchesPlayed();
+            netUIManager.LookingForOpponent();
             StartHandShake();
             vsUIManager.Show(userPlayer, remotePlayer);
             headerManager.SetHeaderInfo(userPlayer, remotePlayer);
         }else
         {
+            NM.LeaveRoom ();
             netUIManager.LookingForOpponent();
             NM.ResetStatus();
             int CardsComun = 0;

@@ -86,7 +86,7 @@ public class SpecialRulesCellManager
         string rulesByBackEnd = GameManager.instance.rulesByBackend;
         // The backend value may arrive wrapped in quotes, so they are removed before the empty
         // test.
-        rulesByBackEnd = rulesByBackEnd.Trim('\"');
+        rulesByBackEnd = rulesByBackEnd?.Trim('\"');
 
         // Priority: explicit match data, then the backend rules, then random cells when the
         // backend sent nothing.

@@ -139,6 +139,33 @@ public class TutorialTournamentTests : GameRun
         Assert.True(RunUntil(() => UIOverlayHasSidoRetado.instance == null, 2)); // B's room "B-A" is not on this Photon
         Assert.False(requests.IsAcceptingARequest() || PhotonManager.isPrivateMatch);
         Assert.Equal("Friends", Scene);
+
+        row.RetarAmigo(); // again, and B comes into the room: the match is played out on both sides
+        Engine.RunSeconds(1);
+        Assert.True(PhotonNetwork.RivalJoins());
+        Assert.True(RunUntil(() => Live<GameManager>() != null && Live<GameManager>().gameStarted, 30), "friend match started");
+        Assert.True(PhotonManager.isPrivateMatch && PhotonNetwork.room.name == "A-B");
+        GameManager gm = Live<GameManager>();
+        int played = Player.MatchesPlayed;
+        while (RunUntil(() => gm.gameEnded || GameManager.turn != 0 && !BoardManager.instance.clearingBoard, 60) && !gm.gameEnded)
+        {
+            Cell cell = BoardManager.instance.GetFirstEmptyCell();
+            if (GameManager.turn > 0)
+            {
+                Drag(Live<HandManager>().cards.FindIndex(c => c != null && c.gameObject.activeSelf), cell.row, cell.column);
+            }
+            else
+            {
+                SimpleJSON.JSONNode sent = SimpleJSON.JSON.Parse(CardRepository.Instance.GetCardData(1103).rawData.ToString()); // as B's game sends its card
+                sent["nivel"] = "1";
+                sent["skill"] = "0";
+                var play = new ExitGames.Client.Photon.Hashtable { [(byte)1] = 1103, [(byte)2] = cell.row, [(byte)3] = cell.column, [(byte)4] = sent.ToString() };
+                Assert.True(PhotonNetwork.RaiseEventAsRival(NetworkManager.EvTileClick, play));
+                Engine.Step();
+            }
+            Assert.NotNull(cell.getPlayerToken());
+        }
+        Assert.True(RunUntil(() => Player.MatchesPlayed > played && Live<FinalScreenNormal>() != null, 30), "result stored, final screen");
     }
 
     [Fact]
