@@ -54,6 +54,18 @@ public abstract class GameRun : IDisposable
         return UnityEngine.Object.FindObjectOfType<T>();
     }
 
+    // The rival plays that card at that level on a cell, sent as the rival's client sends its play
+    // (the card's catalogue record with "nivel"), and the event is handled.
+    protected static void RivalPlays(int card, int level, int row, int column)
+    {
+        SimpleJSON.JSONNode sent = SimpleJSON.JSON.Parse(CardRepository.Instance.GetCardData(card).rawData.ToString());
+        sent["nivel"] = level.ToString();
+        sent["skill"] = "0";
+        var play = new ExitGames.Client.Photon.Hashtable { [(byte)1] = card, [(byte)2] = row, [(byte)3] = column, [(byte)4] = sent.ToString() };
+        Assert.True(PhotonNetwork.RaiseEventAsRival(NetworkManager.EvTileClick, play));
+        Engine.Step();
+    }
+
     protected static bool RunUntil(Func<bool> cond, float seconds = 60)
     {
         return Engine.RunUntil(cond, seconds);

@@ -1,5 +1,4 @@
 using System.Linq;
-using ExitGames.Client.Photon;
 using SimpleJSON;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -143,16 +142,7 @@ public class MatchTests : GameRun
         Cell target = Board.cellList.First(c => c.IsAvailable() && Board.getNeighbours(c).All(n => n.IsAvailable()));
         Cell next = Board.getNeighbours(target)[0];
         PlayerToken mine = Place(next.row, next.column, Gm.userPlayer, Card(0, 0, 0, 0));
-        Hashtable play = new Hashtable();
-        play[(byte)1] = 1103;
-        play[(byte)2] = target.row;
-        play[(byte)3] = target.column;
-        JSONNode sent = JSON.Parse(CardRepository.Instance.GetCardData(1103).rawData.ToString()); // as the rival's client sends its card
-        sent["nivel"] = "3";
-        sent["skill"] = "0";
-        play[(byte)4] = sent.ToString();
-        Assert.True(PhotonNetwork.RaiseEventAsRival(NetworkManager.EvTileClick, play));
-        Engine.Step();
+        RivalPlays(1103, 3, target.row, target.column);
         PlayerToken played = target.getPlayerToken();
         Assert.Equal(1103, played.getData().Id);
         Assert.Equal((3, 3, 4, 6), (played.getTopAttack(), played.getRightAttack(), played.getBottomAttack(), played.getLeftAttack())); // the catalogue's 3/3/3/5 raised once for level 3

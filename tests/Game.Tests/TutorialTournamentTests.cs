@@ -156,12 +156,7 @@ public class TutorialTournamentTests : GameRun
             }
             else
             {
-                SimpleJSON.JSONNode sent = SimpleJSON.JSON.Parse(CardRepository.Instance.GetCardData(1103).rawData.ToString()); // as B's game sends its card
-                sent["nivel"] = "1";
-                sent["skill"] = "0";
-                var play = new ExitGames.Client.Photon.Hashtable { [(byte)1] = 1103, [(byte)2] = cell.row, [(byte)3] = cell.column, [(byte)4] = sent.ToString() };
-                Assert.True(PhotonNetwork.RaiseEventAsRival(NetworkManager.EvTileClick, play));
-                Engine.Step();
+                RivalPlays(1103, 1, cell.row, cell.column); // as B's game sends its play
             }
             Assert.NotNull(cell.getPlayerToken());
         }
