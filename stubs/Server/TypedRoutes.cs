@@ -21,7 +21,7 @@ namespace Server
             {
                 p.IdFB = Field(f, "idFB", p.IdFB); // a Facebook login links the account
                 p.Language = Field(f, "language", p.Language);
-                var bonus = DailyBonus(p);
+                var (bonus, gemsBonus) = DailyBonus(p);
                 CloseSeason(p);
                 // the start-of-season gift ("1=gems;2=coins;3=runes") is shown once and credited whole; its coins
                 // after the reply is made, as the client adds them itself when the gift is opened
@@ -30,6 +30,7 @@ namespace Server
                 p.Runes += Gift("3");
                 var users = Login(p);
                 users["daily_bonus_coins"] = bonus;
+                users["daily_bonus_gems"] = gemsBonus;
                 users["season_prize"] = p.SeasonPrize >= 0 ? p.SeasonPrize : null;
                 p.Coins += Gift("2");
                 p.SeasonReward = "0";
@@ -293,20 +294,24 @@ namespace Server
             p.SeasonEnd = SeasonEnd(now);
         }
 
-        // Today's coin bonus, credited on the first login of a later day than the last login (none on the very first).
-        static JsonObject DailyBonus(PlayerState p)
+        // Today's coin and gem bonuses, credited on the first login of a later day than the last login (none on the
+        // very first); both at the same day index.
+        static (JsonObject coins, JsonObject gems) DailyBonus(PlayerState p)
         {
             long day = DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
             bool due = p.LastLoginDay >= 0 && p.LastLoginDay < day;
             p.LastLoginDay = day;
             if (!due)
             {
-                return null;
+                return (null, null);
             }
-            int[] bonus = { 100, 150, 200, 250, 300, 400, 500 };
-            int current = (int)(day % bonus.Length);
-            p.Coins += bonus[current];
-            return new JsonObject { ["bonus"] = new JsonArray(bonus.Select(b => (JsonNode)b).ToArray()), ["current"] = current };
+            int[] coins = { 100, 150, 200, 250, 300, 400, 500 };
+            int[] gems = { 1, 2, 3, 4, 5, 7, 10 };
+            int current = (int)(day % coins.Length);
+            p.Coins += coins[current];
+            p.Gems += gems[current];
+            JsonObject Bonus(int[] amounts) => new JsonObject { ["bonus"] = new JsonArray(amounts.Select(b => (JsonNode)b).ToArray()), ["current"] = current };
+            return (Bonus(coins), Bonus(gems));
         }
 
         static JsonObject Ads()

@@ -210,27 +210,36 @@ public class MetaTests : GameRun
     // ---- J20 daily login bonus ------------------------------------------------------------
 
     [Fact]
-    public void J20_daily_coin_bonus_shows_once_on_a_later_day_and_lands_as_coins()
+    public void J20_daily_coin_and_gem_bonuses_show_once_on_a_later_day_and_fly_into_the_header()
     {
         Player.LastLoginDay = Today - 1;
         PlayerPrefs.SetInt("DailyPrimeraVez", 1); // a device that has seen Home before
-        int coins = Player.Coins;
+        int coins = Player.Coins, gems = Player.Gems;
         Start();
         DailyBonusViewCoins view = Live<DailyBonusViewCoins>();
+        DailyBonusView gemsView = UnityEngine.Object.FindObjectsOfType<DailyBonusView>().Single(v => !v.isCoin);
         int bonus = view.data.gemsArray[view.data.currentBonusIndex];
+        int gemsBonus = gemsView.data.gemsArray[gemsView.data.currentBonusIndex];
         Assert.Equal(bonus.ToString(), view.amountText.text);
+        Assert.Equal(gemsBonus.ToString(), gemsView.amountText.text);
         Assert.Equal(coins + bonus, Player.Coins);
-        int gems = User.instance.gems;
+        Assert.Equal(gems + gemsBonus, Player.Gems);
 
         view.Collect();
         Assert.True(User.instance.coins < Player.Coins); // the coins fly into the header
         Assert.True(RunUntil(() => User.instance.coins == Player.Coins, 10));
         Engine.RunSeconds(2);
         Assert.Equal(Player.Coins, User.instance.coins);
-        Assert.Equal(gems, User.instance.gems);
+        Assert.Equal(Player.Gems, User.instance.gems);
+        gemsView.Collect();
+        Assert.True(User.instance.gems < Player.Gems); // and so do the gems
+        Assert.True(RunUntil(() => User.instance.gems == Player.Gems, 10));
+        Engine.RunSeconds(2);
+        Assert.Equal(Player.Gems, User.instance.gems);
         Assert.Equal(User.instance.coins.ToString(), UserHeaderInfo.instance.coins.text);
+        Assert.Equal(User.instance.gems.ToString(), UserHeaderInfo.instance.gems.text);
         ReloadHome();
-        Assert.Null(Live<DailyBonusViewCoins>());
+        Assert.Null(Live<DailyBonusView>());
     }
 
     // ---- J21 seasons ----------------------------------------------------------------------
