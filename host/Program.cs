@@ -91,11 +91,14 @@ public static class Program
             case "drag":
                 Drag(int.Parse(w[1]), int.Parse(w[2]), int.Parse(w[3]));
                 break;
+            case "rival" when w.Length > 1 && w[1] == "coin":
+                RivalFlipsCoin(w.Skip(2).ToArray());
+                break;
             case "rival":
                 Rival(w.Skip(1).Select(int.Parse).ToArray());
                 break;
             default:
-                Console.WriteLine("[host] commands: tap Class.Method [args] | tap BUTTON | drag SLOT ROW COLUMN | rival [CARD LEVEL ROW COLUMN] | key NAME | wait SECONDS | quit");
+                Console.WriteLine("[host] commands: tap Class.Method [args] | tap BUTTON | drag SLOT ROW COLUMN | rival [CARD LEVEL ROW COLUMN] | rival coin TURN RULE [DATA] | key NAME | wait SECONDS | quit");
                 break;
         }
     }
@@ -201,6 +204,23 @@ public static class Program
         Engine.Step();
         Cell cell = BoardManager.instance.GetCell(a[2], a[3]);
         Console.WriteLine("[host] rival plays " + a[0] + " to " + a[2] + "," + a[3] + ": " + Token(cell) + ", score " + GameManager.instance.userPlayer.score + "-" + GameManager.instance.remotePlayer.score);
+    }
+
+    // The room's owner flips the coin, sent as GameManager.CheckWhoStart sends it: who starts on the owner's
+    // side, the rule and its data (for bonus cells "row,column,bonus,tribe;...").
+    static void RivalFlipsCoin(string[] a)
+    {
+        var coin = new ExitGames.Client.Photon.Hashtable();
+        coin[(byte)1] = int.Parse(a[0]);
+        coin[(byte)2] = int.Parse(a[1]);
+        coin[(byte)3] = a.Length > 2 ? a[2] : string.Empty;
+        if (!PhotonNetwork.RaiseEventAsRival(NetworkManager.EvFlipCoin, coin))
+        {
+            Console.WriteLine("[host] no rival in a room");
+            return;
+        }
+        Engine.Step();
+        Console.WriteLine("[host] rival flips the coin: turn " + GameManager.turn + ", bonus cells " + BoardManager.instance.celdasReglasEspeciales.GetBonusCellInfo());
     }
 
     // The token on a cell: its card, owner and sides (top, right, bottom, left) with the cell's bonus.

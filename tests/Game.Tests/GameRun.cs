@@ -25,12 +25,14 @@ public abstract class GameRun : IDisposable
     }
 
     // The settings that name the Facebook user and friends ("id:name,..."; none: a login answers
-    // cancelled), the friends online on Photon and, with a user, the push service (the server's part).
-    protected static void Settings(string facebookUser, string friends, string online = null)
+    // cancelled), the friends online on Photon, the rooms other devices hold there and, with a user, the
+    // push service (the server's part).
+    protected static void Settings(string facebookUser, string friends, string online = null, string rooms = null)
     {
         Environment.SetEnvironmentVariable("FACEBOOK_USER", facebookUser);
         Environment.SetEnvironmentVariable("FACEBOOK_FRIENDS", friends);
         Environment.SetEnvironmentVariable("PHOTON_ONLINE", online);
+        Environment.SetEnvironmentVariable("PHOTON_ROOMS", rooms);
         Environment.SetEnvironmentVariable("PUSH_SERVICE_URL", facebookUser == null ? null : Services.serverUrl + "/push");
     }
 

@@ -109,7 +109,7 @@ public class TutorialTournamentTests : GameRun
     }
 
     [Fact]
-    public void J05_challenge_and_its_time_out_are_pushed_to_the_friend_and_a_pushed_challenge_without_room_ends()
+    public void J05_challenge_and_its_time_out_are_pushed_to_the_friend_who_accepts_into_a_room_it_holds_only()
     {
         Settings("A", "B:Bea", "B");
         Server.PlayerState friend = server.Player("device-B");
@@ -143,8 +143,33 @@ public class TutorialTournamentTests : GameRun
         row.RetarAmigo(); // again, and B comes into the room: the match is played out on both sides
         Engine.RunSeconds(1);
         Assert.True(PhotonNetwork.RivalJoins());
-        Assert.True(RunUntil(() => Live<GameManager>() != null && Live<GameManager>().gameStarted, 30), "friend match started");
+        Assert.True(RunUntil(() => Scene == "Game", 10));
         Assert.True(PhotonManager.isPrivateMatch && PhotonNetwork.room.name == "A-B");
+        PlayOutWithFriend();
+
+        Live<FinalScreenNormal>().BackHome();
+        Assert.True(RunUntil(() => Scene == "Home", 10));
+        Settings("A", "B:Bea", "B", "B-A"); // B challenges from its room
+        Player.Pushes.Add(new System.Text.Json.Nodes.JsonObject { ["type"] = "1", ["idFB"] = "B" });
+        Assert.True(RunUntil(() => UIOverlayHasSidoRetado.instance != null, 3));
+        UIOverlayHasSidoRetado.instance.AceptarReto();
+        Assert.True(RunUntil(() => Scene == "Game", 10));
+        Engine.RunSeconds(3); // the handshake waits for B's coin
+        Assert.True(PhotonManager.isPrivateMatch && PhotonNetwork.room.name == "B-A");
+        var coin = new ExitGames.Client.Photon.Hashtable { [(byte)1] = -1, [(byte)2] = (int)SpecialRule.BONUS_MATCH, [(byte)3] = "0,0,3,1;1,2,2,4;" };
+        Assert.True(PhotonNetwork.RaiseEventAsRival(NetworkManager.EvFlipCoin, coin));
+        Engine.Step();
+        Assert.Equal(1, GameManager.turn); // B sent that it does not start
+        Cell first = BoardManager.instance.GetCell(0, 0), second = BoardManager.instance.GetCell(1, 2);
+        Assert.Equal((3, 1, 2, 4), (first.GetBonus(), first.GetTribuBonificada(), second.GetBonus(), second.GetTribuBonificada()));
+        PlayOutWithFriend();
+    }
+
+    // The user plays on their turns and B (its 1103) on B's, each on the first empty cell, until the
+    // result is stored and the final screen shows.
+    void PlayOutWithFriend()
+    {
+        Assert.True(RunUntil(() => Live<GameManager>() != null && Live<GameManager>().gameStarted && Live<HandManager>().cards.Any(c => c != null), 30), "friend match started");
         GameManager gm = Live<GameManager>();
         int played = Player.MatchesPlayed;
         while (RunUntil(() => gm.gameEnded || GameManager.turn != 0 && !BoardManager.instance.clearingBoard, 60) && !gm.gameEnded)

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic's PhotonNetwork: a local stand-in of the multiplayer service; callbacks arrive as messages on SendMonoMessageTargets a frame later; random joins fail, created rooms stay with one player until RivalJoins, whose events RaiseEventAsRival delivers; ours reach nobody; friends are offline unless the PHOTON_ONLINE setting lists them.
+// Stand-in for Photon PUN classic's PhotonNetwork: a local stand-in of the multiplayer service; callbacks arrive as messages on SendMonoMessageTargets a frame later; random joins fail, created rooms stay with one player until RivalJoins; a room another device holds is joined by name when the PHOTON_ROOMS setting lists it ("name,..."), with its owner inside; the other player's events RaiseEventAsRival delivers; ours reach nobody; friends are offline unless the PHOTON_ONLINE setting lists them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -125,9 +125,28 @@ public static class PhotonNetwork
         return CreateRoom(roomName, roomOptions, typedLobby);
     }
 
+    // Only the rooms that PHOTON_ROOMS lists are there; this client joins as the second player.
     public static bool JoinRoom(string roomName)
     {
-        return FailOnMaster("OnPhotonJoinRoomFailed", new object[] { (short)32758, "Game does not exist" });
+        if (!(Environment.GetEnvironmentVariable("PHOTON_ROOMS") + "").Split(',').Contains(roomName))
+        {
+            return FailOnMaster("OnPhotonJoinRoomFailed", new object[] { (short)32758, "Game does not exist" });
+        }
+        if (!CanCallOnMaster())
+        {
+            return false;
+        }
+        ready = false;
+        Enqueue(() =>
+        {
+            room = new Room(roomName, null) { playerCount = 2 };
+            player.ID = 2;
+            networkingPeer.Server = ServerConnection.GameServer;
+            insideLobby = false;
+            ready = true;
+            Send("OnJoinedRoom", null);
+        });
+        return true;
     }
 
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
@@ -232,7 +251,7 @@ public static class PhotonNetwork
         return true;
     }
 
-    // The rival in the room raises an event; it reaches this client's OnEventCall a frame later.
+    // The other player in the room raises an event; it reaches this client's OnEventCall a frame later.
     public static bool RaiseEventAsRival(byte eventCode, object eventContent)
     {
         if (room == null || room.playerCount < 2)
@@ -243,7 +262,7 @@ public static class PhotonNetwork
         {
             if (OnEventCall != null)
             {
-                OnEventCall(eventCode, eventContent, 2);
+                OnEventCall(eventCode, eventContent, 3 - player.ID);
             }
         });
         return true;

@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN classic's Room: the joined room (its name, one player, visibility).
+// Stand-in for Photon PUN classic's Room: the joined room (its name, its players, visibility).
 public class Room
 {
     public string name;
