@@ -196,12 +196,10 @@ public static class Program
         play[(byte)2] = a[2];
         play[(byte)3] = a[3];
         play[(byte)4] = data.ToString();
-        if (!PhotonNetwork.RaiseEventAsRival(NetworkManager.EvTileClick, play))
+        if (!RivalSends(NetworkManager.EvTileClick, play))
         {
-            Console.WriteLine("[host] no rival in a room");
             return;
         }
-        Engine.Step();
         Cell cell = BoardManager.instance.GetCell(a[2], a[3]);
         Console.WriteLine("[host] rival plays " + a[0] + " to " + a[2] + "," + a[3] + ": " + Token(cell) + ", score " + GameManager.instance.userPlayer.score + "-" + GameManager.instance.remotePlayer.score);
     }
@@ -214,13 +212,23 @@ public static class Program
         coin[(byte)1] = int.Parse(a[0]);
         coin[(byte)2] = int.Parse(a[1]);
         coin[(byte)3] = a.Length > 2 ? a[2] : string.Empty;
-        if (!PhotonNetwork.RaiseEventAsRival(NetworkManager.EvFlipCoin, coin))
+        if (!RivalSends(NetworkManager.EvFlipCoin, coin))
         {
-            Console.WriteLine("[host] no rival in a room");
             return;
         }
-        Engine.Step();
         Console.WriteLine("[host] rival flips the coin: turn " + GameManager.turn + ", bonus cells " + BoardManager.instance.celdasReglasEspeciales.GetBonusCellInfo());
+    }
+
+    // The rival's event reaches this device and is handled; without a rival in a room it is said and dropped.
+    static bool RivalSends(byte eventCode, object content)
+    {
+        if (!PhotonNetwork.RaiseEventAsRival(eventCode, content))
+        {
+            Console.WriteLine("[host] no rival in a room");
+            return false;
+        }
+        Engine.Step();
+        return true;
     }
 
     // The token on a cell: its card, owner and sides (top, right, bottom, left) with the cell's bonus.

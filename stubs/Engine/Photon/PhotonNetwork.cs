@@ -101,22 +101,12 @@ public static class PhotonNetwork
 
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
-        if (!CanCallOnMaster())
+        return OnMaster(() =>
         {
-            return false;
-        }
-        ready = false;
-        Enqueue(() =>
-        {
-            room = new Room(roomName ?? Guid.NewGuid().ToString(), roomOptions);
-            player.ID = 1;
-            networkingPeer.Server = ServerConnection.GameServer;
-            insideLobby = false;
-            ready = true;
+            Enter(new Room(roomName ?? Guid.NewGuid().ToString(), roomOptions), 1);
             Send("OnCreatedRoom", null);
             Send("OnJoinedRoom", null);
         });
-        return true;
     }
 
     // Nobody else has rooms here, so joining-or-creating always creates.
@@ -130,31 +120,22 @@ public static class PhotonNetwork
     {
         if (!(Environment.GetEnvironmentVariable("PHOTON_ROOMS") + "").Split(',').Contains(roomName))
         {
-            return FailOnMaster("OnPhotonJoinRoomFailed", new object[] { (short)32758, "Game does not exist" });
+            return OnMaster(() => Send("OnPhotonJoinRoomFailed", new object[] { (short)32758, "Game does not exist" }));
         }
-        if (!CanCallOnMaster())
+        return OnMaster(() =>
         {
-            return false;
-        }
-        ready = false;
-        Enqueue(() =>
-        {
-            room = new Room(roomName, null) { playerCount = 2 };
-            player.ID = 2;
-            networkingPeer.Server = ServerConnection.GameServer;
-            insideLobby = false;
-            ready = true;
+            Enter(new Room(roomName, null) { playerCount = 2 }, 2);
             Send("OnJoinedRoom", null);
         });
-        return true;
     }
 
     public static bool JoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode matchingType, TypedLobby typedLobby, string sqlLobbyFilter, string[] expectedUsers = null)
     {
-        return FailOnMaster("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" });
+        return OnMaster(() => Send("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" }));
     }
 
-    private static bool FailOnMaster(string callback, object[] codeAndMsg)
+    // A request to the master server: refused off it, else answered a frame later.
+    private static bool OnMaster(Action answer)
     {
         if (!CanCallOnMaster())
         {
@@ -164,9 +145,18 @@ public static class PhotonNetwork
         Enqueue(() =>
         {
             ready = true;
-            Send(callback, codeAndMsg);
+            answer();
         });
         return true;
+    }
+
+    // This client is in that room as that player, on the game server and out of the lobby.
+    private static void Enter(Room joined, int playerId)
+    {
+        room = joined;
+        player.ID = playerId;
+        networkingPeer.Server = ServerConnection.GameServer;
+        insideLobby = false;
     }
 
     public static bool LeaveRoom(bool becomeInactive = true)
