@@ -205,7 +205,7 @@ public static class Program
     }
 
     // The room's owner flips the coin, sent as GameManager.CheckWhoStart sends it: who starts on the owner's
-    // side, the rule and its data (for bonus cells "row,column,bonus,tribe;...").
+    // side (-1 this device, which joined; 1 the owner), the rule and its data (for bonus cells "row,column,bonus,tribe;...").
     static void RivalFlipsCoin(string[] a)
     {
         var coin = new ExitGames.Client.Photon.Hashtable();
