@@ -89,11 +89,8 @@ namespace Server
             On("Matches/initialize", (p, f) => Ok(new JsonObject { ["key"] = "match-" + p.Id + "-" + (++keys) }));
             On("Matches/storeResult", (p, f) =>
             {
-                int local = Int(f, "local_score"), away = Int(f, "away_score");
-                bool left = Int(f, "abandonado") > 0, won = local > away && !left, lost = local < away || left;
+                var (won, lost) = PayResult(p, f);
                 p.MatchesPlayed++;
-                p.CountMission(9, left ? 0 : local);
-                p.Coins += local * 2 + (won ? 20 : lost ? 0 : 10);
                 // as the client's final screen: exp to the first six played cards unless lost, stars and league as User.IncreaseStars/ReduceStars
                 foreach (string id in lost ? new string[0] : Field(f, "cards_played", "").Split(',', StringSplitOptions.RemoveEmptyEntries).Take(6))
                 {
@@ -106,8 +103,6 @@ namespace Server
                 if (won)
                 {
                     p.MatchesWon++;
-                    p.Gems++; // the gem the reply gives for a win
-                    p.CountMission(1, 1);
                     if (p.League > 0 && p.Stars < Full(p.League))
                     {
                         p.Stars++;
@@ -228,16 +223,11 @@ namespace Server
                 {
                     return Status(3, "not registered");
                 }
-                int local = Int(f, "local_score"), away = Int(f, "away_score");
-                bool left = Int(f, "abandonado") > 0, won = local > away && !left, lost = local < away || left;
-                p.Coins += local * 2 + (won ? 20 : lost ? 0 : 10); // as the client's final screen, as in Matches/storeResult
+                var (won, _) = PayResult(p, f);
                 p.TournamentRoundStatus = won ? (p.TournamentWins >= 2 ? 2 : 0) : 1; // a won round moves on to the next, not yet played
-                p.CountMission(9, left ? 0 : local);
                 if (won)
                 {
                     p.TournamentWins++;
-                    p.Gems++; // the round's gem, as the reply gives the client
-                    p.CountMission(1, 1);
                     p.CountMission(3, 1);
                 }
                 else
@@ -267,6 +257,22 @@ namespace Server
                 node["reward"] = reward;
                 return Ok(new JsonObject { ["Tournament"] = node, ["coins"] = p.Coins, ["gems"] = p.Gems, ["runes"] = p.Runes });
             });
+        }
+
+        // A match's or a tournament round's end, paid as the client's final screen shows it: coins by the score and
+        // the result, the flips counted unless left, and for a win the gem the reply gives and the won-match mission.
+        static (bool won, bool lost) PayResult(PlayerState p, Dictionary<string, string> f)
+        {
+            int local = Int(f, "local_score"), away = Int(f, "away_score");
+            bool left = Int(f, "abandonado") > 0, won = local > away && !left, lost = local < away || left;
+            p.Coins += local * 2 + (won ? 20 : lost ? 0 : 10);
+            p.CountMission(9, left ? 0 : local);
+            if (won)
+            {
+                p.Gems++;
+                p.CountMission(1, 1);
+            }
+            return (won, lost);
         }
 
         long SeasonEnd(long now)
