@@ -49,6 +49,8 @@ public class EvolutionController : MonoBehaviour
     {
         continuar = true;
         skipper.SetActive(true);
+        smoke.gameObject.SetActive(true);
+        sparks.gameObject.SetActive(true);
 
         SetMaterials();
         continueBtn.interactable = false;
@@ -238,7 +240,7 @@ public class EvolutionController : MonoBehaviour
         // The new face starts fully flashed, and the zero alpha on the next line keeps it hidden
         // until the cross-fade.
         characterTo.material.SetFloat("_FlashIntensity", 1f);
-        characterTo.material.SetColor("_Color", new Color(255, 255, 255, 0));
+        characterTo.material.SetColor("_Color", new Color(1, 1, 1, 0));
     }
 
     /// <summary>

@@ -177,9 +177,9 @@ public class Packs : MonoBehaviour
 	
 	void BuyPackRealMoneyCB(PRINOTRAProduct temporalProduct, JSONNode response)
 	{
-		// The page is read when the callback runs, so the packs go to whichever kind is shown when
-		// the payment completes. Example: 3 pending basic packs plus a 5-pack product leaves 8.
-		if(estoyEnPremium)
+		// The packs go to the bought product's kind, whichever page is shown when the payment
+		// completes. Example: 3 pending basic packs plus a 5-pack product leaves 8.
+		if(temporalProduct.GetTypeProduct() == Payments.TypeProduct.PackPremium)
 		{
 			User.instance.pendingPacksPremium += temporalProduct.GetPacks();	
 		}

@@ -270,8 +270,8 @@ public class RecruitController : MonoBehaviour
     {
         for (int i = 0; i < gachaList.Count; i++)
         {
-            // The first-free flag is read from the selected offer and applies to every card.
-            if(gachaList[i].data.prices[0] <= 0 || selectedGacha.isFirstPullFree)
+            // Each card shows free by its own price and first-free flag.
+            if(gachaList[i].data.prices[0] <= 0 || gachaList[i].data.isFirstPullFree)
             {
                 gachaList[i].freeText.gameObject.SetActive(true);
                 gachaList[i].freeText.SetText(I18NDictionary.Get("recruit", "free", "GRATIS"));
@@ -396,7 +396,7 @@ public class RecruitController : MonoBehaviour
 
     /// <summary>
     /// Parses a fresh list from the last response and checks only the first offer, comparing its
-    /// price against gems.
+    /// price against the balance of its pay type.
     /// </summary>
     public static bool CanOpenFirstGacha()
     {
@@ -411,7 +411,9 @@ public class RecruitController : MonoBehaviour
             {
                 return true;
             }
-            if (gachaDataList[0].prices[0] <= User.instance.gems)
+            PayType payType = gachaDataList[0].paytype;
+            int balance = payType == PayType.coins ? User.instance.coins : payType == PayType.runes ? User.instance.runes : User.instance.gems;
+            if (gachaDataList[0].prices[0] <= balance)
             {
                 return true;
             }

@@ -340,6 +340,7 @@ public class ShopManager : MonoBehaviour
 
 		if (offersData == null)
 		{
+			offerAvailable = false;
 			return;
 		}
 
@@ -458,6 +459,7 @@ public class ShopManager : MonoBehaviour
 		this.buyVoid.SetActive(true);
 		this.rightTimePanel.SetActive(true);
 		this.rightLine.SetActive(true);
+		this.timeTextRightblockAndKey.gameObject.SetActive(true);
 		this.timeTextLeftblockAndKey.gameObject.SetActive(false);
 		this.leftHourglass.gameObject.SetActive(false);
 		this.UnlockedText.gameObject.SetActive(true);
@@ -469,6 +471,9 @@ public class ShopManager : MonoBehaviour
 		this.buyBlock.SetActive(true);
 		timeTextRight = timeTextRightSpecialOffer;
 		this.timeTextRightblockAndKey.gameObject.SetActive(false);
+		this.timeTextLeftblockAndKey.gameObject.SetActive(true);
+		this.leftHourglass.gameObject.SetActive(true);
+		this.UnlockedText.gameObject.SetActive(false);
 	}
 
 	private void ObjectsOneOffer(GameObject Offerparent, JSONNode data)

@@ -211,10 +211,15 @@ public class SkillCard : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Uses skillOverlay directly, which is only filled once Info or Usar has looked it up.
+	/// Looks skillOverlay up as Info and Usar do when it is not set yet.
 	/// </summary>
 	public void OpenBuy()
 	{
+		if(skillOverlay==null)
+		{
+			skillOverlay = LineupController.instance.skillOverlay;
+		}
+
 		skillOverlay.TiempoInit(this);
 	}
 
@@ -224,6 +229,9 @@ public class SkillCard : MonoBehaviour
         // A new material instance per card keeps each card's flash animation separate from the
         // shared source material.
         DOTween.Init();
+
+        // A card initialised again first drops the flash and material of its previous Init.
+        OnDestroy();
 
         //Aquí llamaremos a la función de materials.
         Material brillo1 = new Material(CardUIHelper.instance.brilloSkill);
@@ -241,5 +249,17 @@ public class SkillCard : MonoBehaviour
         sequence.AppendInterval(3f);
         sequence.SetLoops(-1);
 
+    }
+
+    /// <summary>
+    /// Kills the endless flash and destroys the card's own material, when AnimarBrillo made them.
+    /// </summary>
+    void OnDestroy()
+    {
+        if (sequence != null)
+        {
+            sequence.Kill();
+            Destroy(skillImage.material);
+        }
     }
 }

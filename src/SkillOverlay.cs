@@ -100,6 +100,8 @@ public class SkillOverlay : MonoBehaviour
 
 		descripcionPagar.gameObject.SetActive(false);
 
+        descripcion2.gameObject.SetActive(false);
+
         skillImage.sprite = skill.skillImage.sprite;
 
         // Builds the minimum level text, for example "Guerreros de nivel 5 o superior" when lvlmin

@@ -76,9 +76,7 @@ public class UIOverlaySellRepeat : MonoBehaviour
         numberStar.text = star.ToString();
         numberPro.text = pro.ToString();
 
-        // Mitica cards are left out of this count, so mitica-only duplicates do not enable the
-        // sale, yet their coins are included in monedasConseguidas.
-        jugadoresParaVender = legend + superstar + star + pro;
+        jugadoresParaVender = mitica + legend + superstar + star + pro;
 
         var rarity = RarityDontDestroy.instance;
 

@@ -295,11 +295,11 @@ public class VisionFichas : MonoBehaviour
 
     /// <summary>
     /// Fades alpha from 0 to 0.9 over 1/_velocidad_de_transicion_de_color seconds (1s at the
-    /// default). The loop stops once alpha passes 0.9, which Lerp only reaches at its clamp.
+    /// default). The loop stops once alpha reaches 0.9, which Lerp only reaches at its clamp.
     /// </summary>
     private System.Collections.IEnumerator AnimationShowBlackBackground()
     {
-        while (_fondo_negro.color.a <= 0.9f)
+        while (_fondo_negro.color.a < 0.9f)
         {
             yield return new WaitForEndOfFrame();
             float _colorTime = (Time.time - _starTime) * _velocidad_de_transicion_de_color;

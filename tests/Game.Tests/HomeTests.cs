@@ -347,6 +347,13 @@ public class HomeTests : GameRun
             }
 
             Card(cardId).DesequiparSkill();
+            if (round == 0) // the unequip dialog cancelled, then the skill's info: no unequip warning in it
+            {
+                lineup.skillOverlay.Cerrar();
+                skill.Info();
+                Assert.False(lineup.skillOverlay.descripcion2.gameObject.activeSelf);
+                Card(cardId).DesequiparSkill();
+            }
             lineup.skillOverlay.DesequiparSkill();
             Assert.True(RunUntil(() => Player.SkillCooldowns.ContainsKey(1), 5));
             Assert.Equal(0, Player.Cards[cardId].Skill);
@@ -374,6 +381,7 @@ public class HomeTests : GameRun
         Engine.RunFrames(2);
         SkillCard skill = LineupController.instance.skillsSection.GetComponentsInChildren<SkillCard>()[1];
         Assert.Equal(SkillStatus.Cooldown, skill.data.status);
+        skill.skillOverlay = null; // not set on the card: the tap finds the line-up's overlay
         skill.OnClickCard();
         SkillOverlay overlay = LineupController.instance.skillOverlay;
         Assert.True(overlay.pagarBoton.activeSelf);

@@ -118,6 +118,19 @@ public class ShopTests : GameRun
         Assert.NotNull(User.instance.offersData);
         Assert.Equal(100, Player.Gems);
         Assert.Equal(1, Player.PendingPacks);
+
+        // A block-and-key offer shown locked, then with its key bought, then a later locked one:
+        // each shows its own timers and label.
+        foreach (int unlocked in new[] { 0, 1, 0 })
+        {
+            User.instance.offersData = SimpleJSON.JSON.Parse("{\"product_id\": [2, 2], \"discount\": 30, \"type_tribes\": 3, \"unlocked\": " + unlocked + ", \"items\": [[], []]}");
+            shop.gameObject.SetActive(false);
+            shop.gameObject.SetActive(true);
+            Assert.Equal(unlocked == 1, shop.timeTextRightblockAndKey.gameObject.activeSelf);
+            Assert.Equal(unlocked == 0, shop.timeTextLeftblockAndKey.gameObject.activeSelf);
+            Assert.Equal(unlocked == 0, shop.leftHourglass.gameObject.activeSelf);
+            Assert.Equal(unlocked == 1, shop.UnlockedText.gameObject.activeSelf);
+        }
     }
 
     [Fact]
@@ -168,6 +181,17 @@ public class ShopTests : GameRun
         Assert.Equal(1, PlayerPrefs.GetInt("sobreAbiertos"));
         packs.ActivarBotones(); // the door animation's event
         Assert.True(packs.backButton.interactable);
+
+        // Two packs shown and closed: the black background fades in, then out to clear.
+        VisionFichas reveal = VisionFichas.instance;
+        for (int pack = 0; pack < 2; pack++)
+        {
+            reveal.FondoNegroOnEnable(); // the door animation's event
+            Engine.RunSeconds(1.5f);
+            packs.CerrarPuertas();
+            Engine.RunSeconds(1.5f);
+            Assert.Equal(0f, reveal._fondo_negro.color.a);
+        }
     }
 
     [Fact]
