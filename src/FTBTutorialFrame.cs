@@ -82,8 +82,11 @@ public class FTBTutorialFrame : MonoBehaviour
 
         // Order matters: the element must be found before it is lifted, the text frame is created
         // inside HighLightObjects before SetText uses it, and the hand is placed at the element's
-        // position after it has moved.
-        FindElement();
+        // position after it has moved. A frame whose element is not found has already ended.
+        if (!FindElement())
+        {
+            yield break;
+        }
         HighLightObjects(); 
         SetText();
         DisableObjects();
@@ -183,7 +186,7 @@ public class FTBTutorialFrame : MonoBehaviour
         }
     }
 
-    void FindElement()
+    bool FindElement()
     {
         if (searchElementByName)
         {
@@ -198,6 +201,7 @@ public class FTBTutorialFrame : MonoBehaviour
             {
                 Debug.LogError("Tutorial error, parent frame element not found");
                 FTBTutorialSystem.instance.EndFrame();
+                return false;
             }
 
             // Transform.Find searches direct children only, unless the name contains a slash path.
@@ -213,8 +217,10 @@ public class FTBTutorialFrame : MonoBehaviour
             {
                 Debug.LogError("Tutorial error, element: #" + dynamicElementName + "# not found");
                 FTBTutorialSystem.instance.EndFrame();
+                return false;
             }
         }
+        return true;
     }
 
 
@@ -266,10 +272,9 @@ public class FTBTutorialFrame : MonoBehaviour
             Destroy(auxScript);
         }
 
-        if (clickAnywhereToComplete)
+        if (clickAnywhereToComplete || isImageAndTextFrame)
         {
-            // Only clickAnywhereToComplete removes the dimmer listener here; the one that
-            // image-and-text frames add is not removed in this routine.
+            // The dimmer listener that HighLightObjects added is removed for both kinds of frame.
             FTBTutorialOnClick auxScript = FTBTutorialSystem.instance.darkBg.GetComponent<FTBTutorialOnClick>();
             Destroy(auxScript);
         }

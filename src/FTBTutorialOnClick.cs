@@ -26,8 +26,13 @@ public class FTBTutorialOnClick : MonoBehaviour
         {
             return;
         }
+        // The listener outlives this component, so once it is destroyed a click no longer ends
+        // its frame.
         button.onClick.AddListener(() => {
-            parentFrame.ClickDone(); 
+            if (this != null)
+            {
+                parentFrame.ClickDone(); 
+            }
         });
     }
 

@@ -150,8 +150,8 @@ public class FinalScreenLegend : MonoBehaviour {
 		newRanking.gameObject.SetActive(true);
 
 		int previousRank = User.instance.previousLegendRank;
-		// The rank shown counts down toward previousLegendRank plus rankvar; for example, 500 with
-		// rankvar -40 animates up from 500 to 460.
+		// The rank counts from previousLegendRank toward previousLegendRank plus rankvar; for
+		// example, 500 with rankvar -40 counts down from 500 to 460.
 		int actualrank = previousRank + rankvar;
         int step = 0;
         int var = Mathf.Abs(rankvar);
@@ -191,16 +191,15 @@ public class FinalScreenLegend : MonoBehaviour {
 
         if (rankvar > 0) {
 
-			// A positive rankvar makes actualrank greater than previousRank, yet this branch
-			// subtracts, so it only ends when the clamp or the frame limit sets the final value.
+			// A positive rankvar makes actualrank greater than previousRank, so this branch adds.
 			while(actualrank != previousRank){
 
 				yield return new WaitForEndOfFrame();
-                previousRank -= step;
+                previousRank += step;
                 maxFrames--;
                 // The clamp stops the count from overshooting the target and makes the loop exit
                 // on the next check.
-                if (previousRank < actualrank || maxFrames <= 0)
+                if (previousRank > actualrank || maxFrames <= 0)
                 {
                     previousRank = actualrank;
                 }
@@ -211,9 +210,9 @@ public class FinalScreenLegend : MonoBehaviour {
 			while(actualrank != previousRank){
 
 				yield return new WaitForEndOfFrame();
-                previousRank += step;
+                previousRank -= step;
                 maxFrames--;
-                if (previousRank > actualrank || maxFrames <= 0)
+                if (previousRank < actualrank || maxFrames <= 0)
                 {
                     previousRank = actualrank;
                 }

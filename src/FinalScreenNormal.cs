@@ -387,12 +387,11 @@ public class FinalScreenNormal : MonoBehaviour
     {
         // Waits 7 s, matching the division animations, so the stars appear after the result intro.
         yield return new WaitForSeconds(7);
-        // The yield below only pauses one frame. After it, stars are still built into the hidden
-        // parent.
+        // Tournament and private matches have no star row.
         if (PhotonManager.isTournamentMatch || PhotonManager.isPrivateMatch)
         {
             starParent.SetActive(false);
-            yield return null;
+            yield break;
         }
 
         if (divChange == DivisionChange.Promotion)

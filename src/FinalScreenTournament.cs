@@ -133,7 +133,7 @@ public class FinalScreenTournament : MonoBehaviour
         loseMatch.SetActive(true);
 
         // The double-coins button is only shown when some flip coins were earned.
-        if (flips * Config.coinsFlip > 0)
+        if (flips * Config.coinsFlip > 0 && !User.instance.coinsLimitReached)
         {
             ShowButton2xCoins();
         }

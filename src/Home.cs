@@ -773,11 +773,12 @@ public class Home : MonoBehaviour
 
     /// <summary>
     /// StopAllCoroutines also ends the friend refresh loop and any account or popup animation still
-    /// running, and refreshFriendsStarted is left set by it.
+    /// running, so refreshFriendsStarted is cleared for the loop to start again.
     /// </summary>
     public void LoadFriends()
     {
         StopAllCoroutines();
+        refreshFriendsStarted = false;
         grupoAnimacionAmigos.transform.SetSiblingIndex(-1);
 
         var home = homeParent.GetComponent<Animator>();

@@ -263,7 +263,7 @@ public class SeasonRewardCtrl : MonoBehaviour
         totalRecompensas = recompensa2 + recompensa;
         // The two events differ only in the division value, maxLeague or legendRank, and in the
         // legend flag.
-        if (dm.IsMaxDivision(User.instance.maxLeague))
+        if (!dm.IsMaxDivision(User.instance.maxLeague))
             AnalyticsFTB.Event_Get_Price_End_Season(
                 novedades:          totalRecompensas,
                 division:           User.instance.maxLeague, 

@@ -150,9 +150,9 @@ public class SeasonRewardOverlayController : MonoBehaviour
             season.Init(new SeasonRewardData(data[i]));
             seasonRewardsUIList.Add(season);
         }
-        // Example: league 8 with 21 entries gives 8/21 + 0.05 ≈ 0.431. The scroll runs only for
-        // leagues above 5.
-        float normalizedPosition = (float)User.instance.league / (float)(count) + 0.05f;
+        // Example: league 8 with 21 entries gives 8/21 + 0.05 ≈ 0.431; league 20 stops at 1, the
+        // list's end. The scroll runs only for leagues above 5.
+        float normalizedPosition = Mathf.Min((float)User.instance.league / (float)(count) + 0.05f, 1);
         if (User.instance.league > 5)
             StartCoroutine(ScrollToRank(normalizedPosition));
     }

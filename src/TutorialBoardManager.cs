@@ -17,8 +17,7 @@ public class TutorialBoardManager : BoardManager {
             return;
         }
 
-        // cardData is not passed on to the base call.
-        base.SetSelectedCell(newSelected);
+        base.SetSelectedCell(newSelected, cardData);
     }
 
     public override void ClearSelectedCell()

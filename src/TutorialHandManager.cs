@@ -124,8 +124,10 @@ public class TutorialHandManager : HandManager {
     {
         for (int i = 0; i < cards.Count; i++)
         {
-            // A null slot throws here, unlike the loops that check for null.
-            cards[i].gameObject.SetActive(false);
+            if (cards[i] != null)
+            {
+                cards[i].gameObject.SetActive(false);
+            }
         }
     }
 
@@ -133,7 +135,10 @@ public class TutorialHandManager : HandManager {
     {
         for (int i = 0; i < cards.Count; i++)
         {
-            cards[i].gameObject.SetActive(true);
+            if (cards[i] != null)
+            {
+                cards[i].gameObject.SetActive(true);
+            }
         }
     }
 

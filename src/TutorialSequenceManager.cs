@@ -29,6 +29,12 @@ public class TutorialSequenceManager : MonoBehaviour {
 
     public void StartNextSequence()
     {
+        if (currentSequenceId >= sequences.Length)
+        {
+            Debug.Log("No more sequences: " + sequences.Length);
+            return;
+        }
+
         // Sends an extra analytics step the first time the sequence at index 1 finishes.
         if (currentSequenceId == 1)
         {

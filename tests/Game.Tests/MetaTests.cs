@@ -265,7 +265,12 @@ public class MetaTests : GameRun
         gift.Fin_animacion_explosion(1); // the opening animation's event
         Assert.True(gift._boton_Continuar.activeSelf);
         gift.Continuar();
+        var events = new System.IO.StringWriter();
+        System.IO.TextWriter console = Console.Out;
+        Console.SetOut(events);
         gift.ComenzarTemporada();
+        Console.SetOut(console);
+        Assert.Contains("Division_Number_Price_End_Season=" + User.instance.maxLeague + ", Legend_Division=,", events.ToString()); // not a legend
         Engine.RunFrames(2);
         Assert.Equal(12, User.instance.league);
         Assert.Equal((coins + 450 + 900, gems + 9 + 9, runes + 2), (Player.Coins, Player.Gems, Player.Runes));
@@ -278,6 +283,13 @@ public class MetaTests : GameRun
         SeasonRewardOverlayController list = SeasonRewardOverlayController.instance;
         Assert.True(list.mainHolder.activeSelf);
         Assert.Equal(Enumerable.Range(1, 20), list.seasonRewardsUIList.Select(r => r.srData.division));
+        list.Hide();
+        User.instance.league = 20; // the lowest league: the list scrolls to its end
+        Live<Home>().LoadSeasonRewards();
+        Engine.RunSeconds(3);
+        list.scroll.verticalNormalizedPosition = 0.5f; // then the user scrolls
+        Engine.Step();
+        Assert.Equal(0.5f, list.scroll.verticalNormalizedPosition);
     }
 
     [Fact]

@@ -67,6 +67,10 @@ public class TutorialTournamentTests : GameRun
         Assert.True(RunUntil(() => gm.isDragDropSequence, 5));
         Drag(3, 1, 1);
         Assert.NotNull(board.GetCell(1, 1).getPlayerToken());
+        TutorialHandManager hand = Live<TutorialHandManager>();
+        hand.HideCards(); // the played card's slot is empty until the next draw
+        Assert.All(hand.cards.Where(c => c != null), c => Assert.False(c.gameObject.activeSelf));
+        hand.ShowCards();
         Engine.RunSeconds(2);
         Live<DragDropSequence>().ClosedOverlay();
         Assert.True(RunUntil(() => board.GetCell(0, 1).getPlayerToken() != null, 5)); // the scripted bot's play
@@ -77,6 +81,10 @@ public class TutorialTournamentTests : GameRun
         Engine.RunSeconds(2); // the overlay is read while the turn passes
         Live<FlipSequence>().ClosedOverlay();
         Assert.True(RunUntil(() => board.GetCell(1, 2).getPlayerToken() != null, 10));
+        Assert.True(RunUntil(() => gm.IsPlayerTurn(gm.userPlayer), 10));
+        Cell free = board.GetFirstEmptyCell();
+        board.SetSelectedCell(free, hand.cards[0].card.getCardData()); // a card dragged over it
+        Assert.NotSame(free.marcoTuto, free.marcoGlowSprite.sprite); // the card's tribe frame
         PlayUserTurns();
         Wait<FinalScreenTutorial>(s => true);
         for (int i = 0; i < 3; i++)
@@ -91,6 +99,46 @@ public class TutorialTournamentTests : GameRun
 
         Live<Home>().LoadTutorial(); // Home's own entry opens it again
         Assert.True(RunUntil(() => Live<TutorialGameManager>() != null, 5));
+    }
+
+    // ---- home tutorial frames --------------------------------------------------------------
+
+    [Fact]
+    public void Tutorial_frames_a_missing_element_ends_its_frame_untouched_and_a_click_ends_only_the_current_frame()
+    {
+        FTBTutorialSystem system = new GameObject("Tutorial").AddComponent<FTBTutorialSystem>();
+        UnityEngine.UI.Button dimmer = system.darkBg.AddComponent<UnityEngine.UI.Button>();
+        GameObject panel = new GameObject("Panel"), hidden = new GameObject("Hidden");
+        FTBTutorialFrame[] frames = Enumerable.Range(0, 6).Select(i => new GameObject("Frame" + i).AddComponent<FTBTutorialFrame>()).ToArray();
+        foreach (FTBTutorialFrame frame in frames)
+        {
+            frame.element = frame.elementParent = null; // as a scene leaves them
+            frame.textSection = "tutorial";
+            frame.textKey = "gems";
+        }
+        frames[0].isImageAndTextFrame = frames[4].isImageAndTextFrame = frames[5].isImageAndTextFrame = true;
+        foreach (FTBTutorialFrame search in frames.Skip(1).Take(3))
+        {
+            search.searchElementByName = true; // its parent has no such child, or there is no parent
+            search.dynamicElementName = "Button";
+        }
+        frames[1].elementParent = frames[2].elementParent = panel;
+        frames[1].objectsToDisable = new[] { hidden };
+        frames[2].highlightParent = true;
+        system.frames = frames;
+        var errors = new System.IO.StringWriter();
+        System.IO.TextWriter console = System.Console.Error;
+        System.Console.SetError(errors);
+        system.StartTutorial();
+        dimmer.onClick.Invoke(); // the text frame ends and the three searches end on their own
+        Engine.Step();
+        dimmer.onClick.Invoke(); // the fifth frame ends, the sixth starts
+        Engine.Step();
+        System.Console.SetError(console);
+        Assert.DoesNotContain("Exception", errors.ToString());
+        Assert.True(hidden.activeSelf && panel.transform.parent == null);
+        Assert.True(FTBTutorialSystem.isTutorialActive && system.darkBg.activeSelf);
+        Assert.Single(system.darkBg.GetComponentsInChildren<FTBTutorialOnClick>()); // the sixth frame's
     }
 
     // ---- J05 friend match -----------------------------------------------------------------
