@@ -15,6 +15,7 @@ public abstract class AbstractShareMatch : MonoBehaviour
 		FBShareComposer l_composer = new FBShareComposer();
 		l_composer.Text = string.Empty;
 		l_composer.AttachScreenShot();
+		NPBinding.Sharing.ShowView(l_composer, FinishedSharing);
 	}
 
 	protected virtual void FinishedSharing(eShareResult _result)

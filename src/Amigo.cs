@@ -150,7 +150,11 @@ public class Amigo : MonoBehaviour
     {
         WWW www = new WWW(url);
         yield return www;
-        callback(www.texture);
+        // A failed download keeps the row's own picture.
+        if (string.IsNullOrEmpty(www.error))
+        {
+            callback(www.texture);
+        }
     }
 
     public void SetPosition(Transform reference)
@@ -178,12 +182,12 @@ public class Amigo : MonoBehaviour
     IEnumerator FadeTo(float aValue, float aTime)
     {
         float alpha = canvasGroup.alpha;
-        // With aTime 1 the fade takes about a second; the final frame may stop just short of
-        // aValue.
+        // With aTime 1 the fade takes about a second and ends exactly on aValue.
         for (float t = 0.0f; t < 1.0f; t += Time.deltaTime / aTime)
         {
             canvasGroup.alpha = Mathf.Lerp(alpha, aValue, t);
             yield return null;
         }
+        canvasGroup.alpha = aValue;
     }
 }

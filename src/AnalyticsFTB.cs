@@ -254,7 +254,7 @@ public class AnalyticsFTB : MonoBehaviour
     }
     public static void Log_Arena()
     {
-        FirebaseAnalytics.LogEvent("Profile");
+        FirebaseAnalytics.LogEvent("Arena");
         if (log)
         {
             Debug.Log("Store");
@@ -538,9 +538,9 @@ public class AnalyticsFTB : MonoBehaviour
     {
         FirebaseAnalytics.LogEvent("Event_Begin_Game_Friend",
         new Parameter("Division_Number", Division_Number),
-        new Parameter("SubDivision_Number", Coins_User_Number),
-        new Parameter("Coins_User_Number", Warriors_User_Number),
-        new Parameter("Players_User_Number", Crystals_User_Number)
+        new Parameter("Coins_User_Number", Coins_User_Number),
+        new Parameter("Warriors_User_Number", Warriors_User_Number),
+        new Parameter("Crystals_User_Number", Crystals_User_Number)
         );
         if (log)
         {
@@ -1309,8 +1309,7 @@ public class AnalyticsFTB : MonoBehaviour
     }
     public static void Event_Coins_Won_because_ads(string ID_payment, string Product_Buyed, float Revenue)
     {
-        FirebaseAnalytics.LogEvent("Missions_Replace_Mission_Video",
-        new Parameter("ID_payment", ID_payment),
+        FirebaseAnalytics.LogEvent("Event_Coins_Won_because_ads",
         new Parameter("ID_payment", ID_payment),
         new Parameter("Product_Buyed", Product_Buyed),
         new Parameter("Revenue", Revenue),

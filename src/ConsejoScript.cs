@@ -18,7 +18,8 @@ public class ConsejoScript : MonoBehaviour
             consejoObj.SetActive(true);
             // Tip keys run consejo_1 to consejo_30; the upper bound is excluded.
             int random_consejo = Random.Range(1, 31);
-            string consejo = I18NDictionary.Get("consejo_" + random_consejo);
+            string consejo = I18NDictionary.Get("consejos", "consejo_" + random_consejo);
+            consejoText.text = consejo;
         }
         else
         {

@@ -166,7 +166,8 @@ public class FriendManager : MonoBehaviour
         }else if (estado == 1)
         {
             amigo.Amigo_Offline.gameObject.SetActive(false);
-            amigo.retar.gameObject.SetActive(true);
+            // While a challenge is open (scrolling is off, see DesactivarReto) no row can challenge.
+            amigo.retar.gameObject.SetActive(scrollView.vertical);
             amigo.Status.color = new Color(235f / 255f, 235f / 255f, 235f / 255f, 255f / 255f);
             amigo.Status.text = I18NDictionary.Get("friends","friend_online","Online");
             // Online and in-match share a light-blue name, RGB 93,201,255.
@@ -230,7 +231,7 @@ public class FriendManager : MonoBehaviour
     /// <summary>
     /// While a challenge to ID is open (apagaEnciende true), scrolling and every other row's
     /// challenge button are turned off; false turns them back on. ActualizaState then reapplies the
-    /// per-status visibility.
+    /// per-status visibility, which keeps the buttons off while scrolling is.
     /// </summary>
     public void DesactivarReto(string ID,bool apagaEnciende)
     {

@@ -43,13 +43,15 @@ public static class GPGServices
     }
 
     /// <summary>
-    /// The delegate argument is accepted but never invoked; callers get no completion signal.
+    /// The delegate runs once the sign-in has answered, whether or not it succeeded.
     /// </summary>
     public static void Login(Action myDelegate = null)
     {
         Social.localUser.Authenticate((bool success) => {
             if (success)
                 PlayGamesPlatform.Instance.SetGravityForPopups(Gravity.TOP);
+            if (myDelegate != null)
+                myDelegate();
         });
     }
 

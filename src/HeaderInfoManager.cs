@@ -140,15 +140,18 @@ public class HeaderInfoManager : MonoBehaviour {
     IEnumerator WaitForRequest(WWW response, System.Action<SimpleJSON.JSONNode> aCallback) {
         yield return response;
         SimpleJSON.JSONNode responseJSON = SimpleJSON.JSON.Parse(response.text);
+        // A failed search or a body that is not JSON finds no picture.
+        if (!string.IsNullOrEmpty(response.error) || responseJSON == null) {
+            yield break;
+        }
         int totalHits = 0;
         totalHits = responseJSON["totalHits"].AsInt;
         if (totalHits <= 0) {
             yield break;
         }
-        // Capped at 100 to match per_page=100. Range(1, totalHits - 1) never picks index 0 or the
-        // last hit; with totalHits of 1 or 2 it returns 1.
+        // Capped at 100 to match per_page=100; any of the hits can be picked.
         if (totalHits > 100) { totalHits = 100; }
-        StartCoroutine(DescargaImagen(responseJSON["hits"][UnityEngine.Random.Range(1, totalHits - 1)]["previewURL"].Value));
+        StartCoroutine(DescargaImagen(responseJSON["hits"][UnityEngine.Random.Range(0, totalHits)]["previewURL"].Value));
 
     }
 

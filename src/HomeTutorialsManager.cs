@@ -143,11 +143,11 @@ public class HomeTutorialsManager : MonoBehaviour
 
     private bool HasUserDoneTutorial(HomeTutorialEnum tutorial)
     {
-        // Missing server data counts as not done from the server, but the session list is not
+        // Missing server data counts as not done from the server; only the session list is
         // checked then.
         if(User.instance.tutorialsData == null)
         {
-            return false;
+            return tutorialsDoneSession.Contains(tutorial);
         }
 
         for(int i = 0; i < User.instance.tutorialsData.Count;i++)

@@ -51,9 +51,8 @@ public class I18N : MonoBehaviour
 			else
 			{
 				Debug.LogWarning("I18N Error in " + base.gameObject.name + " Parent: " + base.transform.parent.name);
-				// The label's current text is sent as the fallback. The backend call is skipped
-				// when key is null, which happens when the name was used instead.
-				SendTextToBackend(section, key, component.text);
+				// The label's current text is sent as the fallback, under the key looked up.
+				SendTextToBackend(section, (key == null || key == string.Empty) ? base.gameObject.name : key, component.text);
 			}
 			// Because each call builds on the current text, a repeated call after a failed lookup
 			// adds the prefix and suffix a second time.
@@ -82,7 +81,7 @@ public class I18N : MonoBehaviour
 				else
 				{
 					Debug.LogWarning("I18N Error in " + base.gameObject.name + " Parent: " + base.transform.parent.name);
-					SendTextToBackend(section, key, component2.text);
+					SendTextToBackend(section, (key == null || key == string.Empty) ? base.gameObject.name : key, component2.text);
 				}
 				if (PreviousText != null)
 				{

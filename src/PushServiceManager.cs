@@ -221,9 +221,8 @@ public class PushServiceManager : MonoBehaviour
 		    NPBinding.NotificationService.ScheduleLocalNotification(notificacion);
 		}
 
-		// Fires 3 hours short of day 5 of the season; the condition keeps the delay positive, but
-		// in the last 3 hours before day 5 it becomes negative.
-		if (localPushes_5 && tiempo_temporada < (5 * dia))
+		// Fires 3 hours short of day 5 of the season; the condition keeps the delay positive.
+		if (localPushes_5 && tiempo_temporada < (5 * dia) - (3 * hora))
 		{
 		    var notificacion = LocalPush(
 		    	(long) ((User.instance.season_start + ((5 * dia) - (3 * hora))) - timestamp), // A las 12 del medio día del quinto día desde el inicio de la temporada
@@ -235,7 +234,7 @@ public class PushServiceManager : MonoBehaviour
 		    NPBinding.NotificationService.ScheduleLocalNotification(notificacion);
 		}
 
-		if (localPushes_6 && usuario_lleva_mas_de_3_dias && tiempo_temporada < (7 * dia))
+		if (localPushes_6 && usuario_lleva_mas_de_3_dias && tiempo_temporada < (7 * dia) - (3 * hora))
 		{
 		    var notificacion = LocalPush(
 		    	(long) ((User.instance.season_start + ((7 * dia) - (3 * hora))) - timestamp), // A las 12 del medio día del séptimo día desde el inicio de la temporada
@@ -247,7 +246,7 @@ public class PushServiceManager : MonoBehaviour
 		    NPBinding.NotificationService.ScheduleLocalNotification(notificacion);
 		}
 
-		if (localPushes_7 && tiempo_temporada < (10 * dia))
+		if (localPushes_7 && tiempo_temporada < (10 * dia) - (3 * hora))
 		{
 		    var notificacion = LocalPush(
 		    	(long) ((User.instance.season_start + ((10 * dia) - (3 * hora))) - timestamp), // A las 12 del medio día del décimo día desde el inicio de la temporada
@@ -259,7 +258,7 @@ public class PushServiceManager : MonoBehaviour
 		    NPBinding.NotificationService.ScheduleLocalNotification(notificacion);
 		}
 
-		if (localPushes_8 && tiempo_temporada < (12 * dia))
+		if (localPushes_8 && tiempo_temporada < (12 * dia) - (3 * hora))
 		{
 		    var notificacion = LocalPush(
 		    	(long) ((User.instance.season_start + ((12 * dia) - (3 * hora))) - timestamp), // A las 12 del medio día del duodécimo día desde el inicio de la temporada
@@ -271,7 +270,7 @@ public class PushServiceManager : MonoBehaviour
 		    NPBinding.NotificationService.ScheduleLocalNotification(notificacion);
 		}
 
-		if (localPushes_9 && usuario_lleva_mas_de_3_dias && tiempo_temporada <= (15 * dia))
+		if (localPushes_9 && usuario_lleva_mas_de_3_dias && tiempo_temporada <= (15 * dia) - (3 * hora))
 		{
 		    var notificacion = LocalPush(
 		    	(long) ((User.instance.season_start + ((15 * dia) - (3 * hora))) - timestamp), // A las 12 del medio día del décimo quinto día desde el inicio de la temporada
@@ -283,9 +282,9 @@ public class PushServiceManager : MonoBehaviour
 		    NPBinding.NotificationService.ScheduleLocalNotification(notificacion);
 		}
 
-		// Days-before-end reminders are skipped once fewer than that many days remain; with 12
-		// days left the 10-day one fires in 2 days less 3 hours.
-		if (localPushes_10 && usuario_lleva_mas_de_3_dias && fin_de_temporada >= (10 * dia))
+		// Days-before-end reminders are skipped once fewer than that many days and 3 hours remain;
+		// with 12 days left the 10-day one fires in 2 days less 3 hours.
+		if (localPushes_10 && usuario_lleva_mas_de_3_dias && fin_de_temporada >= (10 * dia) + (3 * hora))
 		{
 		    var notificacion = LocalPush(
 		    	(long) ((fin_de_temporada - (10 * dia)) - (3 * hora)), // A las 12 del medio día desde diez días antes de la finalización de la temporada
@@ -297,7 +296,7 @@ public class PushServiceManager : MonoBehaviour
 		    NPBinding.NotificationService.ScheduleLocalNotification(notificacion);
 		}
 
-		if (localPushes_11 && usuario_lleva_mas_de_3_dias && fin_de_temporada >= (7 * dia))
+		if (localPushes_11 && usuario_lleva_mas_de_3_dias && fin_de_temporada >= (7 * dia) + (3 * hora))
 		{
 		    var notificacion = LocalPush(
 		    	(long) ((fin_de_temporada - (7 * dia)) - (3 * hora)), // A las 12 del medio día desde siete días antes de la finalización de la temporada
@@ -309,7 +308,7 @@ public class PushServiceManager : MonoBehaviour
 		    NPBinding.NotificationService.ScheduleLocalNotification(notificacion);
 		}
 
-		if (localPushes_12 && usuario_lleva_mas_de_3_dias && fin_de_temporada >= (3 * dia))
+		if (localPushes_12 && usuario_lleva_mas_de_3_dias && fin_de_temporada >= (3 * dia) + (3 * hora))
 		{
 		    var notificacion = LocalPush(
 		    	(long) ((fin_de_temporada - (3 * dia)) - (3 * hora)), // A las 12 del medio día desde tres días antes de la finalización de la temporada
@@ -321,7 +320,7 @@ public class PushServiceManager : MonoBehaviour
 		    NPBinding.NotificationService.ScheduleLocalNotification(notificacion);
 		}
 
-		if (localPushes_13 && usuario_lleva_mas_de_3_dias && fin_de_temporada >= (1 * dia))
+		if (localPushes_13 && usuario_lleva_mas_de_3_dias && fin_de_temporada >= (1 * dia) + (3 * hora))
 		{
 		    var notificacion = LocalPush(
 		    	(long) ((fin_de_temporada - (1 * dia)) - (3 * hora)), // A las 12 del medio día desde un día antes de la finalización de la temporada

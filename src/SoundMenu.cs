@@ -41,9 +41,10 @@ public class SoundMenu : MonoBehaviour
 
     public void ReduceMusicVolume(float secs = -1)
     {
-        // A second call before restoring saves the already lowered volume. For example, 1.0
-        // becomes 0.2 and then 0.04, and restoring gives 0.2.
-        musicVolume = audio.volume;
+        // A second call before restoring keeps the volume saved by the first, so restoring gives
+        // the original volume back.
+        if (musicVolume < 0)
+            musicVolume = audio.volume;
         audio.volume = musicVolume * 0.2f;
         if (secs > 0)
         {
@@ -53,7 +54,11 @@ public class SoundMenu : MonoBehaviour
 
     public void RestoreMusicVolume()
     {
+        // Without a reduce before it there is nothing to restore.
+        if (musicVolume < 0)
+            return;
         audio.volume = musicVolume;
+        musicVolume = -1;
     }
 
 

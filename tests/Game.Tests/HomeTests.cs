@@ -177,6 +177,11 @@ public class HomeTests : GameRun
         Assert.Equal(1, PlayerPrefs.GetInt("master_sound"));
         Assert.True(SoundMenu.instance.audio.enabled);
         Assert.True(SoundManager.IsMusicActive());
+        SoundMenu.instance.RestoreMusicVolume(); // nothing lowered yet
+        SoundMenu.instance.ReduceMusicVolume();
+        SoundMenu.instance.ReduceMusicVolume(); // lowered twice, restored once
+        SoundMenu.instance.RestoreMusicVolume();
+        Assert.Equal(1f, SoundMenu.instance.audio.volume);
     }
 
     [Theory]
@@ -275,6 +280,9 @@ public class HomeTests : GameRun
         Assert.Single(Player.TutorialsDone);
         ReloadHome();
         Assert.Equal(new[] { 1, 2 }, Player.TutorialsDone);
+        User.instance.tutorialsData = null; // no server data: this session's tutorials still count
+        ReloadHome();
+        Assert.False(Live<HomeTutorialsManager>().lineupTuto.gameObject.activeSelf);
     }
 
     [Fact]
@@ -286,6 +294,64 @@ public class HomeTests : GameRun
         Assert.True(RunUntil(() => Player.TutorialsDone.Contains((int)HomeTutorialEnum.Recruit), 5));
         Assert.Equal(new[] { 1, 2 }, Player.TutorialsDone);
         Assert.True(Live<HomeTutorialsManager>().recruitTuto.gameObject.activeSelf);
+    }
+
+    // ---- analytics, tips, sign-in, sharing -------------------------------------------------
+
+    // What the game prints to the console while the action runs (the analytics stand-in logs
+    // each event there).
+    static string Printed(Action action)
+    {
+        System.IO.TextWriter console = Console.Out;
+        System.IO.StringWriter printed = new System.IO.StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString();
+    }
+
+    [Fact]
+    public void Analytics_events_go_out_under_their_own_names_and_keys()
+    {
+        string printed = Printed(() =>
+        {
+            AnalyticsFTB.Event_Begin_Game_Friend(3, 100, 20, 5);
+            AnalyticsFTB.Log_Arena();
+            AnalyticsFTB.Event_Coins_Won_because_ads("T1", "gems_1", 1.5f);
+        });
+        Assert.Contains("Firebase event Event_Begin_Game_Friend {Division_Number=3, Coins_User_Number=100, Warriors_User_Number=20, Crystals_User_Number=5}", printed);
+        Assert.Contains("Firebase event Arena {}", printed);
+        Assert.Contains("Firebase event Event_Coins_Won_because_ads {ID_payment=T1, Product_Buyed=gems_1, Revenue=1.5, CurrencyCode=EUR}", printed);
+    }
+
+    [Fact]
+    public void Tip_shows_its_text_and_the_sign_in_buttons_follow_the_answer()
+    {
+        Start();
+        I18NDictionary.InitServer(SimpleJSON.JSON.Parse("{\"consejos\":{" + string.Join(",", Enumerable.Range(1, 30).Select(i => "\"consejo_" + i + "\":\"Tip " + i + "\"")) + "}}"));
+        Config.percTipsApear = 100;
+        ConsejoScript tip = new GameObject("Consejo").AddComponent<ConsejoScript>();
+        GPGS_ButtonManager buttons = new GameObject("GPGS").AddComponent<GPGS_ButtonManager>();
+        Engine.RunFrames(1); // the sign-in answers cancelled
+        Assert.StartsWith("Tip ", tip.consejoText.text);
+        Assert.True(buttons.mainButton.gameObject.activeSelf && !buttons.exitButton.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Friend_match_screen_shared_on_facebook_goes_back_home()
+    {
+        Start();
+        Live<Home>().LoadGame();
+        Assert.True(RunUntil(() => Scene == "Game", 10));
+        Engine.RunFrames(2);
+        new GameObject("FinalScreenFriends").AddComponent<FinalScreenFriends>().FacebookSharing(); // the share answers closed
+        Assert.True(RunUntil(() => Scene == "Home", 10));
     }
 
     // ---- J31 local pushes -----------------------------------------------------------------

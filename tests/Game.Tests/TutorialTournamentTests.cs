@@ -196,7 +196,7 @@ public class TutorialTournamentTests : GameRun
         row.RetarAmigo();
         Engine.RunSeconds(1);
         Assert.Equal("A-C", PhotonNetwork.room.name);
-        Assert.False(Live<FriendManager>().scrollView.vertical);
+        Assert.False(Live<FriendManager>().scrollView.vertical || row.retar.gameObject.activeSelf);
         row.CancelarReto();
         Engine.RunSeconds(1);
         Assert.Null(PhotonNetwork.room);
