@@ -1,6 +1,6 @@
 public enum AchievementStatus
 {
     Pending = 0,
-    Completed = 1,
-    Claimed = 2
+    Claimed = 1,
+    Completed = 2
 }

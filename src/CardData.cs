@@ -415,12 +415,12 @@ public class CardData {
 
     /// <summary>
     /// Adds one point per level above 1 onto the current edges rather than resetting them; level 4
-    /// with initialSide 2 adds right, bottom, left. An initialSide of 0 matches no case, so nothing
-    /// is added.
+    /// with initialSide 2 adds right, bottom, left. An initialSide of 0 (several teams) starts at
+    /// left, as LevelUp's cycle does.
     /// </summary>
     public void SetPowerValuesFromLevel() {
 
-        int upSide = this.initialSide;
+        int upSide = this.initialSide == 0 ? 4 : this.initialSide;
         for (int i = this.level; i > 1; i--) {
             switch (upSide) {
                 case 1:

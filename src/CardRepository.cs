@@ -97,7 +97,7 @@ public class CardRepository {
 		}
 
 		/// <summary>
-		/// Joins bot ids with commas and cuts the leading one: ids 4 and 9 give "4,9".
+		/// Joins bot ids with commas and cuts the leading one: ids 4 and 9 give "4,9", none gives "".
 		/// </summary>
 		public string GetBotLineUpAsString() {
 			string text = string.Empty;
@@ -105,7 +105,7 @@ public class CardRepository {
 			foreach (int num in botLineUp.Keys) {
 				text = text + "," + num;
 			}
-			return text.Substring(1);
+			return text.TrimStart(',');
 		}
 
 		private void AssignToList(CardData cardData, int rarity) {

@@ -456,6 +456,7 @@ public class CardUI : MonoBehaviour {
         DOTween.Init();
 
         if (this.data.skill > 0) {
+            sequence?.Kill();
             Material mat = new Material(CardUIHelper.instance.brilloMaterial);
             this.border.material = mat;
             this.border.material.SetFloat("_FlashPosition", 1.5f);
@@ -477,6 +478,7 @@ public class CardUI : MonoBehaviour {
         // border already holds a material named like the foil one.
         if (this.data.Rarity >= 5) {
             if (this.border.material == null || this.border.material.name != CardUIHelper.instance.foilMaterial.name) {
+                sequence?.Kill();
                 Material mat = new Material(CardUIHelper.instance.foilMaterial);
                 this.border.material = mat;
                 this.border.material.SetFloat("_FlashPosition", 1.5f);
@@ -490,6 +492,7 @@ public class CardUI : MonoBehaviour {
         else {
             // Cards below rarity 5 without a skill lose any shine material.
             if (this.data.skill <= 0 && this.data.Rarity < 5) {
+                sequence?.Kill();
                 this.border.material = null;
             }
         }

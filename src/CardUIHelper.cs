@@ -139,9 +139,7 @@ public class CardUIHelper : MonoBehaviour
         }
         catch (Exception)
         {
-            // If Teams is empty this line throws again inside the catch, and that exception is not
-            // caught.
-            Debug.LogError("ERROR: EL equipo " + cd.Teams[0] + " no existe.");
+            Debug.LogError("ERROR: EL equipo " + string.Join(",", cd.Teams) + " no existe.");
             return array[0];
         }
 

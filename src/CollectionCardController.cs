@@ -199,6 +199,7 @@ public class CollectionCardController : MonoBehaviour
             progressBar.sprite = fullExpBarImg;
             progressBar.fillAmount = 1f;
             levelText.text = I18NDictionary.Get("card", "level", "Level") + " " + 14;
+            cardUI.Init(cd, false, false);
             return;
         }
 

@@ -66,11 +66,9 @@ public class CollectionPage : MonoBehaviour {
             }
 
 
-            // A card found only in lineUpCards still reads User.instance.collection, so that
-            // lookup needs the key in collection too.
             if (User.instance.collection.ContainsKey(i) || User.instance.lineUpCards.ContainsKey(i))
             {
-                pageCards[j].Init(User.instance.collection[i]);
+                pageCards[j].Init(User.instance.collection.ContainsKey(i) ? User.instance.collection[i] : User.instance.lineUpCards[i]);
             }
             else
             {

@@ -280,6 +280,8 @@ public class DailyRewardOverlayController : MonoBehaviour {
 			ServicesDailyRewards.GetData();
 			UIOverlayManager.CreateTimedSpinner();
 			HideBlocks();
+			// Asked once: the reply's Reload picks the section again.
+			this.currentSection = Sections.None;
 		}
 	}
 	

@@ -276,9 +276,8 @@ public class DailyRewardsManager {
 	/// Helper para enviar las metricas de las noevas misiones
 	/// </summary>
 	public void SendNewMissionsMetrics() { //Enviamos las metricas de las misiones nuevas
-		// New missions are flagged only when every mission is first time, and an empty list also
-		// counts.
-		this.newMisions = this.missions.TrueForAll(m => m.primeraVez);
+		// New missions are flagged when any mission is first time; an empty list has none.
+		this.newMisions = this.missions.Exists(m => m.primeraVez);
 		foreach (var mis in this.missions) {
 			if (mis.primeraVez) {
 				var player = mis.GetPlayerId();

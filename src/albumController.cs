@@ -212,9 +212,11 @@ public class albumController : MonoBehaviour
                         float incX = Input.touches[0].position.x - swipeIni.x;
                         // A horizontal drag of a tenth of the screen width turns the page, for
                         // example 108 px on a 1080 px wide screen. A leftward drag goes to the
-                        // next page.
+                        // next page. The drag then starts over from here, so one page turns
+                        // for each such stretch of it.
                         if (Mathf.Abs(incX) >= Screen.width / 10)
                         {
+                            swipeIni = Input.touches[0].position;
                             if (incX < 0)
                             {
                                 if (page < pages - 1)
@@ -633,6 +635,7 @@ public class albumController : MonoBehaviour
             // hidden, so pages keep a fixed stride of pageSize entries.
             if (!hasCard && localCollection.ElementAt(i).Value.Rarity >= 5)
             {
+                gapsToFill[count].SetActive(false);
                 count++;
                 i++;
             }

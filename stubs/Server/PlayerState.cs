@@ -34,7 +34,7 @@ namespace Server
         public readonly HashSet<string> UsedCodes = new HashSet<string>();
         public readonly Dictionary<int, GachaRun> Gachas = new Dictionary<int, GachaRun>();
         public readonly HashSet<int> FirstPullUsed = new HashSet<int>();
-        public readonly int[] AchievementStatus = new int[Catalogue.AchievementTitles.Length];
+        public readonly int[] AchievementStatus = new int[Catalogue.AchievementTitles.Length]; // 0 pending, 1 claimed, 2 completed
         public readonly int[] MissionProgress = new int[3];
         public readonly int[] MissionType = (int[])Catalogue.MissionTypes.Clone();
         public readonly bool[] MissionCollected = new bool[3];
@@ -175,7 +175,7 @@ namespace Server
                 int goal = Catalogue.AchievementGoals[i];
                 if (AchievementStatus[i] == 0 && progress >= goal)
                 {
-                    AchievementStatus[i] = 1;
+                    AchievementStatus[i] = 2;
                 }
                 a.Add(new JsonObject
                 {

@@ -81,7 +81,7 @@ namespace Server
             {
                 int i = Int(f, "group") - 1;
                 var list = p.AchievementsJson();
-                if (i < 0 || i >= p.AchievementStatus.Length || p.AchievementStatus[i] != 1)
+                if (i < 0 || i >= p.AchievementStatus.Length || p.AchievementStatus[i] != 2)
                 {
                     return Status(3, "achievement not completed");
                 }
@@ -89,7 +89,7 @@ namespace Server
                 {
                     p.Give(r);
                 }
-                p.AchievementStatus[i] = 2;
+                p.AchievementStatus[i] = 1;
                 return Ok(new JsonObject { ["Logros"] = p.AchievementsJson(), ["coins"] = p.Coins, ["gems"] = p.Gems });
             });
             On("Rewards/collectSeasonReward", (p, f) =>

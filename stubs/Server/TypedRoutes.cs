@@ -404,7 +404,7 @@ namespace Server
                 ["season_rewards"] = Catalogue.SeasonRewards(), ["season_time_left"] = seasonEnd - now, ["coins_shop"] = Catalogue.CoinsShop(),
                 ["daily_bonus_coins"] = null,
                 ["daily_bonus_gems"] = null, ["daily_rewards"] = p.MissionsData(), ["gachas"] = GachasJson(p),
-                ["pending_achievements"] = achievements.Count(a => (int)a["status"] == 1), ["pending_messages"] = Catalogue.News().Count,
+                ["pending_achievements"] = achievements.Count(a => (int)a["status"] == 2), ["pending_messages"] = Catalogue.News().Count,
             };
         }
     }

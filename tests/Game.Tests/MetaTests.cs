@@ -69,6 +69,27 @@ public class MetaTests : GameRun
     }
 
     [Fact]
+    public void J16_album_drag_held_past_the_threshold_turns_one_page()
+    {
+        foreach (Server.CardDef card in Server.Catalogue.Cards)
+        {
+            Player.AddCard(card.Id);
+        }
+        Player.LineUps[0].RemoveRange(8, 4); // 26 cards outside the line-up: three album pages
+        Start();
+        albumController album = OpenAlbum();
+        Assert.Equal("1 / 3", album.paginationText.text);
+        Input.AddTouch(new Vector2(700, 900), TouchPhase.Began);
+        Engine.Step();
+        for (int frame = 0; frame < 30; frame++) // dragged left a fifth of the screen and held there
+        {
+            Input.AddTouch(new Vector2(500, 900), TouchPhase.Moved);
+            Engine.Step();
+        }
+        Assert.Equal("2 / 3", album.paginationText.text);
+    }
+
+    [Fact]
     public void Lineup_limit_is_16_in_the_album_and_a_full_12_swaps_on_the_lineup_screen()
     {
         Start();
@@ -101,6 +122,7 @@ public class MetaTests : GameRun
     [Fact]
     public void J17_collection_tribe_pages_card_info_and_history()
     {
+        Player.Cards[1101].Skill = 1;
         Start();
         Live<Home>().LoadCollection();
         Engine.RunFrames(2);
@@ -117,6 +139,11 @@ public class MetaTests : GameRun
         tile.OnClickCard();
         Assert.True(overlay.gameObject.activeSelf);
         Assert.Equal(tile.data.Id, overlay.cardObj.getCardData().Id);
+        Material shine = overlay.cardObj.border.material; // the skill card's shine
+        float flash = shine.GetFloat("_FlashPosition");
+        tile.OnClickCard(); // shown again with a new shine: the old one stops
+        Engine.RunSeconds(1);
+        Assert.Equal(flash, shine.GetFloat("_FlashPosition"));
 
         overlay.OpenCardHistory();
         Assert.False(overlay.gameObject.activeSelf);
@@ -142,7 +169,7 @@ public class MetaTests : GameRun
         int coins = User.instance.coins, group = row.info.id;
 
         row.ClaimReward();
-        Assert.True(RunUntil(() => Player.AchievementStatus[group - 1] == 2, 5));
+        Assert.True(RunUntil(() => Player.AchievementStatus[group - 1] == 1, 5)); // claimed
         Engine.RunFrames(2);
         AchievementUI claimed = achievements.achievementsUIList.Single(a => a.info.id == group);
         Assert.Equal(AchievementStatus.Claimed, claimed.info.status);
@@ -205,6 +232,16 @@ public class MetaTests : GameRun
         Assert.Equal(copies + 1, Player.Cards[1201].Quantity);
         Assert.Equal(Player.Cards[1201].Quantity, User.instance.GetCard(1201).counter);
         Assert.True(overlay.WaitingBlock.activeSelf);
+
+        DailyRewardsManager waiting = User.instance.dailyRewardsData;
+        waiting.nextDay = DateTime.Now.AddSeconds(-1); // the next day comes while the overlay waits
+        Engine.RunFrames(2); // the request, then its reply
+        DailyRewardsManager renewed = User.instance.dailyRewardsData;
+        Assert.NotSame(waiting, renewed);
+        Engine.RunFrames(2);
+        Assert.Same(renewed, User.instance.dailyRewardsData); // asked once, not once a frame
+        Assert.True(overlay.WaitingBlock.activeSelf);
+        Assert.True(UIOverlaySpinner.instance == null);
     }
 
     // ---- J20 daily login bonus ------------------------------------------------------------

@@ -321,6 +321,20 @@ public class ShopTests : GameRun
         overlay.SubirLevel(); // the experience for level 3, no coins: the shortage view, no request
         Assert.True(ShortageShown("error_not_enough_coins"));
         Assert.Equal(2, Player.Cards[1101].Level);
+
+        // A card of two tribes (rarity 3: level 2 takes 6 copies and 300 coins) keeps its new edge
+        // on a later start of the app.
+        Player.Cards[5301] = new Server.OwnedCard { Id = 5301, Quantity = 6 };
+        Player.Coins = 300;
+        Engine.Reset();
+        Start();
+        UIManager.instance.OpenCardOverlay(User.instance.GetCard(5301), true);
+        CollectionOverlayController.instance.SubirLevel();
+        Assert.True(RunUntil(() => User.instance.GetCard(5301).level == 2, 10));
+        int power = User.instance.GetCard(5301).Power;
+        Engine.Reset();
+        Start();
+        Assert.Equal(power, User.instance.GetCard(5301).Power);
     }
 
     [Fact]
