@@ -60,8 +60,11 @@ public class FinalScreenTutorial : MonoBehaviour
 		{
 			yield return null;
 		}
-		// The last screen needs two presses in a row; the second loop ends on the frame after the
-		// first press.
+		// The last screen needs two presses in a row, each a new one.
+		while (Input.anyKeyDown)
+		{
+			yield return null;
+		}
 		while (!Input.anyKeyDown)
 		{
 			yield return null;

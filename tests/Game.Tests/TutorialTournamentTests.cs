@@ -91,6 +91,8 @@ public class TutorialTournamentTests : GameRun
         {
             Tap();
         }
+        Assert.NotEqual("Home", Scene); // the last screen takes a second press
+        Tap();
         Assert.True(RunUntil(() => Scene == "Home", 10));
         Assert.True(Player.TutorialDone);
         Assert.True(User.instance.tutorialFinished);
