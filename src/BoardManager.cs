@@ -950,6 +950,7 @@ public class BoardManager : MonoBehaviour
 
     IEnumerator ReplaceTokenWithHoleRoutine(PlayerToken t, float delay = 0f)
     {
+        yield return new WaitForSeconds(delay);
         holesList.Add(Instantiate(blackHolePrefabFuego, t.transform.position, Quaternion.identity));
         t.transform.position = new Vector3(10000, 10000, 10000);
         yield return null;

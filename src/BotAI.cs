@@ -318,13 +318,13 @@ public class BotAI
             if (cellTemp.getPlayerToken().owner.IsBot() == true)
                 continue;
 
-            if (board.getTopNeighbour(cellTemp) == null)
+            if (board.isTopNeighbourExistent(cellTemp) && board.getTopNeighbour(cellTemp).getPlayerToken() == null)
                 accum += cellTemp.getPlayerToken().getTopAttack();
-            if (board.getBottomNeighbour(cellTemp) == null)
+            if (board.isBottomNeighbourExistent(cellTemp) && board.getBottomNeighbour(cellTemp).getPlayerToken() == null)
                 accum += cellTemp.getPlayerToken().getBottomAttack();
-            if (board.getLeftNeighbour(cellTemp) == null)
+            if (board.isLeftNeighbourExistent(cellTemp) && board.getLeftNeighbour(cellTemp).getPlayerToken() == null)
                 accum += cellTemp.getPlayerToken().getLeftAttack();
-            if (board.getRightNeighbour(cellTemp) == null)
+            if (board.isRightNeighbourExistent(cellTemp) && board.getRightNeighbour(cellTemp).getPlayerToken() == null)
                 accum += cellTemp.getPlayerToken().getRightAttack();
         }
 

@@ -110,11 +110,9 @@ public class CameraShake : MonoBehaviour
         if (!libre)
             return;
 
-        // Only rarity 1 skips magnitudeScale; with the default scale 0.002 it is far stronger than
-        // rarities 2-4.
         switch(rarity){
             case 1:  
-                magnitude = 0.03f;
+                magnitude = 0.03f*magnitudeScale;
                 duration = 0.3f;
             break;
             case 2:  
@@ -179,7 +177,6 @@ public class CameraShake : MonoBehaviour
             }
 
             yield return new WaitForSeconds(0.03f);
-            libre = true;
         }
 
         // Devuelvo a cada elemento a su posicion original
@@ -189,6 +186,7 @@ public class CameraShake : MonoBehaviour
             o.transform.localPosition = originalPositions[aux3];
             aux3++;
         }
+        libre = true;
 
     }
 }

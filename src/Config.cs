@@ -283,7 +283,10 @@ public class SpecialMatchConfig
         // With no data, the field defaults below stay in place.
         if (data == null) return;
 
+        fastMatchData = new SpecialMatchData(data["fast_match"]);
+        blockMatchData = new SpecialMatchData(data["block_match"]);
         bonusMatchData = new SpecialMatchData(data["bonus_match"]);
+        chainMatchData = new SpecialMatchData(data["chain_match"]);
         
         // When these keys are present, their values replace the defaults; a missing key reads as
         // 0.

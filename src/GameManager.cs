@@ -243,6 +243,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void NetworkError()
     {
+        CancelInvoke("NetworkError");
         FabricReporting.ReportarError("NetworkError", "Network error photon");
         Debug.LogError("Network error photon");
         int CardsComun = 0;
@@ -828,11 +829,11 @@ public class GameManager : MonoBehaviour
         if(Random.value <= 0.5f)
         {
             turn = -1;
-            empiezaPrimero = true;
+            empiezaPrimero = false;
         }else
         {
             turn = 1;
-            empiezaPrimero = false;
+            empiezaPrimero = true;
         }
         NetworkManager.instance.SendFlippedCoinEv(turn, (int)specialRule, GetRuleInfo());
     }

@@ -98,7 +98,7 @@ public class HandManager : MonoBehaviour
 
     public void DrawCardToHand()
     {
-        if (gameManager.userPlayer.IsHandEmpty()) { return; }
+        if (gameManager != null && gameManager.userPlayer.IsHandEmpty()) { return; }
 
         int i = GetSlotAndDrawCardFirstStep();
         if (i < 0) { return; }

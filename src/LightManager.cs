@@ -31,10 +31,10 @@ public class LightManager : MonoBehaviour
     private void Start()
     {
         instance = this;
-		// Both targets reuse the light's starting rotation y value; only the x angle changes
+		// Both targets reuse the light's starting y angle; only the x angle changes
 		// between 35 and 90.
-		encendida = new Vector2(35, GeneralDirectionalLight.transform.rotation.y);
-		apagada = new Vector2(90, GeneralDirectionalLight.transform.rotation.y);
+		encendida = new Vector2(35, GeneralDirectionalLight.transform.rotation.eulerAngles.y);
+		apagada = new Vector2(90, GeneralDirectionalLight.transform.rotation.eulerAngles.y);
 
         intensityGeneral = 1;
 		TutorialintensityGeneral = 0.7f;
@@ -64,7 +64,7 @@ public class LightManager : MonoBehaviour
 	{
 		luzSubida = true;
 		// Stops a running dim tween so it does not fight the raise.
-		GeneralDirectionalLight.DOKill();
+		GeneralDirectionalLight.transform.DOKill();
 		GeneralDirectionalLight.transform.DORotate(encendida, 0.5f);
 		luzBajada = false;
 	}

@@ -89,10 +89,9 @@ public class Player : MonoBehaviour
     protected virtual CardData GetRandomCard()
     {
         if (remainingLineUpCards.Count <= 0) { return null; }
-        System.Random r = new System.Random();
         List<CardData> remainingCards = remainingLineUpCards.Values.ToList();
         int totalCards = remainingLineUpCards.Count;
-        return remainingCards[r.Next(totalCards)];
+        return remainingCards[UnityEngine.Random.Range(0, totalCards)];
     }
 
     public virtual void LoadLineUp()

@@ -947,6 +947,7 @@ public class PlayerToken : MonoBehaviour
         int i = 0;
         foreach (Cell celda in celdas)
         {
+            parentTransformOld = katanas[i].transform.parent.parent;
             katanas[i].transform.parent.transform.SetParent(parentTransform);
             GiraObjeto(katanas[i].transform.parent.gameObject, ladoFlip[i], "katana");
             katanas[i].SetActive(true);

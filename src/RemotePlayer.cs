@@ -172,20 +172,20 @@ public class RemotePlayer : Player {
     }
 
     /// <summary>
-    /// This overload initialises the card with null data (cdPlaneta is never assigned), and the id,
-    /// edge values and shiny flag are unused.
+    /// This overload places the repository card for id; the edge values and shiny flag are unused.
     /// </summary>
     public void PlayRemotely(int id, int i, int j, int top, int left, int bottom, int right, bool shiny) {
         CardData cd = CardRepository.Instance.GetCardData(id);
 
-        CardData cdPlaneta = null;
+        CardData cdPlaneta = cd;
 
         Cell boardcell = gameManager.board.GetCell(i, j);
         GameObject newCardObject = Instantiate(cardPrefab, transform.position, Quaternion.identity);
         newCardObject.transform.SetParent(this.transform);
 
-        CardUI card = newCardObject.GetComponent<IngameCardController>().card;
-        card.Init(this, cdPlaneta, null);
+        IngameCardController iccPlaneta = newCardObject.GetComponent<IngameCardController>();
+        iccPlaneta.Init(this, cdPlaneta);
+        CardUI card = iccPlaneta.card;
 
         gameManager.GetBoardManager().PlayCard(card, boardcell);
     }

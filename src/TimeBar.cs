@@ -44,6 +44,7 @@ public class TimeBar : MonoBehaviour {
 	public void FinishTurn() {
 		// Cancelling by name stops a pending reveal so a finished turn never shows the bar late.
 		CancelInvoke ("WaitingTimeFinish");
+		StopAllCoroutines ();
 		piezasVisibilidad.SetActive (false);
 		sparks.gameObject.SetActive (false);
 	}

@@ -102,8 +102,9 @@ namespace Server
                 ["config_special_rules"] = new JsonObject
                 {
                     ["bonus_match"] = new JsonObject { ["min_division"] = 20, ["probability"] = 1, ["affected_cells_max"] = 3, ["max_bonus"] = 3 },
-                    ["fast_match"] = new JsonObject { ["turn_time"] = 12 },
-                    ["block_match"] = new JsonObject { ["affected_cells_max"] = 2 },
+                    ["fast_match"] = new JsonObject { ["min_division"] = 15, ["probability"] = 0.2, ["turn_time"] = 12 },
+                    ["block_match"] = new JsonObject { ["min_division"] = 10, ["probability"] = 0.2, ["affected_cells_max"] = 2 },
+                    ["chain_match"] = new JsonObject { ["min_division"] = 5, ["probability"] = 0.1 },
                 },
                 ["config_tutoriales"] = new JsonArray(Tut(1), Tut(2), Tut(3)),
                 ["config_localPushes_general"] = "1",

@@ -107,6 +107,12 @@ public class MatchTests : GameRun
         StartMatch(bonus: true, afterTutorial: true);
         Assert.True(Gm.remotePlayer.playAsBot);
         int played = Player.MatchesPlayed, coins = User.instance.coins, stars = User.instance.stars, gems = User.instance.gems;
+        CardUI opening = UserTurn(); // played once the time bar shows: the bar stops with the turn
+        Assert.True(RunUntil(() => Gm.userTimeBar.piezasVisibilidad.activeSelf && Gm.userTimeBar.bar.fillAmount < 1, 20), "time bar");
+        Assert.True(Board.PlayCard(opening, Board.GetFirstEmptyCell()));
+        Assert.True(RunUntil(() => GameManager.turn < 0, 15), "bot's turn");
+        Engine.Step();
+        Assert.InRange(Gm.userTimeBar.bar.fillAmount, 0, 1);
         while (!Gm.gameEnded)
         {
             Assert.True(RunUntil(() => Gm.gameEnded || GameManager.turn > 0 && !Board.clearingBoard, 60), "user's turn");
@@ -132,6 +138,22 @@ public class MatchTests : GameRun
         Assert.Equal((User.instance.coins, User.instance.stars, User.instance.gems, User.instance.GetCard(first).counter), (Player.Coins, Player.Stars, Player.Gems, Player.Cards[first].Quantity));
     }
 
+    [Fact]
+    public void J02_a_connection_lost_while_the_match_waits_for_it_switches_to_the_bot_once()
+    {
+        Start();
+        Live<Home>().LoadGame();
+        Assert.True(RunUntil(() => Gm != null, 30), "match scene");
+        Assert.True(PhotonNetwork.CreateRoom(null, null, null)); // as the match opens, the connection is busy in a room
+        Engine.RunSeconds(15);
+        Assert.False(Gm.remotePlayer.playAsBot);
+        PhotonNetwork.Disconnect();
+        Assert.True(RunUntil(() => Gm.remotePlayer.playAsBot && Gm.remotePlayer.IsBot(), 5), "bot and its data");
+        string bot = Gm.remotePlayer.GetUsername(); // a second switch would rename it
+        Engine.RunSeconds(10);
+        Assert.Equal(bot, Gm.remotePlayer.GetUsername());
+    }
+
     // ---- J03 a rival's play over the network -------------------------------------------------
 
     [Fact]
@@ -149,7 +171,12 @@ public class MatchTests : GameRun
         Assert.Same(Gm.remotePlayer, played.owner);
         Assert.Same(Gm.remotePlayer, mine.owner);
         Assert.Equal(1, Gm.remotePlayer.score);
-        Assert.True(RunUntil(() => GameManager.turn > 0, 15), "the user's turn follows");
+        Assert.True(Board.PlayCard(UserTurn(), Board.GetFirstEmptyCell()));
+        Assert.True(RunUntil(() => GameManager.turn < 0, 15), "rival's turn");
+        Cell other = Board.GetFirstEmptyCell(); // a play sent as the card's id with its edge values
+        Gm.remotePlayer.PlayRemotely(1102, other.row, other.column, 2, 4, 2, 4, false);
+        Assert.Equal(1102, other.getPlayerToken().getData().Id);
+        Assert.Same(Gm.remotePlayer, other.getPlayerToken().owner);
     }
 
     // ---- J07 skills ---------------------------------------------------------------------------
@@ -212,6 +239,8 @@ public class MatchTests : GameRun
         Assert.Equal(rules.bonusMatchaffectedCellsMax, bonus.Length);
         Assert.All(bonus, c => Assert.InRange(c.GetBonus(), rules.bonusMatchMinBonus, rules.bonusMatchMaxBonus));
         Assert.All(bonus, c => Assert.InRange(c.GetTribuBonificada(), 1, 4));
+        Assert.All(new[] { rules.fastMatchData, rules.blockMatchData, rules.bonusMatchData, rules.chainMatchData },
+            d => Assert.True(d.minDivision > 0 && d.probability > 0)); // each kind of special match as the server sets it
 
         int played = Player.MatchesPlayed, coins = User.instance.coins;
         EndWith(2, 2);
@@ -382,6 +411,53 @@ public class MatchTests : GameRun
         Assert.Same(Gm.remotePlayer, At(3, 1).owner);
         Assert.Same(Gm.remotePlayer, At(3, 0).owner);
         Assert.Same(Gm.remotePlayer, At(3, 2).owner);
+    }
+
+    // The scene's effects: a shake asked for while one runs is refused, so the shaken object comes back
+    // to rest, and rarity 1 shakes least; the light dims and comes back about its own heading; a hand
+    // that no match drives deals its cards all the same.
+    [Fact]
+    public void Shake_light_and_a_lone_hand_behave_as_asked()
+    {
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name == "Game")
+            {
+                Live<LightManager>().GeneralDirectionalLight.transform.rotation = Quaternion.Euler(35, 60, 0);
+            }
+        };
+        StartMatch();
+        CameraShake shake = Live<CameraShake>();
+        Transform header = new GameObject("HeaderHolder").transform;
+        shake.ObjectsToShake = new[] { header };
+        shake.ShakeNow(1);
+        float moved = 0;
+        for (int i = 0; i < 3; i++)
+        {
+            Engine.Step();
+            moved = System.Math.Max(moved, System.Math.Max(System.Math.Abs(header.localPosition.x), System.Math.Abs(header.localPosition.y)));
+        }
+        Assert.InRange(moved, 0, 0.05f * shake.magnitudeScale * 50); // no more than rarity 2 moves it
+        shake.ShakeNow(2);
+        Engine.RunSeconds(1);
+        Assert.Equal(Vector3.zero, header.localPosition);
+
+        LightManager.instance.BajarLuz();
+        Engine.RunSeconds(1);
+        LightManager.instance.SubirLuz();
+        Engine.RunSeconds(1);
+        Vector3 light = LightManager.instance.GeneralDirectionalLight.transform.eulerAngles;
+        Assert.Equal((35f, 60f), ((float)System.Math.Round(light.x), (float)System.Math.Round(light.y)));
+
+        GameObject handObject = new GameObject("LoneHand");
+        handObject.SetActive(false);
+        HandManager hand = handObject.AddComponent<HandManager>();
+        hand.gameManager = null;
+        hand.handPositions = ((UserPlayer)Gm.userPlayer).hand.handPositions;
+        hand.cardPrefab = ((UserPlayer)Gm.userPlayer).hand.cardPrefab;
+        handObject.SetActive(true);
+        Engine.Step();
+        Assert.All(hand.cards, Assert.NotNull);
     }
 
     // league, stars, result (1 win, 2 loss, 0 draw) -> league, stars afterwards
