@@ -1120,6 +1120,7 @@ public class PlayerToken : MonoBehaviour
         int i = 0;
         foreach (Cell celda in celdas)
         {
+            parentTransformOld = hachas[i].transform.parent;
             hachas[i].transform.SetParent(parentTransform);
             hachas[i].transform.localScale = new Vector3(0.4668f, 0.4668f, 0.4668f);
             hachas[i].SetActive(true);
