@@ -139,7 +139,7 @@ public class MatchTests : GameRun
     }
 
     [Fact]
-    public void J02_a_connection_lost_while_the_match_waits_for_it_switches_to_the_bot_once()
+    public void A_connection_lost_while_the_match_waits_for_it_switches_to_the_bot_once()
     {
         Start();
         Live<Home>().LoadGame();

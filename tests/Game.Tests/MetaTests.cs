@@ -69,7 +69,7 @@ public class MetaTests : GameRun
     }
 
     [Fact]
-    public void J16_album_drag_held_past_the_threshold_turns_one_page()
+    public void Album_drag_held_past_the_threshold_turns_one_page()
     {
         foreach (Server.CardDef card in Server.Catalogue.Cards)
         {
