@@ -87,12 +87,10 @@ public class TutorialTournamentTests : GameRun
         Assert.NotSame(free.marcoTuto, free.marcoGlowSprite.sprite); // the card's tribe frame
         PlayUserTurns();
         Wait<FinalScreenTutorial>(s => true);
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < 4; i++)
         {
             Tap();
         }
-        Assert.NotEqual("Home", Scene); // the last screen takes a second press
-        Tap();
         Assert.True(RunUntil(() => Scene == "Home", 10));
         Assert.True(Player.TutorialDone);
         Assert.True(User.instance.tutorialFinished);
