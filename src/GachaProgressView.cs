@@ -129,9 +129,9 @@ public class GachaProgressView : MonoBehaviour
         return data.prices[data.numPicked];
     }
 
-    int Balance()
+    public static int Balance(PayType payType)
     {
-        switch (data.payType)
+        switch (payType)
         {
             case PayType.gems:
                 return User.instance.gems;
@@ -152,7 +152,7 @@ public class GachaProgressView : MonoBehaviour
             return;
         }
 
-        if (NextPickPrice() > Balance())
+        if (NextPickPrice() > Balance(data.payType))
         {
             NotEnoughResourcesView.instance.Init(data.payType == PayType.gems, true, data.payType == PayType.runes);
             return;

@@ -411,9 +411,7 @@ public class RecruitController : MonoBehaviour
             {
                 return true;
             }
-            PayType payType = gachaDataList[0].paytype;
-            int balance = payType == PayType.coins ? User.instance.coins : payType == PayType.runes ? User.instance.runes : User.instance.gems;
-            if (gachaDataList[0].prices[0] <= balance)
+            if (gachaDataList[0].prices[0] <= GachaProgressView.Balance(gachaDataList[0].paytype))
             {
                 return true;
             }
