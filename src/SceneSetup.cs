@@ -66,19 +66,19 @@ public static class SceneSetup
         fliers.amountToPool = 30; // the currency icons that can fly at once
         fliers.objectToPool = Resources.Load<GameObject>("SceneSetup/Flier");
         fliers.objectToPool.GetComponent<Flier>();
-        Home home = (Home)Make("Home", null, typeof(Home)).GetComponent<Home>();
+        Home home = Make("Home", null, typeof(Home)).GetComponent<Home>();
         GameObject missions = Make("DailyRewardOverlay", null, typeof(DailyRewardOverlayController));
         Distinct(missions.GetComponent<DailyRewardOverlayController>(), typeof(ItemListadoMisiones));
         missions.SetActive(false);
-        ((DailyRewardsHomeButton)Make("DailyRewardsHomeButton", null, typeof(DailyRewardsHomeButton)).GetComponent<DailyRewardsHomeButton>()).misionesController = missions;
+        Make("DailyRewardsHomeButton", null, typeof(DailyRewardsHomeButton)).GetComponent<DailyRewardsHomeButton>().misionesController = missions;
         home.homeSection = Make("homeSection", null);
         home.lineupSection = Section("lineupSection", typeof(LineupController));
         SkillCards(home.lineupSection.GetComponent<LineupController>());
         home.collectionSection = Section("collectionSection");
         home.collectionAlbumsSection = Section("collectionAlbumsSection", typeof(CollectionController));
         CollectionController collection = home.collectionAlbumsSection.GetComponent<CollectionController>();
-        collection.scroll = (UnityEngine.UI.ScrollRect)Make("scroll", null, typeof(UnityEngine.UI.ScrollRect)).GetComponent<UnityEngine.UI.ScrollRect>();
-        collection.page = (CollectionPage)Make("page", collection.scroll.transform, typeof(CollectionPage)).GetComponent<CollectionPage>(); // awake before the screen opens
+        collection.scroll = Make("scroll", null, typeof(UnityEngine.UI.ScrollRect)).GetComponent<UnityEngine.UI.ScrollRect>();
+        collection.page = Make("page", collection.scroll.transform, typeof(CollectionPage)).GetComponent<CollectionPage>(); // awake before the screen opens
         home.shopSection = Section("shopSection", typeof(ShopManager), typeof(Packs), typeof(VisionFichas));
         Fill(home.shopSection.GetComponent<ShopManager>(), 8); // gem and coin pack slots; rewardIcons[7] is the plus sign
         PackTokens(home.shopSection.GetComponent<VisionFichas>());
@@ -87,7 +87,7 @@ public static class SceneSetup
         home.recruitSection = Section("recruitSection", typeof(RecruitController));
         home.gachaSection = Section("gachaSection", typeof(GachaProgressView));
         RecruitController recruit = home.recruitSection.GetComponent<RecruitController>();
-        recruit.scroll = (UnityEngine.UI.Extensions.HorizontalScrollSnap)Make("scroll", recruit.transform, typeof(UnityEngine.UI.Extensions.HorizontalScrollSnap))
+        recruit.scroll = Make("scroll", recruit.transform, typeof(UnityEngine.UI.Extensions.HorizontalScrollSnap))
             .GetComponent<UnityEngine.UI.Extensions.HorizontalScrollSnap>();
         recruit.gachaHolder = recruit.scroll.transform; // the scroll snap's pages are the gacha cards
         recruit.gachaPrefab = Resources.Load<GameObject>("SceneSetup/GachaCard");
@@ -167,7 +167,7 @@ public static class SceneSetup
     {
         CardArt(typeof(TournamentController), typeof(CanvasOverlayManager), typeof(UserHeaderInfo));
         Fill(Built<TournamentController>(), Config.NUM_PLAYERS_IN_LINE_UP);
-        ImagenesTorneo images = (ImagenesTorneo)Make("imagesContainer", null, typeof(ImagenesTorneo)).GetComponent<ImagenesTorneo>();
+        ImagenesTorneo images = Make("imagesContainer", null, typeof(ImagenesTorneo)).GetComponent<ImagenesTorneo>();
         Built<TournamentController>().imagesContainer = images;
         Fill(images, 3); // a medal per final position
         // the reward button's label, keyed by its name until a first-round loss makes it continue
@@ -183,10 +183,10 @@ public static class SceneSetup
     /// </summary>
     private static void Match(bool tutorial)
     {
-        BoardManager board = (BoardManager)Make("Board", null, tutorial ? typeof(TutorialBoardManager) : typeof(BoardManager))
+        BoardManager board = Make("Board", null, tutorial ? typeof(TutorialBoardManager) : typeof(BoardManager))
             .GetComponent<BoardManager>();
-        UserPlayer user = (UserPlayer)Make("UserPlayer", null, typeof(UserPlayer)).GetComponent<UserPlayer>();
-        RemotePlayer rival = (RemotePlayer)Make("RemotePlayer", null, tutorial ? typeof(TutorialRemotePlayer) : typeof(RemotePlayer))
+        UserPlayer user = Make("UserPlayer", null, typeof(UserPlayer)).GetComponent<UserPlayer>();
+        RemotePlayer rival = Make("RemotePlayer", null, tutorial ? typeof(TutorialRemotePlayer) : typeof(RemotePlayer))
             .GetComponent<RemotePlayer>();
         GameObject handObject = Make("Hand", null, tutorial ? typeof(TutorialHandManager) : typeof(HandManager));
         HandManager hand = handObject.GetComponent<HandManager>();
@@ -196,7 +196,7 @@ public static class SceneSetup
         GameObject finder = Make("FindRivalController", null, typeof(FindRivalController), typeof(AnimationEventTimer));
         finder.GetComponent<AnimationEventTimer>().message = "AnimationFinished";
         finder.SetActive(false);
-        VsUIManager vs = (VsUIManager)Make("VsUIManager", null, typeof(VsUIManager)).GetComponent<VsUIManager>();
+        VsUIManager vs = Make("VsUIManager", null, typeof(VsUIManager)).GetComponent<VsUIManager>();
         vs.maskUser = Picture("maskUser", vs.transform);
         vs.maskRival = Picture("maskRival", vs.transform);
         vs.gameObject.SetActive(false);
@@ -237,20 +237,20 @@ public static class SceneSetup
                 final.warriorsText = title.AddComponent<TMPro.TextMeshProUGUI>();
             }
         }
-        GameManager gm = (GameManager)Make("GameManager", null, tutorial ? typeof(TutorialGameManager) : typeof(GameManager), typeof(DoubleCoin))
+        GameManager gm = Make("GameManager", null, tutorial ? typeof(TutorialGameManager) : typeof(GameManager), typeof(DoubleCoin))
             .GetComponent<GameManager>();
         gm.userPlayer = user;
         gm.remotePlayer = rival;
         gm.board = board;
         gm.tormentaArena = Make("tormentaArena", null);
         gm.tormentaArena.SetActive(false);
-        gm.userTimeBar = (TimeBar)Make("UserTimeBar", null, typeof(TimeBar)).GetComponent<TimeBar>();
-        gm.rivalTimeBar = (TimeBar)Make("RivalTimeBar", null, typeof(TimeBar)).GetComponent<TimeBar>();
+        gm.userTimeBar = Make("UserTimeBar", null, typeof(TimeBar)).GetComponent<TimeBar>();
+        gm.rivalTimeBar = Make("RivalTimeBar", null, typeof(TimeBar)).GetComponent<TimeBar>();
         board.gameManager = gm;
         board.cellList = new Cell[12];
         for (int i = 0; i < 12; i++)
         {
-            Cell cell = (Cell)Make("Cell" + i, board.transform, typeof(Cell), typeof(UnityEngine.UI.Image)).GetComponent<Cell>();
+            Cell cell = Make("Cell" + i, board.transform, typeof(Cell), typeof(UnityEngine.UI.Image)).GetComponent<Cell>();
             cell.row = i / 3;
             cell.column = i % 3;
             cell.marcoBonus = Make("marcoBonus", cell.transform);
@@ -275,7 +275,7 @@ public static class SceneSetup
         if (tutorial)
         {
             ((TutorialHandManager)hand).posicionesTutorial = new List<RectTransform>(hand.handPositions);
-            TutorialSequenceManager sequences = (TutorialSequenceManager)Make("Sequences", null, typeof(TutorialSequenceManager))
+            TutorialSequenceManager sequences = Make("Sequences", null, typeof(TutorialSequenceManager))
                 .GetComponent<TutorialSequenceManager>();
             Type[] order = { typeof(InitSequence), typeof(WelcomeSequence), typeof(HandSequence), typeof(DrawSequence), typeof(DragDropSequence),
                 typeof(FlipSequence), typeof(BotSecondPlaySequence) };
