@@ -27,7 +27,7 @@ public static class UIOverlayManager
             mainTransformCanvasOverlay = mainGameObjectCanvasOverlay.transform;
             } else {
                 // Throws if the scene holds no Canvas at all.
-                mainTransformCanvasOverlay = (Transform)   GameObject.FindObjectOfType<Canvas>().transform;
+                mainTransformCanvasOverlay = GameObject.FindObjectOfType<Canvas>().transform;
             }
 
             
@@ -266,8 +266,7 @@ public static class UIOverlayManager
            return;
        }
 
-       GameObject newGameObject = UIOverlaySpinner.instance.gameObject;
-       GameObject.Destroy(newGameObject);
+       GameObject.Destroy(UIOverlaySpinner.instance.gameObject);
    }
     
     public static void ValoraApp()
@@ -277,6 +276,6 @@ public static class UIOverlayManager
         if( Config.mostrarRate == 0 || FTBRateMyAppWrapper.instance == null || !FTBRateMyAppWrapper.instance.CanAskForReview() || CanvasOverlayManager.instance == null )
             return;
 
-        GameObject newGameObject = (GameObject)(GameObject.Instantiate(Resources.Load("UI/Prefabs/RateNuevo"), CanvasOverlayManager.instance.gameObject.transform));
+        GameObject.Instantiate(Resources.Load("UI/Prefabs/RateNuevo"), CanvasOverlayManager.instance.gameObject.transform);
     }
 }
