@@ -51,18 +51,18 @@ public static class ServicesSeasonReward
 
         int quantityCoin = 0;
         int quantityGem = 0;
-        int quantityCard = 0;
+        int quantityRune = 0;
         // Types 1, 2 and 3 map to the coin, gem and runasCobradas values. Each match overwrites
         // the last, so two type-1 entries of 100 and 50 report 50. League, coins, gems and card
         // count come from User.instance as they stand when the callback runs.
         for (int i = 0; i < data["Rewards"]["received_reward"].Count; i++)
         {
-            if (data["Rewards"]["received_reward"][i]["type"].AsInt == 1)
+            if (data["Rewards"]["received_reward"][i]["type"].AsInt == (int)RewardTypes.Coins)
                 quantityCoin = data["Rewards"]["received_reward"][i]["quantity"].AsInt;
-            if (data["Rewards"]["received_reward"][i]["type"].AsInt == 2)
+            if (data["Rewards"]["received_reward"][i]["type"].AsInt == (int)RewardTypes.Gems)
                 quantityGem = data["Rewards"]["received_reward"][i]["quantity"].AsInt;
-            if (data["Rewards"]["received_reward"][i]["type"].AsInt == 3)
-                quantityCard = data["Rewards"]["received_reward"][i]["quantity"].AsInt;
+            if (data["Rewards"]["received_reward"][i]["type"].AsInt == (int)RewardTypes.Runes)
+                quantityRune = data["Rewards"]["received_reward"][i]["quantity"].AsInt;
         }
 
         AnalyticsFTB.Event_Get_Price_End_Season(
@@ -75,7 +75,7 @@ public static class ServicesSeasonReward
             cardCobrada:        0,
             gemasFinales:       User.instance.gems, 
             gemasCobradas:      quantityGem,
-            runasCobradas:      quantityCard
+            runasCobradas:      quantityRune
         );
     }
 }
