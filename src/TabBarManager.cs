@@ -108,7 +108,7 @@ public class TabBarManager : MonoBehaviour
 
         foreach (CardData card in cards.Values)
         {
-            if (card.level < 14 && card.counter >= card.neededToUpgrade)
+            if (card.level < Config.MAX_LEVEL_CARDS && card.counter >= card.neededToUpgrade)
             {
                 count++;
             }
