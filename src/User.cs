@@ -336,7 +336,7 @@ public class User
         int count = 0;
         foreach (CardData card in collection.Values)
         {
-            if (card.Rarity > 1)
+            if (card.Rarity > Constants.RarityCard.COMMON)
             {
                 count++;
             }
