@@ -29,11 +29,11 @@ public class RewardHelper : MonoBehaviour
 
 	public static void addRewardToContainer(GameObject parent, JSONNode data, float scaleFactor = 1)
 	{
-        RewardPRINOTRA ray = new RewardPRINOTRA();
-		ray.type = (RewardTypes)(data ["type"].AsInt);
-		ray.quantity = data ["quantity"].AsInt;
-        ray.hideQuantity = data["hideQuantity"].AsInt;
-        addRewardToContainer (parent, ray, scaleFactor);
+        RewardPRINOTRA reward = new RewardPRINOTRA();
+		reward.type = (RewardTypes)(data ["type"].AsInt);
+		reward.quantity = data ["quantity"].AsInt;
+        reward.hideQuantity = data["hideQuantity"].AsInt;
+        addRewardToContainer (parent, reward, scaleFactor);
 	}
 
 	public static void addRewardToContainer(GameObject parent, RewardPRINOTRA reward, float scaleFactor = 1)
