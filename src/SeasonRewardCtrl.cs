@@ -252,15 +252,15 @@ public class SeasonRewardCtrl : MonoBehaviour
         //ANALITICAS FINAL TEMPORADA
         int totalRecompensas = 0;
         // Stars are not counted: 3 stars, 200 coins and no card give totalRecompensas 1.
-        int recompensa = 0;
-        int recompensa2 = 0;
+        int recompensaCoins = 0;
+        int recompensaCarta = 0;
 
         if (_Id_de_la_Carta > 0)
-            recompensa2 += 1;
+            recompensaCarta += 1;
         if (_Cantidad_de_Coins > 0)
-            recompensa += 1;
+            recompensaCoins += 1;
 
-        totalRecompensas = recompensa2 + recompensa;
+        totalRecompensas = recompensaCarta + recompensaCoins;
         // The two events differ only in the division value, maxLeague or legendRank, and in the
         // legend flag.
         if (!dm.IsMaxDivision(User.instance.maxLeague))
@@ -271,7 +271,7 @@ public class SeasonRewardCtrl : MonoBehaviour
                 igbCobrado:         _Cantidad_de_Coins,
                 igbFinal:           User.instance.coins, 
                 numCartas:          User.instance.collection.Count, 
-                cardCobrada:        recompensa2,
+                cardCobrada:        recompensaCarta,
                 gemasFinales:       User.instance.gems, 
                 gemasCobradas:      0, 
                 runasCobradas:      0
@@ -284,7 +284,7 @@ public class SeasonRewardCtrl : MonoBehaviour
                 igbCobrado:         _Cantidad_de_Coins,
                 igbFinal:           User.instance.coins, 
                 numCartas:          User.instance.collection.Count,
-                cardCobrada:        recompensa2,
+                cardCobrada:        recompensaCarta,
                 gemasFinales:       User.instance.gems, 
                 gemasCobradas:      0,
                 runasCobradas:      0
