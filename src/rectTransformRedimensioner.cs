@@ -9,7 +9,7 @@ public class rectTransformRedimensioner : MonoBehaviour
     public void SetupStars(int numStars)
     {
         // Width grows linearly; for example 3 stars with starSize 20 and myBaseWidth 100 give 160.
-        Setup(((float)numStars)*starSize);
+        Setup(numStars*starSize);
     }
 
     public void SetupLegend(float size)
