@@ -78,15 +78,15 @@ public class SeasonRewardOverlayController : MonoBehaviour
         time = string.Empty;
         if (t.Days == 0)
         {
-            bool showedMinutesOnly = false;
+            bool showedHours = false;
             if(t.Hours > 0)
             {
                 time += t.Hours + I18NDictionary.Get("chat", "time_hour", "h") ;
-                // Despite its name, this flag drops the minutes once hours are shown, so the timer
+                // This flag drops the minutes once hours are shown, so the timer
                 // shows only the largest unit.
-                showedMinutesOnly = true;
+                showedHours = true;
             }
-            if (t.Minutes > 0 && !showedMinutesOnly)
+            if (t.Minutes > 0 && !showedHours)
                 time += t.Minutes + I18NDictionary.Get("chat", "time_minute", "min");
             if (t.Days <= 0 && t.Hours <= 0 && t.Minutes <= 0)
                 time = "< 1 " + I18NDictionary.Get("chat", "time_minute", "min");
