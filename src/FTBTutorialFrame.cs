@@ -36,10 +36,10 @@ public class FTBTutorialFrame : MonoBehaviour
     public HandOrientation orientation;
     private int iterator = 0;
     private int siblingIdx;
-    private GameObject aux;
-    private Vector3 auxScale;
+    private GameObject liftedObject;
+    private Vector3 liftedScale;
     private Vector3 savedScale;
-    private GameObject imageFrameAux = null;
+    private GameObject imageFrame = null;
     private FTBHandPointerController hand = null;
 
     /// <summary>
@@ -68,7 +68,7 @@ public class FTBTutorialFrame : MonoBehaviour
             // The dimmer is hidden while waiting so the player can reach the control that makes
             // the awaited object appear.
             FTBTutorialSystem.instance.darkBg.SetActive(false);
-            yield return new WaitUntil(() => { bool aux = true; return objectToWaitForActivation.activeInHierarchy == aux; });
+            yield return new WaitUntil(() => objectToWaitForActivation.activeInHierarchy);
             FTBTutorialSystem.instance.darkBg.SetActive(true);
         }
         if (waitOneFrame)
@@ -138,7 +138,7 @@ public class FTBTutorialFrame : MonoBehaviour
             // translation.
             text = I18NDictionary.Get(textSection, textKey, text);
             
-            imageFrameAux.GetComponent<FTBTutorialTextImageFrame>().Init(text,canSkipTutorial);
+            imageFrame.GetComponent<FTBTutorialTextImageFrame>().Init(text,canSkipTutorial);
         }
     }
 
@@ -146,27 +146,27 @@ public class FTBTutorialFrame : MonoBehaviour
     {
         if (highlightParent)
         {
-            aux = elementParent;
+            liftedObject = elementParent;
         }
         else
         {
-            aux = element;
+            liftedObject = element;
         }
         
-        if(aux != null)
+        if(liftedObject != null)
         {
-            savedScale = aux.transform.localScale;
+            savedScale = liftedObject.transform.localScale;
             // A copy is left in the original slot so the layout keeps its shape while the real
             // object sits on the dimmer.
-            placeholder = Instantiate(aux, aux.transform.parent);
-            siblingIdx = aux.transform.GetSiblingIndex();
+            placeholder = Instantiate(liftedObject, liftedObject.transform.parent);
+            siblingIdx = liftedObject.transform.GetSiblingIndex();
 
 
             // worldPositionStays keeps the object where it appears on screen; the scale is then
             // set explicitly because the new parent can scale differently.
-            aux.transform.SetParent(FTBTutorialSystem.instance.darkBg.transform, true);
+            liftedObject.transform.SetParent(FTBTutorialSystem.instance.darkBg.transform, true);
             CalculateScale();
-            aux.transform.localScale = auxScale;
+            liftedObject.transform.localScale = liftedScale;
             placeholder.transform.SetSiblingIndex(siblingIdx);
             // The click listener always goes on element, even when the parent is the object that
             // gets lifted.
@@ -182,7 +182,7 @@ public class FTBTutorialFrame : MonoBehaviour
 
         if (isImageAndTextFrame)
         {
-            imageFrameAux = Instantiate(FTBTutorialSystem.instance.textImageFramePrefab.gameObject, FTBTutorialSystem.instance.darkBg.transform);
+            imageFrame = Instantiate(FTBTutorialSystem.instance.textImageFramePrefab.gameObject, FTBTutorialSystem.instance.darkBg.transform);
         }
     }
 
@@ -205,12 +205,12 @@ public class FTBTutorialFrame : MonoBehaviour
             }
 
             // Transform.Find searches direct children only, unless the name contains a slash path.
-            Transform aux = elementParent.transform.Find(dynamicElementName);
+            Transform found = elementParent.transform.Find(dynamicElementName);
 
 
-            if (aux != null)
+            if (found != null)
             {
-                element = aux.gameObject;
+                element = found.gameObject;
             }
             
             if (element == null)
@@ -239,17 +239,17 @@ public class FTBTutorialFrame : MonoBehaviour
         if (!highlightParent)
         {
             scaleParent = element.transform.parent;
-            auxScale = new Vector3(element.transform.localScale.x, element.transform.localScale.y, element.transform.localScale.z);
+            liftedScale = element.transform.localScale;
         }
         else
         {
             scaleParent = elementParent.transform.parent;
-            auxScale = new Vector3(elementParent.transform.localScale.x, elementParent.transform.localScale.y, elementParent.transform.localScale.z);
+            liftedScale = elementParent.transform.localScale;
         }
         
         for(int i = 0;i< 1 && scaleParent!= null;scaleParent = scaleParent.parent, i++)
         {
-            auxScale = Vector3.Scale(auxScale, scaleParent.localScale);
+            liftedScale = Vector3.Scale(liftedScale, scaleParent.localScale);
         }
     }
 
@@ -260,28 +260,28 @@ public class FTBTutorialFrame : MonoBehaviour
 
     private System.Collections.IEnumerator EndFrameRoutine()
     {
-        if(aux!= null)
+        if(liftedObject!= null)
         {
             // The object goes back under the placeholder's parent and into the saved sibling slot,
             // so it takes the copy's place before the copy is destroyed.
-            aux.transform.SetParent(placeholder.transform.parent, true);
+            liftedObject.transform.SetParent(placeholder.transform.parent, true);
             Destroy(placeholder);
-            aux.transform.SetSiblingIndex(siblingIdx);
-            aux.transform.localScale = savedScale;
-            FTBTutorialOnClick auxScript = element.GetComponent<FTBTutorialOnClick>();
-            Destroy(auxScript);
+            liftedObject.transform.SetSiblingIndex(siblingIdx);
+            liftedObject.transform.localScale = savedScale;
+            FTBTutorialOnClick onClick = element.GetComponent<FTBTutorialOnClick>();
+            Destroy(onClick);
         }
 
         if (clickAnywhereToComplete || isImageAndTextFrame)
         {
             // The dimmer listener that HighLightObjects added is removed for both kinds of frame.
-            FTBTutorialOnClick auxScript = FTBTutorialSystem.instance.darkBg.GetComponent<FTBTutorialOnClick>();
-            Destroy(auxScript);
+            FTBTutorialOnClick onClick = FTBTutorialSystem.instance.darkBg.GetComponent<FTBTutorialOnClick>();
+            Destroy(onClick);
         }
 
         if (isImageAndTextFrame)
         {
-            Destroy(imageFrameAux);
+            Destroy(imageFrame);
         }
 
         EnableObjects();
