@@ -12,7 +12,7 @@ public class FTBHandPointerController : MonoBehaviour {
     public void Init(Vector3 targetPos, HandOrientation handOrientation,float offset = 10)
     {
         // Moves the hand onto the target first; RotateHand then shifts it by offset.
-        this.transform.position = new Vector3(targetPos.x, targetPos.y, targetPos.z);
+        this.transform.position = targetPos;
         RotateHand(handOrientation, offset);
 
         

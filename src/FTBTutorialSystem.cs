@@ -12,7 +12,7 @@ public class FTBTutorialSystem : MonoBehaviour
     public FTBHandPointerController handPrefab;
     public FTBTutorialFrame[] frames;
 
-    private int i = 0;
+    private int currentFrame = 0;
 
     public static bool isTutorialActive = false;
 
@@ -37,15 +37,15 @@ public class FTBTutorialSystem : MonoBehaviour
     public void StartTutorial()
     {
         isTutorialActive = true;
-        i = 0;
+        currentFrame = 0;
         StartNextFrame();
     }
 
     public void StartNextFrame()
     {
-        if(i < frames.Length)
+        if(currentFrame < frames.Length)
         {
-            frames[i].StartFrame();
+            frames[currentFrame].StartFrame();
         }
     }
 
@@ -59,8 +59,8 @@ public class FTBTutorialSystem : MonoBehaviour
 
     public void EndFrame()
     {
-        i++;
-        if(i >= frames.Length)
+        currentFrame++;
+        if(currentFrame >= frames.Length)
         {
             EndTutorial();
         }
@@ -75,9 +75,9 @@ public class FTBTutorialSystem : MonoBehaviour
     /// </summary>
     public GameObject GetPreviousFrameParent()
     {
-        if(i > 0)
+        if(currentFrame > 0)
         {
-            FTBTutorialFrame prevFrame = frames[i - 1];
+            FTBTutorialFrame prevFrame = frames[currentFrame - 1];
             return prevFrame.element;
         }
 
@@ -86,8 +86,6 @@ public class FTBTutorialSystem : MonoBehaviour
 
     public FTBHandPointerController CreateHand()
     {
-        FTBHandPointerController go =  Instantiate(handPrefab,darkBg.transform);
-
-        return go.GetComponent<FTBHandPointerController>();
+        return Instantiate(handPrefab,darkBg.transform);
     }
 }
