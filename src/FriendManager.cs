@@ -5,8 +5,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
-using static Amigo;
-using static FriendManager;
 
 /// <summary>
 /// Friend list screen: builds one Amigo row per friend, keeps rows sorted online-first then by
@@ -95,11 +93,11 @@ public class FriendManager : MonoBehaviour
         Debug.Log("MostrarAmigos!!--!: " + FacebookFacade.GetFriendsList().Count);
         foreach (FacebookFriendData friend in FacebookFacade.GetFriendsList())
         {
-            Amigo baraja = Instantiate(prefabAmigos, contentPanel.transform);        
-            baraja.transform.SetParent(contentPanel.transform);
-            baraja.Setup(friend);
-            ActualizaObjetosDelEstado(baraja,friend.status);
-            objetosAmigos.Add(baraja);
+            Amigo amigo = Instantiate(prefabAmigos, contentPanel.transform);        
+            amigo.transform.SetParent(contentPanel.transform);
+            amigo.Setup(friend);
+            ActualizaObjetosDelEstado(amigo,friend.status);
+            objetosAmigos.Add(amigo);
         }
         // Sorting runs after all rows exist so that sibling order covers the whole list.
         OrdenPorConectadoYRango();
@@ -207,15 +205,15 @@ public class FriendManager : MonoBehaviour
     /// example, 10 rows moves it 160 units.
     /// </summary>
     public void recolocarPanel() {
-        int numero = 0;
+        int rowShift = 0;
         if (objetosAmigos.Count <= 16)
         {
-            numero = 16;
+            rowShift = 16;
         }
         else {
-            numero = 1000000;
+            rowShift = 1000000;
         }
-        float positionY = panelAmigos.transform.position.y - objetosAmigos.Count * (numero);
+        float positionY = panelAmigos.transform.position.y - objetosAmigos.Count * rowShift;
         panelAmigos.transform.position = new Vector3(panelAmigos.transform.position.x, positionY, panelAmigos.transform.position.z);
         
     }

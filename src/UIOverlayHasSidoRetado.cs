@@ -4,7 +4,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using static FriendManager;
 
 /// <summary>
 /// Overlay for an incoming challenge. While it exists, the static instance points to it and the
@@ -71,8 +70,7 @@ public class UIOverlayHasSidoRetado : MonoBehaviour
 
             topDivisionImage.gameObject.SetActive(false);
             normalDivisionImage.gameObject.SetActive(true);
-            Color color = divisionManager.GetColor(division);
-            normalDivisionImage.color = color;
+            normalDivisionImage.color = divisionManager.GetColor(division);
             divisionText.text = division.ToString();
             divisionText.color = Color.white;
         }
