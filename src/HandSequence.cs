@@ -62,10 +62,10 @@ public class HandSequence : SequenceBase
         // Mostramos las cartas
         handManager.ShowCards();
 
-        TextMeshProUGUI variable1 = text1.GetComponent<TextMeshProUGUI>();
-        TextMeshProUGUI variable2 = text2.GetComponent<TextMeshProUGUI>();
-        variable1.DOColor(new Color(1, 1, 1, 0), .8f);
-        variable2.DOColor(new Color(0, 0, 0, 1), 1f).SetDelay(1f);
+        TextMeshProUGUI fadingOutText = text1.GetComponent<TextMeshProUGUI>();
+        TextMeshProUGUI fadingInText = text2.GetComponent<TextMeshProUGUI>();
+        fadingOutText.DOColor(new Color(1, 1, 1, 0), .8f);
+        fadingInText.DOColor(new Color(0, 0, 0, 1), 1f).SetDelay(1f);
 
         yield return new WaitForSeconds(2);
         // Volviendo a recuperar el tiempo
@@ -75,7 +75,7 @@ public class HandSequence : SequenceBase
         // Slot 4 has to exist in the hand, because GlowCardSkill indexes cards directly.
         handManager.GlowCardSkill(4);
 
-        imagePass.gameObject.SetActive(true);
+        imagePass.SetActive(true);
     }
 
     private IEnumerator FinishHandAnimation()

@@ -46,8 +46,7 @@ public class HomeTutorialsManager : MonoBehaviour
             return;
         }
 
-        bool tutoStarted = false;
-        tutoStarted = CheckLineupTutorial();
+        bool tutoStarted = CheckLineupTutorial();
         if (tutoStarted)
         {
             return;

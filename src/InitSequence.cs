@@ -18,7 +18,7 @@ public class InitSequence : SequenceBase
 
     public IEnumerator WaitUntilInput()
     {
-        DG.Tweening.DOTween.Init();
+        DOTween.Init();
         while (!Input.anyKeyDown)
         {
             yield return null;
