@@ -79,7 +79,7 @@ public class TutorialBotAI : BotAI
     private void ChooseWorstPlay(CardUI card, out Cell cellReturn)
     {
         Cell selection = null;
-        bool randomSelection = false;
+        bool hasSelection = false;
         float valueSelection = 0;
         float valueActual = 0;
 
@@ -93,11 +93,11 @@ public class TutorialBotAI : BotAI
                     //valor ofensivo para la carta
                     valueActual = CalculateOffensivePlayValue(board.GetCell(i, j), card) * attackValue;
                     valueActual += CalculateDefensivePlayValue(board.GetCell(i, j), card) * defenseValue;
-                    if ((valueSelection > valueActual) || !randomSelection)
+                    if ((valueSelection > valueActual) || !hasSelection)
                     {
                         valueSelection = valueActual;
                         selection = board.GetCell(i, j);
-                        if (!randomSelection) randomSelection = true;
+                        if (!hasSelection) hasSelection = true;
                     }
                 }
             }
@@ -116,26 +116,26 @@ public class TutorialBotAI : BotAI
     protected override float CalculateDefensivePlayValue(Cell c, CardUI card)
     {
         // Inicia en 4 para promediar los puntajes defensivos
-        int val = 4;
+        int defenseScore = 4;
         List<Cell> cells = board.getNeighbours(c);
 
         foreach (Cell neightbour in cells)
         {
             if (c.row < neightbour.row && neightbour.getPlayerToken() == null && card.getTopAttack() < 5)
             {
-                val--;
+                defenseScore--;
             }
             if (c.row > neightbour.row && neightbour.getPlayerToken() == null && card.getBottomAttack() < 5)
             {
-                val--;
+                defenseScore--;
             }
             if (c.column < neightbour.column && neightbour.getPlayerToken() == null && card.getRightAttack() < 5)
             {
-                val--;
+                defenseScore--;
             }
             if (c.column > neightbour.column && neightbour.getPlayerToken() == null && card.getLeftAttack() < 5)
             {
-                val--;
+                defenseScore--;
             }
         }
 
@@ -163,6 +163,6 @@ public class TutorialBotAI : BotAI
         }
 
         // (Value from neightboring cells without cards) + (Attack stats of the current card in order to prevent flips)
-        return (val + attackValueForNeighbourEmpty) / 4;
+        return (defenseScore + attackValueForNeighbourEmpty) / 4;
     }
 }
