@@ -93,8 +93,7 @@ public class OverlayFinalTorneo : MonoBehaviour
     void ConfigureReward(RewardPRINOTRA reward)
     {
         // Shows the pack count as "X" and the quantity, so a quantity of 3 shows "X3".
-        string numPacks = "X" + reward.GetQuantity();
-        this.numPacks.text = numPacks;
+        numPacks.text = "X" + reward.GetQuantity();
 
         win.SetActive(true);
         noWin.SetActive(false);

@@ -33,25 +33,25 @@ public class Tournament
         // before Init is called.
         rewardsList = new List<KeyValuePair<int[], List<RewardPRINOTRA>>>();
 
-        foreach (JSONNode wins in rewardsData.Childs)
+        foreach (JSONNode tier in rewardsData.Childs)
         {
             // Calculamos qué número de victorias corresponde a esa recompensa
             int[] interval = new int[2];
             // Each tier is an inclusive range of wins, from "from" to "to"; Int32.Parse throws if
             // either value is missing or not a number.
-            interval[0] = Int32.Parse(wins["from"].Value);
-            interval[1] = Int32.Parse(wins["to"].Value);
+            interval[0] = Int32.Parse(tier["from"].Value);
+            interval[1] = Int32.Parse(tier["to"].Value);
 
-            List<RewardPRINOTRA> rewards_ = new List<RewardPRINOTRA>();
+            List<RewardPRINOTRA> tierRewards = new List<RewardPRINOTRA>();
             // Por cada conjunto de victorias, hay una lista de recompensas que añadimos
-            foreach (JSONNode reward in wins["reward"].Childs)
+            foreach (JSONNode reward in tier["reward"].Childs)
             {
                 // Obtenemos el tipo de recompensa y la cantidad
                 RewardPRINOTRA newReward = new RewardPRINOTRA(reward);
-                rewards_.Add(newReward);
+                tierRewards.Add(newReward);
             }
 
-            rewardsList.Add(new KeyValuePair<int[], List<RewardPRINOTRA>>(interval, rewards_));
+            rewardsList.Add(new KeyValuePair<int[], List<RewardPRINOTRA>>(interval, tierRewards));
         }
 
         // With null data only the reward tiers are loaded, and the player's tournament state is

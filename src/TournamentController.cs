@@ -529,14 +529,12 @@ public class TournamentController : MonoBehaviour
 
     private void LoadImage(string userFBID, Image imageTarget)
     {
-        Sprite rivalSprite;
-
-        rivalSprite = FacebookFacade.instance.GetImage(userFBID);
+        Sprite picture = FacebookFacade.instance.GetImage(userFBID);
 
         //No tiene imagen en el diccionario.
-        if (rivalSprite == null)
+        if (picture == null)
             return;
 
-        imageTarget.sprite = rivalSprite;
+        imageTarget.sprite = picture;
     }
 }

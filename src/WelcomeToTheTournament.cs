@@ -22,23 +22,23 @@ public class WelcomeToTheTournament : MonoBehaviour
 
     public void Init(List<KeyValuePair<int, CardData>> cards)
     {
-        var aux = new List<KeyValuePair<int, CardData>>(cards);
+        var sortedCards = new List<KeyValuePair<int, CardData>>(cards);
         // Sorting here uses the same order as SortLists, so each animated card matches the lineup
         // slot that CreateLineUp fills.
-        aux = aux.OrderByDescending(x => x.Value.Rarity)
+        sortedCards = sortedCards.OrderByDescending(x => x.Value.Rarity)
                 .ThenByDescending(x => x.Value.Power)
                 .ThenBy(x => x.Value.Name).ToList();
 
         // Positions with no card are left empty.
         for (int i = 0; i < positions.Length; i++)
         {
-            if (i < aux.Count)
+            if (i < sortedCards.Count)
             {
-                GameObject aux2 = Instantiate(cardInstantiate) as GameObject;
+                GameObject card = Instantiate(cardInstantiate);
 
-                aux2.GetComponent<CardUI>().Init(aux.ElementAt(i).Value, true, true);
-                aux2.transform.SetParent(positions[i].transform, false);
-                aux2.transform.localPosition = Vector3.zero;
+                card.GetComponent<CardUI>().Init(sortedCards.ElementAt(i).Value, true, true);
+                card.transform.SetParent(positions[i].transform, false);
+                card.transform.localPosition = Vector3.zero;
             }
         }
         GetComponent<Animator>().enabled = true;
