@@ -14,8 +14,7 @@ public static class FriendCodeServices
         WWWForm wwwf = new WWWForm();
 		wwwf.AddField("code", code);
         
-		string popString = "RedeemCode";
-		Services.instance.GetService(service, popString, wwwf, RedeemCodeCB);
+		Services.instance.GetService(service, "RedeemCode", wwwf, RedeemCodeCB);
     }
     
     public static void RedeemCodeCB(JSONNode response)
