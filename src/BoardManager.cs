@@ -296,7 +296,7 @@ public class BoardManager : MonoBehaviour
 
         StartCoroutine(gameManager.PlayCardPlayedSound());
 
-        PlayerToken token = (PlayerToken)Instantiate(getCorrectPrefab(c.GetOwner(), c.getCardData()));
+        PlayerToken token = Instantiate(getCorrectPrefab(c.GetOwner(), c.getCardData()));
         Vector3 normalScale = token.transform.localScale;
         token.transform.localScale = new Vector3(0, 0, 0);
         token.gameObject.SetActive(true);
@@ -436,7 +436,7 @@ public class BoardManager : MonoBehaviour
         return PhotonManager.IsTournamentMatch();
     }
 
-    void SetCourtElements(int idHome)
+    void SetCourtElements(int idTeam)
     {
         if (IsTournamentMatch())
         {

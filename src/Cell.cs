@@ -186,18 +186,18 @@ public class Cell : MonoBehaviour
         {
             // Needs children named exactly "BackSpand" and "Background" under marcoBonus; renaming
             // either makes Find return null and this line throws.
-            case 1:marcoBonus.transform.Find("BackSpand").GetComponent<Image>().sprite = CatayMarcoBonus;
+            case (int)Team.Catay:marcoBonus.transform.Find("BackSpand").GetComponent<Image>().sprite = CatayMarcoBonus;
                 marcoBonus.transform.Find("Background").GetComponent<Image>().sprite = CatayBonus;
                 break;
-            case 2:
+            case (int)Team.Imperium:
                 marcoBonus.transform.Find("BackSpand").GetComponent<Image>().sprite = ImperiumMarcoBonus;
                 marcoBonus.transform.Find("Background").GetComponent<Image>().sprite = ImperiumBonus;
                 break;
-            case 3:
+            case (int)Team.Nortens:
                 marcoBonus.transform.Find("BackSpand").GetComponent<Image>().sprite = NorthMarcoBonus;
                 marcoBonus.transform.Find("Background").GetComponent<Image>().sprite = NorthBonus;
                 break;
-            case 4:
+            case (int)Team.Nubis:
                 marcoBonus.transform.Find("BackSpand").GetComponent<Image>().sprite = nubisMarcoBonus;
                 marcoBonus.transform.Find("Background").GetComponent<Image>().sprite = nubisBonus;
                 break;
@@ -230,6 +230,6 @@ public class Cell : MonoBehaviour
     public void ShowMarcosEspeciales()
     {
         if(bonus != 0)
-            marcoBonus.SetActive(bonus != 0 ? true : false);
+            marcoBonus.SetActive(bonus != 0);
     }
 }

@@ -228,9 +228,9 @@ public class PlayerToken : MonoBehaviour
         
         var txt = (bonus > 0 ? "+" : string.Empty) + bonus.ToString();
 
-        foreach(var t1 in bonusTexts)
+        foreach(var bonusText in bonusTexts)
         {
-            t1.SetText(txt);
+            bonusText.SetText(txt);
         }
 
         anim = GetComponentInChildren<Animator>();
@@ -1191,9 +1191,9 @@ public class PlayerToken : MonoBehaviour
             c.pointLight.gameObject.SetActive(false);
         }
         thisCell.pointLight.gameObject.SetActive(false);
-        foreach (GameObject kat in hachas)
+        foreach (GameObject hacha in hachas)
         {
-            kat.transform.SetParent(parentTransformOld);
+            hacha.transform.SetParent(parentTransformOld);
         }
     }
 
