@@ -14,31 +14,31 @@ public class SkillHelper
 
 		switch(id) 
 		{
-		    case 1:
+		    case (int)SkillType.BlackHole:
 			    skill = new BlackHoleSkill(t);
 		    break;
 		
-		    case 2:
+		    case (int)SkillType.BoostFlip:
 			    skill = new BoostFlipSkill(t);
 		    break;
 
-		    case 3:
+		    case (int)SkillType.ComboFlip:
 			    skill = new ComboFlipSkill(t);
 		    break;
 
-		    case 4:
+		    case (int)SkillType.Equals:
 			    skill = new EqualsSkill(t);
 		    break;
 
-		    case 5:
+		    case (int)SkillType.HideNumbers:
 			    skill = new HideNumbersSkill(t);
 		    break;
 
-		    case 6:
+		    case (int)SkillType.ProtectFlip:
 			    skill = new ProtectFlipSkill(t);
 		    break;
 
-		    case 7:
+		    case (int)SkillType.ShieldBreak:
 			    skill = new ShieldBreakSkill(t);
 		    break;
 

@@ -71,8 +71,8 @@ public class SpecialRulesCellManager
                 continue;
             int column = int.Parse(cell_data[0]);
             int row = int.Parse(cell_data[1]);
-            // Arguments go as (row, column) here while the bonus parser passes (column, row); this
-            // matches GetBlockCellInfo writing column first.
+            // Arguments go as (row, column), as in the bonus parser; the fields come column first,
+            // matching GetBlockCellInfo.
             Cell buscaCelda = board.GetCell(row, column);
             celdasReglasEspeciales.Add(buscaCelda);
             buscaCelda.SetBlocked(true);
@@ -113,13 +113,13 @@ public class SpecialRulesCellManager
                 continue;
 
             string[] cell_data = cell.Split(',');
-            // Bonus entries carry four fields, "a,b,bonus,tribe"; a bonus or tribe of "0" means
+            // Bonus entries carry four fields, "row,column,bonus,tribe"; a bonus or tribe of "0" means
             // pick at random.
             if (cell_data.Length != 4)
                 continue;
-            int column = int.Parse(cell_data[0]);
-            int row = int.Parse(cell_data[1]);
-            Cell buscaCelda = board.GetCell(column, row);
+            int row = int.Parse(cell_data[0]);
+            int column = int.Parse(cell_data[1]);
+            Cell buscaCelda = board.GetCell(row, column);
             celdasReglasEspeciales.Add(buscaCelda);
 
             if (cell_data[2] == "0")
@@ -130,7 +130,7 @@ public class SpecialRulesCellManager
             if (cell_data[3] == "0")
                 buscaCelda.SetTribuBonificada(RandomTribe());
             else
-                buscaCelda.SetTribuBonificada(int.Parse(cell_data[3].ToString()));
+                buscaCelda.SetTribuBonificada(int.Parse(cell_data[3]));
         }
 
 
@@ -138,9 +138,9 @@ public class SpecialRulesCellManager
 
     private void SelectRandomTribesCells()
     {
-        int bonusPercentage = Config.specialMatchConfig.bonusMatchaffectedCellsMax;
+        int affectedCells = Config.specialMatchConfig.bonusMatchaffectedCellsMax;
 
-        SelectRandomCells(bonusPercentage);
+        SelectRandomCells(affectedCells);
        
         int nubisPercentage = Config.specialMatchConfig.nubisBonusMatch;
         int cataysPercentage = Config.specialMatchConfig.catayBonusMatch;
@@ -170,7 +170,7 @@ public class SpecialRulesCellManager
         if (cataysPercentage == 0 && nubisPercentage == 0 && imperiumPercentage == 0 && nortenPercentage == 0)
             return tribeindex;
 
-        bool runRandom = false;
+        bool tribeChosen = false;
 
         // Redraws until an enabled tribe comes up; if some flag is nonzero but none equals 1, this
         // loop never exits.
@@ -179,16 +179,16 @@ public class SpecialRulesCellManager
             // Int range 1..4 inclusive, matching the four tribe codes.
             tribeindex = Random.Range(1, 5);
 
-            if (tribeindex == 1 && cataysPercentage == 1)
-                runRandom = true;
+            if (tribeindex == (int)Team.Catay && cataysPercentage == 1)
+                tribeChosen = true;
 
-            else if (tribeindex == 2 && imperiumPercentage == 1)
-                runRandom = true;
-            else if (tribeindex == 4 && nubisPercentage == 1)
-                runRandom = true;
-            else if (tribeindex == 3 && nortenPercentage == 1)
-                runRandom = true;
-        } while (runRandom == false);
+            else if (tribeindex == (int)Team.Imperium && imperiumPercentage == 1)
+                tribeChosen = true;
+            else if (tribeindex == (int)Team.Nubis && nubisPercentage == 1)
+                tribeChosen = true;
+            else if (tribeindex == (int)Team.Nortens && nortenPercentage == 1)
+                tribeChosen = true;
+        } while (tribeChosen == false);
 
         return tribeindex;
     }
