@@ -17,11 +17,11 @@ public class BotAI
     protected const float defenseValue = 1.1f;
 
     protected List<int> playedCardsByBot;
-    private PlayerToken auxToken;
+    private PlayerToken simulationToken;
     public BotAI(PlayerToken t)
     {
-        auxToken = t;
-        auxToken.owner = GameManager.instance.remotePlayer;
+        simulationToken = t;
+        simulationToken.owner = GameManager.instance.remotePlayer;
 
         board = BoardManager.instance;
         playedCardsByBot = new List<int>();
@@ -236,15 +236,15 @@ public class BotAI
     /// </summary>
     protected float CalculateMyBoardValue(Cell cell, CardUI card)
     {
-        auxToken.SetData(card.getCardData());
-        auxToken.SetBonus(GetBonusForPlay(card, cell));
-        int x = 0;
+        simulationToken.SetData(card.getCardData());
+        simulationToken.SetBonus(GetBonusForPlay(card, cell));
+        int cellIndex = 0;
         for (int i = 0; i < board.cellList.Length; i++)
         {
             if (board.cellList[i].row == cell.row && board.cellList[i].column == cell.column)
             {
-                x = i;
-                board.cellList[i].setPlayerToken(auxToken);
+                cellIndex = i;
+                board.cellList[i].setPlayerToken(simulationToken);
                 break;
             }
         }
@@ -287,7 +287,7 @@ public class BotAI
          // The simulation must end and the temporary token be removed before returning, or the
          // real board keeps the fake card.
          BoardManager.instance.EndSimulation();
-        board.cellList[x].setPlayerToken(null);
+        board.cellList[cellIndex].setPlayerToken(null);
         // Guards the division: with no exposed sides neighbours is 0, and accum is 0 too.
         if (accum <= 0.1f)
         {
@@ -300,14 +300,14 @@ public class BotAI
 
     protected int CalculateRivalsBoardValue(Cell cell, CardUI card)
     {
-        auxToken.SetData(card.getCardData());
-        int x = 0;
+        simulationToken.SetData(card.getCardData());
+        int cellIndex = 0;
         for (int i = 0; i < board.cellList.Length; i++)
 
             if (board.cellList[i].row == cell.row && board.cellList[i].column == cell.column)
             {
-                x = i;
-                board.cellList[i].setPlayerToken(auxToken);
+                cellIndex = i;
+                board.cellList[i].setPlayerToken(simulationToken);
                 break;
             }
         int accum = 0;
@@ -328,7 +328,7 @@ public class BotAI
                 accum += cellTemp.getPlayerToken().getRightAttack();
         }
 
-        board.cellList[x].setPlayerToken(null);
+        board.cellList[cellIndex].setPlayerToken(null);
         return accum;
     }
 

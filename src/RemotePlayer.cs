@@ -128,18 +128,18 @@ public class RemotePlayer : Player {
         }
 
         IngameCardController newCardObject;
-        GameObject prefab = Instantiate(this.cardPrefab, transform.position, Quaternion.identity);
-        prefab.transform.SetParent(this.transform);
+        GameObject cardObject = Instantiate(this.cardPrefab, transform.position, Quaternion.identity);
+        cardObject.transform.SetParent(this.transform);
 
-        newCardObject = prefab.GetComponent<IngameCardController>();
+        newCardObject = cardObject.GetComponent<IngameCardController>();
 
         CardData cd = null;
-        Cell carta = null;
+        Cell celda = null;
         // The chooser reports no play by leaving either out value null; both must be set for a
         // card to be placed.
-        botAI.ChoosePlay(handCards, out cd, out carta);
+        botAI.ChoosePlay(handCards, out cd, out celda);
 
-        if (cd == null || carta == null) {
+        if (cd == null || celda == null) {
             gameManager.EndTurn();
             return;
         }
@@ -148,8 +148,8 @@ public class RemotePlayer : Player {
 
         CardUI card = newCardObject.card;
 
-        if (carta != null) {
-            BoardManager.instance.PintarMarcos(carta, card);
+        if (celda != null) {
+            BoardManager.instance.PintarMarcos(celda, card);
         }
         this.newCard = newCardObject;
 
