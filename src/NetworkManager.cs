@@ -226,11 +226,11 @@ public class NetworkManager : Photon.PunBehaviour {
 			ExitGames.Client.Photon.Hashtable data = content as ExitGames.Client.Photon.Hashtable;
 			if (data != null) {
 				int cardId = (int)data [(byte)1];
-				int x = (int)data [(byte)2];
-				int y = (int)data [(byte)3];
+				int row = (int)data [(byte)2];
+				int column = (int)data [(byte)3];
 				string rawData = (string)data [(byte)4];
                 evCount++;
-                gm.RemotelyPlayCard	(cardId, x, y, rawData);
+                gm.RemotelyPlayCard	(cardId, row, column, rawData);
 			}
 			break;
 		case EvFlipCoin:
@@ -238,9 +238,9 @@ public class NetworkManager : Photon.PunBehaviour {
 			if (coinResult != null) {
 				int turnResult = (int)coinResult [(byte)1];
 				int rule = (int)coinResult [(byte)2];
-				string data2 = (string)coinResult [(byte)3];
+				string additionalData = (string)coinResult [(byte)3];
 
-				gm.SetSpecialRules (rule, data2);
+				gm.SetSpecialRules (rule, additionalData);
 				gm.SetInitialTurnFromRemote (turnResult);
 
 			}
@@ -373,18 +373,18 @@ public class NetworkManager : Photon.PunBehaviour {
     {
         if (PhotonNetwork.Friends == null) { return; }
         List<FriendInfo> fbFriends = PhotonNetwork.Friends;
-        foreach (FriendInfo condition in fbFriends)
+        foreach (FriendInfo friend in fbFriends)
         {            
             int status = 0;
-            if (condition.IsOnline == true)
+            if (friend.IsOnline == true)
             {
                 status = 1;
-                if (condition.IsInRoom == true)
+                if (friend.IsInRoom == true)
                 {
                     status = 2;
                 }
             }
-            FacebookFacade.SetFriendStatus(condition.Name, status);
+            FacebookFacade.SetFriendStatus(friend.Name, status);
         }
         ProcessEvent(PhotonManager.Events.LoadFriends);
     }
@@ -432,14 +432,13 @@ public class NetworkManager : Photon.PunBehaviour {
 
     public bool CreatePrivateRoom(string roomName)
     {
-        string roomId = roomName;
         RoomOptions roomOptions = new RoomOptions() { isOpen = true, isVisible = false, maxPlayers = MaxPlayers };
         roomOptions.cleanupCacheOnLeave = true;
         roomOptions.PlayerTtl = 15000;
         roomOptions.customRoomProperties = new ExitGames.Client.Photon.Hashtable { { "C0", User.instance.league } };
         roomOptions.customRoomPropertiesForLobby = new string[] { "C0" };
         TypedLobby typedLobby = new TypedLobby("myLobby", LobbyType.SqlLobby);
-        return PhotonNetwork.JoinOrCreateRoom(roomId, roomOptions, typedLobby);
+        return PhotonNetwork.JoinOrCreateRoom(roomName, roomOptions, typedLobby);
     }
 
     public bool JoinPrivateRoom(string roomName)

@@ -166,13 +166,13 @@ public class PhotonManager : MonoBehaviour
             return;
         }
 
-        var childRes = NetworkManager.instance.GetFriendsFacebook(ids);
+        var requestSent = NetworkManager.instance.GetFriendsFacebook(ids);
 
         // Once a request has succeeded the flag stays true; a later failed request does not reset
         // it.
         if (!isFriendsLoaded)
         {
-            isFriendsLoaded = childRes;
+            isFriendsLoaded = requestSent;
         }
 
         return;
@@ -206,14 +206,14 @@ public class PhotonManager : MonoBehaviour
         netManager.createdRoom = false;
         isPrivateMatch = true;
         isTournamentMatch = false;
-        var childRes = netManager.JoinPrivateRoom(friendID + "-" + User.instance.idFB);
+        var joining = netManager.JoinPrivateRoom(friendID + "-" + User.instance.idFB);
 
-        if (!childRes)
+        if (!joining)
         {
             netManager.CancelObserver(Events.JoinedRoom);
         }
 
-        return childRes;
+        return joining;
     }
 
     /// <summary>
