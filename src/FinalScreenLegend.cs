@@ -103,8 +103,7 @@ public class FinalScreenLegend : MonoBehaviour {
                 if (doubleCoin.RandomDoubleCoin())
                 {
                     btn_2XCoins.SetActive(true);
-                    Text textToChange = null;
-                    textToChange = btn_Continuar.GetComponentInChildren<Text>();
+                    Text textToChange = btn_Continuar.GetComponentInChildren<Text>();
                     var i18N = btn_Continuar.GetComponentInChildren<I18N>();
                     // The I18N key is changed along with the text so a later language refresh
                     // keeps the reward wording.
@@ -154,32 +153,32 @@ public class FinalScreenLegend : MonoBehaviour {
 		// example, 500 with rankvar -40 counts down from 500 to 460.
 		int actualrank = previousRank + rankvar;
         int step = 0;
-        int var = Mathf.Abs(rankvar);
+        int change = Mathf.Abs(rankvar);
         // maxFrames caps the animation at 90 frames, after which the value jumps to the final
         // rank.
         int maxFrames = 90;
 
         // Si el incremento del top en la ultima partida es
         // muy pequeño se incrementa de 1 en 1
-        if (var < 30)
+        if (change < 30)
         {
             step = 1;
         }
         // Si el incremento y/o decremento del top es medio
         // se incremnta de 2 en 2
-        else if (var >= 30 && var < 120)
+        else if (change >= 30 && change < 120)
         {
             step = 2;
         }
         // Si el incremento y/o decremento del top es alto
         // se incremnta de 4 en 4
-        else if (var >= 120 && var < 250)
+        else if (change >= 120 && change < 250)
         {
             step = 4;
         } 
         // Si el incremento y/o decremento del top es bastante alto
         // se incremnta de 7 en 7
-        else if (var >= 250 && var < 500)
+        else if (change >= 250 && change < 500)
         {
             step = 7;
         }

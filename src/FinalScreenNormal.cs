@@ -224,8 +224,7 @@ public class FinalScreenNormal : MonoBehaviour
             // key.
             if (iFlipsCoins > 0 && doubleCoin.RandomDoubleCoin())
             {
-                Text text = null;
-                text = btn_Continuar.GetComponentInChildren<Text>();
+                Text text = btn_Continuar.GetComponentInChildren<Text>();
                 I18N i = btn_Continuar.GetComponentInChildren<I18N>();
                 i.key = "game_lost_reward";
             }

@@ -166,8 +166,7 @@ public class FinalScreenTournament : MonoBehaviour
 
         // Unlike the normal screen, the button text is set here directly as well as through the
         // I18N key.
-        Text text = null;
-        text = btnContinue.GetComponentInChildren<Text>();
+        Text text = btnContinue.GetComponentInChildren<Text>();
         I18N i = btnContinue.GetComponentInChildren<I18N>();
         i.key = "game_lost_reward";
         text.text = I18NDictionary.Get("game", "game_lost_reward", "Derrota");

@@ -21,11 +21,11 @@ public class FinalScreenTutorial : MonoBehaviour
 	private void Awake()
 	{
 		gemsText.text = Config.gemsRewardInTutorial + " " + I18NDictionary.Get("tutorial", "gems", "GEMAS");
-		gemsText.gameObject.SetActive(value: true);
-		text1.SetActive(value: true);
-		text2.SetActive(value: false);
-		text3.SetActive(value: false);
-		gems.SetActive(value: false);
+		gemsText.gameObject.SetActive(true);
+		text1.SetActive(true);
+		text2.SetActive(false);
+		text3.SetActive(false);
+		gems.SetActive(false);
 		StartCoroutine(WaitUntilInputs());
 	}
 
@@ -39,8 +39,8 @@ public class FinalScreenTutorial : MonoBehaviour
 		{
 			yield return null;
 		}
-		text1.SetActive(value: false);
-		text2.SetActive(value: true);
+		text1.SetActive(false);
+		text2.SetActive(true);
 		while (Input.anyKeyDown)
 		{
 			yield return null;
@@ -49,9 +49,9 @@ public class FinalScreenTutorial : MonoBehaviour
 		{
 			yield return null;
 		}
-		text2.SetActive(value: false);
-		text3.SetActive(value: true);
-		gems.SetActive(value: true);
+		text2.SetActive(false);
+		text3.SetActive(true);
+		gems.SetActive(true);
 		while (Input.anyKeyDown)
 		{
 			yield return null;
@@ -70,7 +70,7 @@ public class FinalScreenTutorial : MonoBehaviour
 			yield return null;
 		}
 		// The overlay is hidden before the Home scene loads.
-		GameManager.instance.canvasOverlay.gameObject.SetActive(value: false);
+		GameManager.instance.canvasOverlay.gameObject.SetActive(false);
 		SceneManager.LoadScene("Home");
 	}
 }
