@@ -905,7 +905,7 @@ public class GameManager : MonoBehaviour
 	// Instanciamos la moneda para la animacion del flip
 	private void InstanciarMoneda()
 	{
-		CtrlMoneda moneda = Instantiate(moneda_Pref) as CtrlMoneda;
+		CtrlMoneda moneda = Instantiate(moneda_Pref);
 		moneda.valor = turn;
 	}
 
@@ -1047,7 +1047,7 @@ public class GameManager : MonoBehaviour
             gameEnded = true;
             userPlayer.score = 0;
 
-            win = 2;
+            win = MATCH_LOST;
             abandonado = HAS_LEFT_BY_AFK;
             StartCoroutine(ShowDefeatScreenRoutine(true));
             StoreMatchResult();
@@ -1130,15 +1130,15 @@ public class GameManager : MonoBehaviour
     }
 
 	/// <summary>
-	/// A user quit is stored as a 0-1 loss. The value 2 matches HAS_LEFT_BY_USER_ACTION.
+	/// A user quit is stored as a 0-1 loss, left by user action.
 	/// </summary>
 	public void QuitMatch()
 	{
         gameEnded = true;
         userPlayer.score = 0;
         remotePlayer.score = 1;
-        win = 2;
-        abandonado = 2;
+        win = MATCH_LOST;
+        abandonado = HAS_LEFT_BY_USER_ACTION;
         StartCoroutine(ShowDefeatScreenRoutine (true));
         StoreMatchResult();
         AnalyticsFTB.Event_Finish_Game(userPlayer.score, remotePlayer.score, User.instance.league, 0, 0, 0, "Abandoned");
@@ -1314,8 +1314,7 @@ public class GameManager : MonoBehaviour
         UpdateScoreAfterSkills();
 
         //añadimos las partidas terminadas
-        int partidasTerminadas = 0;
-        partidasTerminadas = PlayerPrefs.GetInt ("partidasTerminadas");
+        int partidasTerminadas = PlayerPrefs.GetInt ("partidasTerminadas");
         partidasTerminadas++;
         PlayerPrefs.SetInt ("partidasTerminadas", partidasTerminadas);
 
@@ -1509,11 +1508,11 @@ public class GameManager : MonoBehaviour
 	   blurCamera.enabled = true;
        if ( PhotonManager.isPrivateMatch)
        {
-           CtrlFinPartida.LoadNormal(1, userPlayer.score, false, OverlayPosition, gems, cardExp, DivisionChange.Remain);
+           CtrlFinPartida.LoadNormal(MATCH_WIN, userPlayer.score, false, OverlayPosition, gems, cardExp, DivisionChange.Remain);
        }
        else if(PhotonManager.isTournamentMatch)
        {
-           CtrlFinPartida.LoadWin(1, userPlayer.score, false, OverlayPosition, gems, cardExp, DivisionChange.Remain);
+           CtrlFinPartida.LoadWin(MATCH_WIN, userPlayer.score, false, OverlayPosition, gems, cardExp, DivisionChange.Remain);
        }
        else
         {
@@ -1522,11 +1521,11 @@ public class GameManager : MonoBehaviour
             if(User.instance.stars + 1 > DivisionData.GetNumStarsInLeague(User.instance.league))
             {
                 AnalyticsFTB.Log_Division_up();
-               CtrlFinPartida.LoadWin(1, userPlayer.score, false, OverlayPosition, gems, cardExp, DivisionChange.Promotion);
+               CtrlFinPartida.LoadWin(MATCH_WIN, userPlayer.score, false, OverlayPosition, gems, cardExp, DivisionChange.Promotion);
            }
            else
            {
-               CtrlFinPartida.LoadWin(1, userPlayer.score, false, OverlayPosition, gems, cardExp, DivisionChange.Remain);
+               CtrlFinPartida.LoadWin(MATCH_WIN, userPlayer.score, false, OverlayPosition, gems, cardExp, DivisionChange.Remain);
            }
        }
     }
@@ -1554,22 +1553,22 @@ public class GameManager : MonoBehaviour
         blurCamera.enabled = true;
         if (PhotonManager.isPrivateMatch)
         {
-            CtrlFinPartida.LoadNormal(2, userPlayer.score, playerLeft, OverlayPosition, 0, 0, DivisionChange.Remain);
+            CtrlFinPartida.LoadNormal(MATCH_LOST, userPlayer.score, playerLeft, OverlayPosition, 0, 0, DivisionChange.Remain);
         }
         else if (PhotonManager.isTournamentMatch)
         {
-            CtrlFinPartida.LoadNormal(2, userPlayer.score, playerLeft, OverlayPosition, 0, 0, DivisionChange.Remain);
+            CtrlFinPartida.LoadNormal(MATCH_LOST, userPlayer.score, playerLeft, OverlayPosition, 0, 0, DivisionChange.Remain);
         }
         else
         {
             // Demotion is shown only when the user has no stars left to lose.
             if (User.instance.stars == 0)
             {
-                CtrlFinPartida.LoadNormal(2, userPlayer.score, playerLeft, OverlayPosition, 0, 0, DivisionChange.Demotion);
+                CtrlFinPartida.LoadNormal(MATCH_LOST, userPlayer.score, playerLeft, OverlayPosition, 0, 0, DivisionChange.Demotion);
             }
             else
             {
-                CtrlFinPartida.LoadNormal(2, userPlayer.score, playerLeft, OverlayPosition, 0, 0, DivisionChange.Remain);
+                CtrlFinPartida.LoadNormal(MATCH_LOST, userPlayer.score, playerLeft, OverlayPosition, 0, 0, DivisionChange.Remain);
             }
         }
 
@@ -1592,14 +1591,14 @@ public class GameManager : MonoBehaviour
         
         if (PhotonManager.isPrivateMatch)
         {
-            CtrlFinPartida.LoadNormal(0, userPlayer.score, false, OverlayPosition, 0, 0, DivisionChange.Remain);
+            CtrlFinPartida.LoadNormal(MATCH_DRAW, userPlayer.score, false, OverlayPosition, 0, 0, DivisionChange.Remain);
 
         } else if(PhotonManager.isTournamentMatch)
         {
-            CtrlFinPartida.LoadNormal(0, userPlayer.score, false, OverlayPosition, gems, cardExp, DivisionChange.Remain);
+            CtrlFinPartida.LoadNormal(MATCH_DRAW, userPlayer.score, false, OverlayPosition, gems, cardExp, DivisionChange.Remain);
         }else
         {
-            CtrlFinPartida.LoadNormal(0, userPlayer.score, false, OverlayPosition, gems, cardExp, DivisionChange.Remain);
+            CtrlFinPartida.LoadNormal(MATCH_DRAW, userPlayer.score, false, OverlayPosition, gems, cardExp, DivisionChange.Remain);
         }
     }
     	
