@@ -20,10 +20,10 @@ public class AlphaOnLegend : MonoBehaviour
 
         Color tempColor = thisImage.color;
 
-        int val1 = visibleOnLegend ? 1 : 0;
-        int val2 = visibleOnLegend ? 0 : 1;
+        int legendAlpha = visibleOnLegend ? 1 : 0;
+        int otherAlpha = visibleOnLegend ? 0 : 1;
         // The alpha is set only once, in Start, so it does not follow later league changes.
-        tempColor.a = DivisionManager.instance.IsMaxDivision(User.instance.league) ? val1 : val2;
+        tempColor.a = DivisionManager.instance.IsMaxDivision(User.instance.league) ? legendAlpha : otherAlpha;
 
         thisImage.color = tempColor;
     }

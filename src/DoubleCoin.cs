@@ -41,9 +41,9 @@ public class DoubleCoin : MonoBehaviour {
     {
         // A missing key reads as 0, so the accumulated chance starts at zero until something adds
         // to it.
-        int aux = PlayerPrefs.GetInt("x2CoinsPro");
-        aux += prov;
-        PlayerPrefs.SetInt("x2CoinsPro", aux);
+        int probability = PlayerPrefs.GetInt("x2CoinsPro");
+        probability += prov;
+        PlayerPrefs.SetInt("x2CoinsPro", probability);
     }
 
     /// <summary>

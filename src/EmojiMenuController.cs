@@ -104,7 +104,7 @@ public class EmojiMenuController : MonoBehaviour {
 
         if (selectedEmoji == Emojis.NONE) return;
         
-        if ((int) selectedEmoji < 6)
+        if (selectedEmoji < Emojis.TEXT_HOLA)
         {
             ShowSentEmoji(selectedEmoji);
         } else
@@ -155,7 +155,7 @@ public class EmojiMenuController : MonoBehaviour {
 
         SetRivalColors();
 
-        if ((int)em >= 6)
+        if (em >= Emojis.TEXT_HOLA)
         {
             ShowReceivedText(em);
             return;

@@ -42,7 +42,7 @@ public class FindRivalController : MonoBehaviour
     private int aDondeVa;
     public Canvas CanvasOverlay;
     public GameObject[] footParentsArray;
-    private Coroutine rout;
+    private Coroutine footPrintsRoutine;
 
     public void Update()
     {
@@ -68,16 +68,16 @@ public class FindRivalController : MonoBehaviour
 
         // Tip keys run from consejo_1 to consejo_30, since the upper bound of the int Random.Range
         // is exclusive.
-        string consejoText = I18NDictionary.Get("consejos", "consejo_" + Random.Range(1, 31));
+        string consejo = I18NDictionary.Get("consejos", "consejo_" + Random.Range(1, 31));
 
-        if (consejoText != null)
+        if (consejo != null)
         {
-            this.consejoText.text = consejoText;
+            consejoText.text = consejo;
         }
 
         animator.enabled = true;
 
-        rout = StartCoroutine(AnimateFootPrints());
+        footPrintsRoutine = StartCoroutine(AnimateFootPrints());
     }
 
     /// <summary>
@@ -193,8 +193,8 @@ public class FindRivalController : MonoBehaviour
     {
         SetRivalFound(true);
 
-        if(rout != null)
-            StopCoroutine(rout);
+        if(footPrintsRoutine != null)
+            StopCoroutine(footPrintsRoutine);
     }
 
     public IEnumerator FundidoNegro()

@@ -31,38 +31,38 @@ public class NumberImagesHelper : MonoBehaviour {
     /// </summary>
     public static Sprite GetNumber(int number, CardData cd)
     {
-        Sprite[] array = null;
+        Sprite[] numbers = null;
 
-        switch ((int)cd.Rarity)
+        switch (cd.Rarity)
         {
             case 1:
-                array = instance.commonNumbers;
+                numbers = instance.commonNumbers;
                 break;
             case 2:
-                array = instance.rareNumbers;
+                numbers = instance.rareNumbers;
                 break;
             case 3:
-                array = instance.epicNumbers;
+                numbers = instance.epicNumbers;
                 break;
             case 4:
-                array = instance.legendaryNumbers;
+                numbers = instance.legendaryNumbers;
                 break;
             case 5:
-                array = instance.superlegendaryNumbers;
+                numbers = instance.superlegendaryNumbers;
                 break;
             default:
-                array = instance.commonNumbers;
+                numbers = instance.commonNumbers;
                 break;
 
         }
         try
         {
-            return array[number - 1];
+            return numbers[number - 1];
         }
         catch (Exception )
         {
 
-            return array[0];
+            return numbers[0];
         }
 
 
@@ -71,20 +71,18 @@ public class NumberImagesHelper : MonoBehaviour {
 
     internal static Sprite GetNumber(int v)
     {
-        Sprite[] array = null;
-
-        array = instance.whiteNumbers;
+        Sprite[] numbers = instance.whiteNumbers;
       
         try
         {
             // Unlike GetNumber with a card, this one is 0-based, and on a bad value it falls back
             // to index 1.
-            return array[v];
+            return numbers[v];
         }
         catch (Exception )
         {
             Debug.LogError("ERROR en NumberImagesHelper.GetNumber(int v): El valor " + v + " no es un valor válido."); 
-            return array[1];
+            return numbers[1];
         }
 
     }

@@ -65,16 +65,16 @@ public class TimeBar : MonoBehaviour {
 		float reamingTimePercentage;
 		do {
 			reamingTimePercentage = gm.GetRemainingTimePercent();
-			float elapsed;
+			float fill;
 			if (!GameManager.instance.isDrawOvertime) {
 				// Remaining fraction is rescaled to the visible window: with 0.165 left of a 0.33
 				// window, the bar is half full.
-				elapsed = reamingTimePercentage / rateTime;
+				fill = reamingTimePercentage / rateTime;
 			} else {
-				elapsed = reamingTimePercentage / EmpateTime;
+				fill = reamingTimePercentage / EmpateTime;
 			}
-			bar.fillAmount = elapsed;
-			sparks.position =  Vector3.Lerp(sparksMin.position, sparksMax.position, elapsed);
+			bar.fillAmount = fill;
+			sparks.position =  Vector3.Lerp(sparksMin.position, sparksMax.position, fill);
 			yield return new WaitForEndOfFrame ();
 
 		} while(reamingTimePercentage > 0 );

@@ -121,11 +121,11 @@ public class VsUIManager : MonoBehaviour
     void ConfiguratePlayerDivision(int userDivision, Image divisionContainer)
     {
         DivisionManager divisionManager = DivisionManager.instance;
-        Text rivalDivisionText = divisionContainer.transform.Find("DivisionText").GetComponent<Text>();
+        Text divisionText = divisionContainer.transform.Find("DivisionText").GetComponent<Text>();
         if (divisionManager.IsMaxDivision(userDivision))
         {
             divisionContainer.gameObject.SetActive(false);
-            rivalDivisionText.gameObject.SetActive(false);
+            divisionText.gameObject.SetActive(false);
             var topDivisionObject = divisionContainer.transform.parent.Find("TopDivision").gameObject;
             topDivisionObject.gameObject.SetActive(true);
         } else
@@ -133,7 +133,7 @@ public class VsUIManager : MonoBehaviour
             var color = divisionManager.GetColor(userDivision);
             divisionContainer.color = color;
             
-            rivalDivisionText.text = userDivision.ToString();
+            divisionText.text = userDivision.ToString();
         }
     }
 
