@@ -52,11 +52,11 @@ public class CameraShake : MonoBehaviour
 
 
         // Asigno las posiciones originales y genero un shake
-        int aux = 0;
+        int savedIndex = 0;
         foreach (Transform o in ObjectsToShake)
         {
-            originalPositions[aux] = o.transform.localPosition;
-            aux++;
+            originalPositions[savedIndex] = o.transform.localPosition;
+            savedIndex++;
         }
         while (elapsed < duration)
 		{
@@ -74,19 +74,19 @@ public class CameraShake : MonoBehaviour
 			y *= magnitude * damper;
 
         // le doy el shake a cada elemento individualmente
-            int aux2 = 0;
+            int shakeIndex = 0;
             foreach (Transform o in ObjectsToShake)
             {
                 // Objects are scaled by name: "HeaderHolder" moves 50 times the offset and "Board"
                 // 1000 times, the rest the raw offset.
                 if(o.gameObject.name == "HeaderHolder"){
-                    o.transform.localPosition = new Vector3(originalPositions[aux2].x + x*50, originalPositions[aux2].y +y*50, originalPositions[aux2].z);
+                    o.transform.localPosition = new Vector3(originalPositions[shakeIndex].x + x*50, originalPositions[shakeIndex].y +y*50, originalPositions[shakeIndex].z);
                 }else if(o.gameObject.name == "Board"){
-                    o.transform.localPosition = new Vector3(originalPositions[aux2].x + x*1000, originalPositions[aux2].y +y*1000, originalPositions[aux2].z);
+                    o.transform.localPosition = new Vector3(originalPositions[shakeIndex].x + x*1000, originalPositions[shakeIndex].y +y*1000, originalPositions[shakeIndex].z);
                 }else{
-                    o.transform.localPosition = new Vector3(originalPositions[aux2].x + x, originalPositions[aux2].y +y, originalPositions[aux2].z);
+                    o.transform.localPosition = new Vector3(originalPositions[shakeIndex].x + x, originalPositions[shakeIndex].y +y, originalPositions[shakeIndex].z);
                 }
-                aux2++;
+                shakeIndex++;
             }
 
 			yield return new WaitForSeconds(0.03f);
@@ -96,11 +96,11 @@ public class CameraShake : MonoBehaviour
 		}
 
         // Devuelvo a cada elemento a su posicion original
-        int aux3 = 0;
+        int restoreIndex = 0;
         foreach (Transform o in ObjectsToShake)
         {
-            o.transform.localPosition = originalPositions[aux3];
-            aux3++;
+            o.transform.localPosition = originalPositions[restoreIndex];
+            restoreIndex++;
         }
         
     }
@@ -138,11 +138,11 @@ public class CameraShake : MonoBehaviour
 
 
         // Asigno las posiciones originales y genero un shake
-        int aux = 0;
+        int savedIndex = 0;
         foreach (Transform o in ObjectsToShake)
         {
-            originalPositions[aux] = o.transform.localPosition;
-            aux++;
+            originalPositions[savedIndex] = o.transform.localPosition;
+            savedIndex++;
         }
         while (elapsed < duration)
         {
@@ -158,33 +158,33 @@ public class CameraShake : MonoBehaviour
             y *= magnitude * damper;
 
             // le doy el shake a cada elemento individualmente
-            int aux2 = 0;
+            int shakeIndex = 0;
             foreach (Transform o in ObjectsToShake)
             {
                 if (o.gameObject.name == "HeaderHolder")
                 {
-                    o.transform.localPosition = new Vector3(originalPositions[aux2].x + x * 50, originalPositions[aux2].y + y * 50, originalPositions[aux2].z);
+                    o.transform.localPosition = new Vector3(originalPositions[shakeIndex].x + x * 50, originalPositions[shakeIndex].y + y * 50, originalPositions[shakeIndex].z);
                 }
                 else if (o.gameObject.name == "Board")
                 {
-                    o.transform.localPosition = new Vector3(originalPositions[aux2].x + x * 1000, originalPositions[aux2].y + y * 1000, originalPositions[aux2].z);
+                    o.transform.localPosition = new Vector3(originalPositions[shakeIndex].x + x * 1000, originalPositions[shakeIndex].y + y * 1000, originalPositions[shakeIndex].z);
                 }
                 else
                 {
-                    o.transform.localPosition = new Vector3(originalPositions[aux2].x + x, originalPositions[aux2].y + y, originalPositions[aux2].z);
+                    o.transform.localPosition = new Vector3(originalPositions[shakeIndex].x + x, originalPositions[shakeIndex].y + y, originalPositions[shakeIndex].z);
                 }
-                aux2++;
+                shakeIndex++;
             }
 
             yield return new WaitForSeconds(0.03f);
         }
 
         // Devuelvo a cada elemento a su posicion original
-        int aux3 = 0;
+        int restoreIndex = 0;
         foreach (Transform o in ObjectsToShake)
         {
-            o.transform.localPosition = originalPositions[aux3];
-            aux3++;
+            o.transform.localPosition = originalPositions[restoreIndex];
+            restoreIndex++;
         }
         libre = true;
 
