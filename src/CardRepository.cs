@@ -82,12 +82,12 @@ public class CardRepository {
 				return;
 			}
 			key = int.Parse (node ["id"].Value);
-			int num2 = int.Parse (node ["rarity"].Value);
+			int rarity = int.Parse (node ["rarity"].Value);
 			CardData cardData = CardData.Init (node);
 			this.cards.Add (key, cardData);
 
-        this.AssignToList(cardData, num2);
-			if (num2 != 5) {
+        this.AssignToList(cardData, rarity);
+			if (rarity != MYTHICAL_RARITY) {
 				this.totalCardsWithoutLegends++;
 			}
     }
@@ -100,12 +100,12 @@ public class CardRepository {
 		/// Joins bot ids with commas and cuts the leading one: ids 4 and 9 give "4,9", none gives "".
 		/// </summary>
 		public string GetBotLineUpAsString() {
-			string text = string.Empty;
+			string ids = string.Empty;
         
-			foreach (int num in botLineUp.Keys) {
-				text = text + "," + num;
+			foreach (int id in botLineUp.Keys) {
+				ids = ids + "," + id;
 			}
-			return text.TrimStart(',');
+			return ids.TrimStart(',');
 		}
 
 		private void AssignToList(CardData cardData, int rarity) {
