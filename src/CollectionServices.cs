@@ -26,29 +26,29 @@ public class CollectionServices
     {
         WWWForm form = new WWWForm();
         form.AddField("players", cardID);
-        var link = "Coleccion";
-        var url = "destroyCard";
+        var service = "Coleccion";
+        var method = "destroyCard";
         // Kept so the callback knows which card's count to reduce, since the reply is not read for
         // the id.
         cardIDSell = cardID;
-        Services.instance.GetService(link, url, form, DestroyCardCB);
+        Services.instance.GetService(service, method, form, DestroyCardCB);
     }
 
     public void DestroyRepeatedCards()
     {
         WWWForm form = new WWWForm();
-        var link = "Coleccion";
-        var url = "destroyRepeatedCards";
-        Services.instance.GetService(link, url, form, DestroyRepeatedCardsCB);
+        var service = "Coleccion";
+        var method = "destroyRepeatedCards";
+        Services.instance.GetService(service, method, form, DestroyRepeatedCardsCB);
     }
 
     public void CompletedAction()
     {
         WWWForm form = new WWWForm();
         form.AddField("action", 1);
-        var link = "Coleccion";
-        var url = "getBonusCard";
-        Services.instance.GetService(link, url, form, CompletedActionCB);
+        var service = "Coleccion";
+        var method = "getBonusCard";
+        Services.instance.GetService(service, method, form, CompletedActionCB);
     }
 
     public void LevelUpCard(CardData cd)
@@ -68,9 +68,9 @@ public class CollectionServices
         UIOverlayManager.CreateTimedSpinner(0f);
         WWWForm form = new WWWForm();
         form.AddField("idWarrior", cd.Id);
-        var link = "Coleccion";
-        var url = "levelWarriorUp";
-        Services.instance.GetService(link, url, form, LevelUpCardCB); 
+        var service = "Coleccion";
+        var method = "levelWarriorUp";
+        Services.instance.GetService(service, method, form, LevelUpCardCB); 
     }
 
     public void LevelUpCardCB(JSONNode response)
@@ -121,15 +121,13 @@ public class CollectionServices
         // missing or empty.
         User.instance.coins = User.instance.coins + int.Parse(coins);
 
-        UserHeaderInfo instance = UserHeaderInfo.instance;
-        instance.UpdateCoins();
+        UserHeaderInfo.instance.UpdateCoins();
 
         CardData cardData = User.instance.GetCard(cardIDSell);
         if (cardData == null)
             return;
         cardData.ReduceCounter();
-        CollectionController instance2 = CollectionController.instance;
-        instance2.recarga();
+        CollectionController.instance.recarga();
     }
 
     public void DestroyRepeatedCardsCB(JSONNode response)
@@ -139,11 +137,9 @@ public class CollectionServices
         User.instance.SetCardAsMinimalQuantity();
         User.instance.coins = User.instance.coins + int.Parse(coins);
 
-        UserHeaderInfo instance = UserHeaderInfo.instance;
-        instance.UpdateCoins();
+        UserHeaderInfo.instance.UpdateCoins();
 
-        CollectionController instance2 = CollectionController.instance;
-        instance2.recarga();
+        CollectionController.instance.recarga();
     }
 
     public void CompletedActionCB(JSONNode response)
