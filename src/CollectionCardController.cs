@@ -66,12 +66,12 @@ public class CollectionCardController : MonoBehaviour
 
         // Level 14 is treated as the cap. The tile shows as completed and returns before the
         // rarity button and unowned handling run.
-        if (data.level >= 14)
+        if (data.level >= Config.MAX_LEVEL_CARDS)
         {
             amountText.text = I18NDictionary.Get("collection", "completed","Completada");
             progressBar.sprite = fullExpBarImg;
             progressBar.fillAmount = 1f;
-            levelText.text = I18NDictionary.Get("card", "level", "Level") + " " + 14;
+            levelText.text = I18NDictionary.Get("card", "level", "Level") + " " + Config.MAX_LEVEL_CARDS;
             return;
         }
 
@@ -109,7 +109,7 @@ public class CollectionCardController : MonoBehaviour
         
         // An upgrade-ready card below the cap gets selected, showing the level-up button. Any
         // other card opens its info overlay straight away.
-        if (data.counter < data.neededToUpgrade || data.level >= 14)
+        if (data.counter < data.neededToUpgrade || data.level >= Config.MAX_LEVEL_CARDS)
         {
             if (UIManager.instance.cardOverlay != null)
             {
@@ -193,12 +193,12 @@ public class CollectionCardController : MonoBehaviour
     {
         data = cd;
 
-        if (cd.level >= 14)
+        if (cd.level >= Config.MAX_LEVEL_CARDS)
         {
             amountText.text = I18NDictionary.Get("collection", "completed", "Completada");
             progressBar.sprite = fullExpBarImg;
             progressBar.fillAmount = 1f;
-            levelText.text = I18NDictionary.Get("card", "level", "Level") + " " + 14;
+            levelText.text = I18NDictionary.Get("card", "level", "Level") + " " + Config.MAX_LEVEL_CARDS;
             cardUI.Init(cd, false, false);
             return;
         }

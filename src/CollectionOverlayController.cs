@@ -290,7 +290,7 @@ public class CollectionOverlayController : MonoBehaviour {
         // From level 14 the card counts as complete. The bar is forced full, the history button is
         // shown and the method returns early, so neither the experience texts nor the reward
         // cleanup at the end run.
-        if (data.level >= 14) {
+        if (data.level >= Config.MAX_LEVEL_CARDS) {
             // Completamos texto
             progressBarText.text = I18NDictionary.Get("collection", "completed", "Completada");
             // Completamos la barra de exp
@@ -664,7 +664,7 @@ public class CollectionOverlayController : MonoBehaviour {
         // evolving is cleared during this call, because a coroutine runs up to its first yield
         // inside StartCoroutine.
         StartCoroutine(WaitForEvolving());
-        if (newCardData.counter >= newCardData.neededToUpgrade && newCardData.level < 14) {
+        if (newCardData.counter >= newCardData.neededToUpgrade && newCardData.level < Config.MAX_LEVEL_CARDS) {
             ChangeSideToUpgrade();
             StartBrightAnimation();
         }

@@ -55,9 +55,9 @@ public class LineupCardController : MonoBehaviour
 
         // Level 14 is the cap. It overrides the progress text and shows a full bar, whatever the
         // counters say.
-        if (data.level >= 14)
+        if (data.level >= Config.MAX_LEVEL_CARDS)
         {
-            levelText.text = I18NDictionary.Get("lineup", "level", "Level") + " " + 14;
+            levelText.text = I18NDictionary.Get("lineup", "level", "Level") + " " + Config.MAX_LEVEL_CARDS;
             amountText.text = I18NDictionary.Get("collection", "completed", "Completada");
             progressBar.sprite = fullBar;
             progressBar.fillAmount = 1;
@@ -90,7 +90,7 @@ public class LineupCardController : MonoBehaviour
         dialogSection.SetActive(true);
         darkBG.gameObject.SetActive(true);
         // Upgrade replaces info only when the card is below the cap and has enough copies.
-        if (data.level != 14 && data.counter >= data.neededToUpgrade)
+        if (data.level != Config.MAX_LEVEL_CARDS && data.counter >= data.neededToUpgrade)
         {
             infButton.gameObject.SetActive(false);
             lvlButton.gameObject.SetActive(true);
@@ -121,7 +121,7 @@ public class LineupCardController : MonoBehaviour
         LineupController.SelectCard(this);
         // Below 12 cards the selection is swapped out immediately with no target. Otherwise the
         // user picks a card to swap with.
-        if (LineupController.GetCountLineup() < 12)
+        if (LineupController.GetCountLineup() < Config.NUM_PLAYERS_IN_LINE_UP)
         {
             LineupController.SwapCard(null);
             CloseDialog();
@@ -154,12 +154,12 @@ public class LineupCardController : MonoBehaviour
             cd.UpdateAsRewardCard();
         }
         data = cd;
-        if (cd.level >= 14)
+        if (cd.level >= Config.MAX_LEVEL_CARDS)
         {
             amountText.text = I18NDictionary.Get("collection", "completed", "Completada");
             progressBar.sprite = fullBar;
             progressBar.fillAmount = 1;
-            levelText.text = I18NDictionary.Get("card", "level", "Level") + " " + 14;
+            levelText.text = I18NDictionary.Get("card", "level", "Level") + " " + Config.MAX_LEVEL_CARDS;
         }
         else
         {

@@ -60,7 +60,7 @@ public class LineupController : MonoBehaviour
             }
         }
 
-        countText.text = GetCountLineup() + "/12";
+        countText.text = GetCountLineup() + "/" + Config.NUM_PLAYERS_IN_LINE_UP;
         swapMessage.SetActive(swapActive);
 
         SkillCard[] skillCards = skillsSection.GetComponentsInChildren<SkillCard>();

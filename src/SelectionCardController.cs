@@ -75,7 +75,7 @@ public class SelectionCardController : MonoBehaviour
     {
         if(!parent.isSeleccion) return;
         // The deck holds up to twelve cards, so no drag starts once it is full.
-        if(User.instance.lineUpCards.Count < 12)
+        if(User.instance.lineUpCards.Count < Config.NUM_PLAYERS_IN_LINE_UP)
         {
             dragFlag = true;
             if(!dragClone)
