@@ -54,8 +54,8 @@ public class VisionFichas : MonoBehaviour
     private void Start()
     {
         sound = SoundManager.instance;
-        _indice = 1;
-        previousIndex = 1;
+        _indice = DEFAULT_TOKENS_POSITION;
+        previousIndex = DEFAULT_TOKENS_POSITION;
 
         packsManager = Packs.instance;
     }
@@ -198,7 +198,7 @@ public class VisionFichas : MonoBehaviour
     /// </summary>
     public void FondoNegroOnEnable()
     {
-        _indice = 1;
+        _indice = DEFAULT_TOKENS_POSITION;
         _starTime = Time.time;
         _escenaFichas.SetActive(true);
         _Fondo_negro_onEnable = true;
@@ -216,8 +216,8 @@ public class VisionFichas : MonoBehaviour
         // display.
         Animator _animator = tokensParent.transform.GetChild(_indice - 1).GetComponent<Animator>();
         _animator.ResetTrigger("doRotation");
-        previousIndex = 1;
-        _indice = 1;
+        previousIndex = DEFAULT_TOKENS_POSITION;
+        _indice = DEFAULT_TOKENS_POSITION;
         ControlDeEstado_fichas_sacadas(false);
         sobreAbierto = false;
         // Clearing the list means the next pack's SetPlayerData calls fill slots from index 0
@@ -286,9 +286,9 @@ public class VisionFichas : MonoBehaviour
     public void SetPlayerData(CardData cardData)
     {
         playerDataList.Add(cardData);
-        int size = playerDataList.Count - 1;
-        if (size >= _Fichas_ocultas.Count) { return; }
-        TokenTextureController tokenToUpdate = _Fichas_ocultas[size];
+        int slot = playerDataList.Count - 1;
+        if (slot >= _Fichas_ocultas.Count) { return; }
+        TokenTextureController tokenToUpdate = _Fichas_ocultas[slot];
         tokenToUpdate.asignaTextura(cardData, cardData.Top, cardData.Bottom, cardData.Left, cardData.Right, cardData.Rarity, cardData.Shiny);
         tokenToUpdate.SetColorBorder(User.instance.GetFranchiseID());
     }
