@@ -61,8 +61,8 @@ public class SelectionCardController : MonoBehaviour
     public void CreatePhantomCard()
     {
         dragClone = Instantiate(gameObject);
-        var controller =  dragClone.GetComponent<CardUI>();
-        controller.Init(parent.getCardData(), true, true);
+        var cloneCard =  dragClone.GetComponent<CardUI>();
+        cloneCard.Init(parent.getCardData(), true, true);
 
         dragClone.transform.SetParent(transform.GetComponentInParent<Canvas>().transform);
         dragClone.transform.localScale = new Vector3(dragScale, dragScale, dragScale);

@@ -539,13 +539,13 @@ public class albumController : MonoBehaviour
     public void AddCardLineUp(CardUI card)
     {
         // Adding does nothing once the line-up holds 16 cards.
-        var KVP = card.getCardData();
+        var cardData = card.getCardData();
         if (User.instance.lineUpCards.Count < TOTAL_PLAYERS_IN_LINEUP)
         {
-            User.instance.lineUpCards.Add(KVP.Id, KVP);
+            User.instance.lineUpCards.Add(cardData.Id, cardData);
             // Removal works by KeyValuePair equality, so it relies on the same CardData reference
             // being in localCollection.
-            localCollection.Remove(new KeyValuePair<int, CardData>(KVP.Id, KVP));
+            localCollection.Remove(new KeyValuePair<int, CardData>(cardData.Id, cardData));
             SortLists();
             if (selectionTutorial.gameObject.activeInHierarchy && selectionTutorial.phase == 4)
             {
