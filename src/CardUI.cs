@@ -310,10 +310,9 @@ public class CardUI : MonoBehaviour {
         // Only in selection scenes: an active, non-detail card still marked new glows once and is
         // removed from the new list, so later views show it plain.
         if (this.isSeleccion) {
-            User instance = User.instance;
-            if (instance.IsNewCard(this.data.Id) && isActive && !this.isDetail) {
+            if (User.instance.IsNewCard(this.data.Id) && isActive && !this.isDetail) {
                 this.ShowCardGlow();
-                instance.RemoveNewCard(this.data.Id);
+                User.instance.RemoveNewCard(this.data.Id);
             }
             else {
                 this.HideCardGlow();
