@@ -219,8 +219,8 @@ public class ShopManager : MonoBehaviour
 	}
 	public static void BuyGems(int id_product)
 	{
-		PRINOTRAProduct t = Payments.instance.GetProductByID(id_product);
-		Payments.instance.BuyProduct(t, BuyGemsRealMoneyCB, false);
+		PRINOTRAProduct product = Payments.instance.GetProductByID(id_product);
+		Payments.instance.BuyProduct(product, BuyGemsRealMoneyCB, false);
 	}
 
 	private static void BuyGemsRealMoneyCB(PRINOTRAProduct temporalProduct, JSONNode response)
@@ -287,9 +287,9 @@ public class ShopManager : MonoBehaviour
 			coinsProduct[j].Init(coinsDataRaw[j]);
 		}
 	}
-	public static void BuyCoinsWithGems(int coins)
+	public static void BuyCoinsWithGems(int id)
 	{
-		Services.instance.BuyCoins(coins);
+		Services.instance.BuyCoins(id);
 	}
 	
 	/// <summary>
@@ -379,9 +379,9 @@ public class ShopManager : MonoBehaviour
 		int.TryParse(offersData["discount"].Value, out discount);
 		discount = 100 - discount;
 
-		int num = 0;
-		int.TryParse(offersData["type_tribes"].Value, out num);
-		type = (eOfferType) num;
+		int offerType = 0;
+		int.TryParse(offersData["type_tribes"].Value, out offerType);
+		type = (eOfferType) offerType;
 
 		activeOfferType = type;
 
