@@ -125,15 +125,15 @@ public class HomeOfferOverlay : MonoBehaviour
 
 
 
-			float val = Leftproduct.Price;
+			float price = Leftproduct.Price;
 			specialOfferPrice.SetText(Leftproduct.GetLocalizedPrice());
 			// discount holds the share of the old price still paid, so dividing restores the old
 			// price: price 4.99 with 40 off gives 4.99 / 0.60 = 8.32. A server discount of 100
 			// leaves a divisor of zero.
-			float val2 = val / ((float)discount/100f);
+			float oldPrice = price / ((float)discount/100f);
 
 
-			specialOfferOldPrice.SetText($"{val2.ToString("F2")}{Leftproduct.GetBillingProduct().CurrencySymbol}");
+			specialOfferOldPrice.SetText($"{oldPrice.ToString("F2")}{Leftproduct.GetBillingProduct().CurrencySymbol}");
 			overlayOffer.SetActive(true);
 			UneVezPorSesion = false;
 		
