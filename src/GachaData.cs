@@ -24,11 +24,11 @@ public class GachaData
     /// </summary>
     public GachaData(JSONNode dataRaw)
     {
-		var a = dataRaw["precios"].Value.Split(',');
-		prices = new int[a.Length];
-		for (int i = 0; i < a.Length; i++) {
+		var priceTexts = dataRaw["precios"].Value.Split(',');
+		prices = new int[priceTexts.Length];
+		for (int i = 0; i < priceTexts.Length; i++) {
 			// TryParse leaves 0 in any slot that is not numeric, so "10,,30" gives [10, 0, 30].
-			int.TryParse (a[i], out prices[i]);
+			int.TryParse (priceTexts[i], out prices[i]);
 		}
         backgroundURL = dataRaw["image_back"];
         // A missing or empty background falls back to a fixed default image.

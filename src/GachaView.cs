@@ -62,11 +62,11 @@ public class GachaView : MonoBehaviour
             else
             {
                 //desactivar boton
-                var button = botonVideos.GetComponent<Button>();
+                var videoButton = botonVideos.GetComponent<Button>();
                 // When gacha ads are off, the ad button stays visible but is greyed out and cannot
                 // be pressed.
-                button.interactable = false;
-                button.image.color = Color.grey;
+                videoButton.interactable = false;
+                videoButton.image.color = Color.grey;
             }
             cabecera.text = I18NDictionary.Get("reclutar", "recluta_videos", "RECLUTA ALIADOS DE LAS DISTINTAS TRIBUS.");
 

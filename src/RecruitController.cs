@@ -343,23 +343,23 @@ public class RecruitController : MonoBehaviour
         else
         {
             // Pay types not listed below leave the balance at 0.
-            int coinOrRune = 0;
+            int balance = 0;
             if (selectedGacha.paytype == PayType.gems)
             {
-                coinOrRune = User.instance.gems;
+                balance = User.instance.gems;
             }
             else if (selectedGacha.paytype == PayType.runes)
             {
-                coinOrRune = User.instance.runes;
+                balance = User.instance.runes;
             }
             else if (selectedGacha.paytype == PayType.coins)
             {
-                coinOrRune = User.instance.coins;
+                balance = User.instance.coins;
             }
 
             // Example: a price of 300 gems with 250 owned opens the not-enough-resources view
             // instead.
-            if (selectedGacha.prices[0] > coinOrRune)
+            if (selectedGacha.prices[0] > balance)
             {
                 NotEnoughResourcesView.instance.Init(true, true, selectedGacha.paytype == PayType.runes);
                 return;
