@@ -103,7 +103,7 @@ public class CardData {
                         initialSide = 2;
                         break;
                     default:
-                        throw new System.Exception("ERROR: El equipo " + (int)this.Teams[0] + " no existe.");
+                        throw new System.Exception("ERROR: El equipo " + this.Teams[0] + " no existe.");
                 }
             }
             this.isReward = this.rarity >= 5 && this.teams.Count == 1;
@@ -187,14 +187,14 @@ public class CardData {
     public bool IsOwned() {
         // Owned means present in the collection or in the active lineup: lineups 2 and 3 use their
         // own dictionaries, any other value uses lineUpCards.
-        Dictionary<int, CardData> OtherLineup = User.instance.lineUpCards;
+        Dictionary<int, CardData> activeLineUp = User.instance.lineUpCards;
         if (User.instance.GetLineUpActive() == 2) {
-            OtherLineup = User.instance.lineUpCards2;
+            activeLineUp = User.instance.lineUpCards2;
         }
         else if (User.instance.GetLineUpActive() == 3) {
-            OtherLineup = User.instance.lineUpCards3;
+            activeLineUp = User.instance.lineUpCards3;
         }
-        return User.instance.collection.ContainsKey(this.id) || OtherLineup.ContainsKey(this.id);
+        return User.instance.collection.ContainsKey(this.id) || activeLineUp.ContainsKey(this.id);
     }
 
     /// <summary>
