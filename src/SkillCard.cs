@@ -101,7 +101,7 @@ public class SkillCard : MonoBehaviour
             if ( LineupController.instance.lineupSection.transform.GetChild(i).GetComponent<LineupCardController>().data.skill > 0 || LineupController.instance.lineupSection.transform.GetChild(i).GetComponent<LineupCardController>().data.level < data.lvlmin)
             {
                 LineupController.instance.lineupSection.transform.GetChild(i).GetComponent<LineupCardController>().CloseDialog();
-                LineupController.instance.lineupSection.transform.GetChild(i).GetComponent<LineupCardController>().GetComponent<LineupCardController>().darkBG.gameObject.SetActive(true);
+                LineupController.instance.lineupSection.transform.GetChild(i).GetComponent<LineupCardController>().darkBG.gameObject.SetActive(true);
                 
             }
         }
