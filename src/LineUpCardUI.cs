@@ -29,13 +29,13 @@ public class LineUpCardUI : MonoBehaviour
 
     public void OnClick()
     {
-        GameObject obj = GameObject.Find("AlbumController");
-        if (obj == null)
+        GameObject album = GameObject.Find("AlbumController");
+        if (album == null)
         {
             return;
         }
 
-        albumController controller = obj.GetComponent<albumController>();
+        albumController controller = album.GetComponent<albumController>();
         if (controller != null && controller.canRemoveCardsFromLineUp())
         {
             controller.RemoveCardLineUp(this);

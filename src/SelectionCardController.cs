@@ -28,10 +28,10 @@ public class SelectionCardController : MonoBehaviour
     public void Init(CardUI _parent)
     {
         parent = _parent;
-        GameObject obj = GameObject.Find("AlbumController");
-        if(obj != null)
+        GameObject album = GameObject.Find("AlbumController");
+        if(album != null)
         {
-            controller = obj.GetComponent<albumController>();
+            controller = album.GetComponent<albumController>();
         }
     }
 
