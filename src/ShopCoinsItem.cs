@@ -33,8 +33,8 @@ public class ShopCoinsItem : MonoBehaviour
 			// The bonus is shown as its share of the total received, not of the base amount: 1000
 			// coins plus 250 extra gives 250 / 1250 = 20%. Zero coins and zero extra divide by
 			// zero.
-			float val = ((float) bonusData/ (float)total) * 100;
-			bonus.text = "+ "+ (int) val + "% " + I18NDictionary.Get("shop", "FREE", "GRATIS");
+			float bonusPercent = ((float) bonusData/ (float)total) * 100;
+			bonus.text = "+ "+ (int) bonusPercent + "% " + I18NDictionary.Get("shop", "FREE", "GRATIS");
 		}
 		amount.text = total.ToString();
 	}

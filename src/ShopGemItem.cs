@@ -23,8 +23,8 @@ public class ShopGemItem : MonoBehaviour
 		{
 			// Same rule as coins: the bonus over packs plus bonus, cut down to a whole percent; 80
 			// packs plus 20 bonus shows 20%.
-			float val = (prod.bonus / (float)total) * 100;
-			bonus.text = "+ " + (int)val + "% " + I18NDictionary.Get("shop", "FREE", "GRATIS");
+			float bonusPercent = (prod.bonus / (float)total) * 100;
+			bonus.text = "+ " + (int)bonusPercent + "% " + I18NDictionary.Get("shop", "FREE", "GRATIS");
 		}
 		amount.text = total.ToString();
 	}
