@@ -140,13 +140,13 @@ public class HomeOfferOverlay : MonoBehaviour
 	}
 	IEnumerator SetTxtTime()
 	{
-		string TimeObject = string.Empty;
+		string remainingTime = string.Empty;
 		// Refreshes the countdown every second for the life of the object, also after the timer
 		// runs out.
 		while(true)
 		{
-			TimeObject = offerTimeRight.RemainingToCompactString();
-			timeTextRightSpecialOffer.text = TimeObject;
+			remainingTime = offerTimeRight.RemainingToCompactString();
+			timeTextRightSpecialOffer.text = remainingTime;
 			yield return new WaitForSeconds(1);
 			if(offerTimeRight.IsTimedOut())
 			{
@@ -190,17 +190,17 @@ public class HomeOfferOverlay : MonoBehaviour
 	{
 		// Index 7 of rewardIcons must be the separator prefab, and the parent must carry a
 		// RewardUI.
-		GameObject GameObj = Instantiate(rewardIcons[7], parent.GetComponent<RewardUI>().iconHolder.transform);
-		GameObj.transform.localScale =  new Vector3(0.4f,0.4f,1);
+		GameObject separator = Instantiate(rewardIcons[7], parent.GetComponent<RewardUI>().iconHolder.transform);
+		separator.transform.localScale =  new Vector3(0.4f,0.4f,1);
 		if(ignoreLayout)
 		{
-			if(GameObj.GetComponent<LayoutElement>() != null)
+			if(separator.GetComponent<LayoutElement>() != null)
 			{
-				GameObj.GetComponent<LayoutElement>().ignoreLayout = true;
+				separator.GetComponent<LayoutElement>().ignoreLayout = true;
 				// Outside layout control the separator is placed by hand at full scale instead of
 				// 0.4.
-				GameObj.transform.localPosition = new Vector3(15,-9f,0);
-				GameObj.transform.localScale =  new Vector3(1,1,1);
+				separator.transform.localPosition = new Vector3(15,-9f,0);
+				separator.transform.localScale =  new Vector3(1,1,1);
 			}
 		}
 	}

@@ -194,15 +194,15 @@ public class ShopManager : MonoBehaviour
 	/// </summary>
 	private IEnumerator SetTxtTime()
 	{
-		string TimeObject = string.Empty;
+		string remainingTime = string.Empty;
 		while (true)
 		{
-			TimeObject = offerTimeRight.RemainingToCompactString();
-			timeTextRightSpecialOffer.text = TimeObject;
-			timeTextRightSelectOne.text = TimeObject;
-			timeTextLeftSelectOne.text = TimeObject;
-			timeTextRightblockAndKey.text = TimeObject;
-			timeTextLeftblockAndKey.text = TimeObject;
+			remainingTime = offerTimeRight.RemainingToCompactString();
+			timeTextRightSpecialOffer.text = remainingTime;
+			timeTextRightSelectOne.text = remainingTime;
+			timeTextLeftSelectOne.text = remainingTime;
+			timeTextRightblockAndKey.text = remainingTime;
+			timeTextLeftblockAndKey.text = remainingTime;
 			yield return new WaitForSeconds(1.0f);
 			if (offerTimeRight.IsTimedOut())
 			{
