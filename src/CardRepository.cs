@@ -67,10 +67,10 @@ public class CardRepository {
 			// each have a list, since the indexer throws for a missing key.
 			for (int i = 1; i <= 5; i++) {
 				this.collectionByRarity [i] = this.collectionByRarity [i]
-				                               .OrderByDescending((CardData x) => x.Rarity)
-				                               .ThenByDescending((CardData x) => x.Power)
-				                               .ThenBy((CardData x) => x.Name)
-				                               .ToList<CardData> ();
+				                               .OrderByDescending(x => x.Rarity)
+				                               .ThenByDescending(x => x.Power)
+				                               .ThenBy(x => x.Name)
+				                               .ToList ();
 			}
 		}
 
@@ -143,7 +143,7 @@ public class CardRepository {
 
     public List<string> GetPlayerNamesByRarity(int rarity) {
         List<string> list = new List<string>();
-			for (int i = 0; i < this.collectionByRarity[rarity].Count<CardData>(); i++) {
+			for (int i = 0; i < this.collectionByRarity[rarity].Count; i++) {
 				list.Add(this.collectionByRarity[rarity][i].Name);
 			}
 			return list;
@@ -154,7 +154,7 @@ public class CardRepository {
     /// </summary>
     public List<CardData> GetPlayerByRarity(int rarity) {
         List<CardData> list = new List<CardData>();
-			for (int i = 0; i < this.collectionByRarity[rarity].Count<CardData>(); i++) {
+			for (int i = 0; i < this.collectionByRarity[rarity].Count; i++) {
 				list.Add(this.collectionByRarity[rarity][i]);
 			}
 			return list;
