@@ -194,7 +194,7 @@ public class CardUIHelper : MonoBehaviour
         try
         {
 
-            return instance.marcos[(int)cd.Rarity - 1];
+            return instance.marcos[cd.Rarity - 1];
         }
         catch (Exception)
         {
