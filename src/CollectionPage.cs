@@ -35,13 +35,13 @@ public class CollectionPage : MonoBehaviour {
         pageCards = new CollectionCardController[200];
 
         int j = 1;
-        foreach (int i in CardRepository.Instance.cards.Keys)
+        foreach (int cardId in CardRepository.Instance.cards.Keys)
         {
             // A card with one team shows only on that team's page, matched as the enum value plus
             // one; a card with several teams shows only on the Nubis page.
-            if (CardRepository.Instance.cards[i].Teams.Count == 1)
+            if (CardRepository.Instance.cards[cardId].Teams.Count == 1)
             {
-                if (CardRepository.Instance.cards[i].Teams[0] != (int)t + 1)
+                if (CardRepository.Instance.cards[cardId].Teams[0] != (int)t + 1)
                 {
                     continue;
                 }
@@ -59,20 +59,20 @@ public class CollectionPage : MonoBehaviour {
 
             // The reward copy is built and adjusted here, but Init below still receives the
             // collection or repository data, not this copy.
-            if (CardRepository.Instance.cards[i].IsReward) {
+            if (CardRepository.Instance.cards[cardId].IsReward) {
                 CardData newData = new CardData();
-                newData.CopyValues(CardRepository.Instance.cards[i]);
+                newData.CopyValues(CardRepository.Instance.cards[cardId]);
                 newData.UpdateAsRewardCard();                
             }
 
 
-            if (User.instance.collection.ContainsKey(i) || User.instance.lineUpCards.ContainsKey(i))
+            if (User.instance.collection.ContainsKey(cardId) || User.instance.lineUpCards.ContainsKey(cardId))
             {
-                pageCards[j].Init(User.instance.collection.ContainsKey(i) ? User.instance.collection[i] : User.instance.lineUpCards[i]);
+                pageCards[j].Init(User.instance.collection.ContainsKey(cardId) ? User.instance.collection[cardId] : User.instance.lineUpCards[cardId]);
             }
             else
             {
-                pageCards[j].Init(CardRepository.Instance.GetCardData(i));
+                pageCards[j].Init(CardRepository.Instance.GetCardData(cardId));
             }
 
             j++;
