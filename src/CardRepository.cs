@@ -67,10 +67,10 @@ public class CardRepository {
 			// each have a list, since the indexer throws for a missing key.
 			for (int i = 1; i <= 5; i++) {
 				this.collectionByRarity [i] = this.collectionByRarity [i]
-				                               .OrderByDescending((CardData x) => x.Rarity)
-				                               .ThenByDescending((CardData x) => x.Power)
-				                               .ThenBy((CardData x) => x.Name)
-				                               .ToList<CardData> ();
+				                               .OrderByDescending(x => x.Rarity)
+				                               .ThenByDescending(x => x.Power)
+				                               .ThenBy(x => x.Name)
+				                               .ToList ();
 			}
 		}
 
@@ -82,12 +82,12 @@ public class CardRepository {
 				return;
 			}
 			key = int.Parse (node ["id"].Value);
-			int num2 = int.Parse (node ["rarity"].Value);
+			int rarity = int.Parse (node ["rarity"].Value);
 			CardData cardData = CardData.Init (node);
 			this.cards.Add (key, cardData);
 
-        this.AssignToList(cardData, num2);
-			if (num2 != 5) {
+        this.AssignToList(cardData, rarity);
+			if (rarity != MYTHICAL_RARITY) {
 				this.totalCardsWithoutLegends++;
 			}
     }
@@ -100,12 +100,12 @@ public class CardRepository {
 		/// Joins bot ids with commas and cuts the leading one: ids 4 and 9 give "4,9", none gives "".
 		/// </summary>
 		public string GetBotLineUpAsString() {
-			string text = string.Empty;
+			string ids = string.Empty;
         
-			foreach (int num in botLineUp.Keys) {
-				text = text + "," + num;
+			foreach (int id in botLineUp.Keys) {
+				ids = ids + "," + id;
 			}
-			return text.TrimStart(',');
+			return ids.TrimStart(',');
 		}
 
 		private void AssignToList(CardData cardData, int rarity) {
@@ -143,7 +143,7 @@ public class CardRepository {
 
     public List<string> GetPlayerNamesByRarity(int rarity) {
         List<string> list = new List<string>();
-			for (int i = 0; i < this.collectionByRarity[rarity].Count<CardData>(); i++) {
+			for (int i = 0; i < this.collectionByRarity[rarity].Count; i++) {
 				list.Add(this.collectionByRarity[rarity][i].Name);
 			}
 			return list;
@@ -154,7 +154,7 @@ public class CardRepository {
     /// </summary>
     public List<CardData> GetPlayerByRarity(int rarity) {
         List<CardData> list = new List<CardData>();
-			for (int i = 0; i < this.collectionByRarity[rarity].Count<CardData>(); i++) {
+			for (int i = 0; i < this.collectionByRarity[rarity].Count; i++) {
 				list.Add(this.collectionByRarity[rarity][i]);
 			}
 			return list;

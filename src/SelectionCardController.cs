@@ -28,10 +28,10 @@ public class SelectionCardController : MonoBehaviour
     public void Init(CardUI _parent)
     {
         parent = _parent;
-        GameObject obj = GameObject.Find("AlbumController");
-        if(obj != null)
+        GameObject album = GameObject.Find("AlbumController");
+        if(album != null)
         {
-            controller = obj.GetComponent<albumController>();
+            controller = album.GetComponent<albumController>();
         }
     }
 
@@ -61,8 +61,8 @@ public class SelectionCardController : MonoBehaviour
     public void CreatePhantomCard()
     {
         dragClone = Instantiate(gameObject);
-        var controller =  dragClone.GetComponent<CardUI>();
-        controller.Init(parent.getCardData(), true, true);
+        var cloneCard =  dragClone.GetComponent<CardUI>();
+        cloneCard.Init(parent.getCardData(), true, true);
 
         dragClone.transform.SetParent(transform.GetComponentInParent<Canvas>().transform);
         dragClone.transform.localScale = new Vector3(dragScale, dragScale, dragScale);
@@ -75,7 +75,7 @@ public class SelectionCardController : MonoBehaviour
     {
         if(!parent.isSeleccion) return;
         // The deck holds up to twelve cards, so no drag starts once it is full.
-        if(User.instance.lineUpCards.Count < 12)
+        if(User.instance.lineUpCards.Count < Config.NUM_PLAYERS_IN_LINE_UP)
         {
             dragFlag = true;
             if(!dragClone)
