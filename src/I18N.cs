@@ -38,7 +38,7 @@ public class I18N : MonoBehaviour
 		Text component = GetComponent<Text>();
 		if (component != null)
 		{
-			text = ((key == null || key == string.Empty) ? I18NDictionary.Get(section, base.gameObject.name) : I18NDictionary.Get(section, key));
+			text = ((key == null || key == string.Empty) ? I18NDictionary.Get(section, gameObject.name) : I18NDictionary.Get(section, key));
 			if (text != null)
 			{
 				// The literal string "null" leaves the current label text in place, while the
@@ -50,9 +50,9 @@ public class I18N : MonoBehaviour
 			}
 			else
 			{
-				Debug.LogWarning("I18N Error in " + base.gameObject.name + " Parent: " + base.transform.parent.name);
+				Debug.LogWarning("I18N Error in " + gameObject.name + " Parent: " + transform.parent.name);
 				// The label's current text is sent as the fallback, under the key looked up.
-				SendTextToBackend(section, (key == null || key == string.Empty) ? base.gameObject.name : key, component.text);
+				SendTextToBackend(section, (key == null || key == string.Empty) ? gameObject.name : key, component.text);
 			}
 			// Because each call builds on the current text, a repeated call after a failed lookup
 			// adds the prefix and suffix a second time.
@@ -70,7 +70,7 @@ public class I18N : MonoBehaviour
 			TextMeshProUGUI component2 = GetComponent<TextMeshProUGUI>();
 			if (component2 != null)
 			{
-				text = ((key == null || key == string.Empty) ? I18NDictionary.Get(section, base.gameObject.name) : I18NDictionary.Get(section, key));
+				text = ((key == null || key == string.Empty) ? I18NDictionary.Get(section, gameObject.name) : I18NDictionary.Get(section, key));
 				if (text != null)
 				{
 					if (text != "null")
@@ -80,8 +80,8 @@ public class I18N : MonoBehaviour
 				}
 				else
 				{
-					Debug.LogWarning("I18N Error in " + base.gameObject.name + " Parent: " + base.transform.parent.name);
-					SendTextToBackend(section, (key == null || key == string.Empty) ? base.gameObject.name : key, component2.text);
+					Debug.LogWarning("I18N Error in " + gameObject.name + " Parent: " + transform.parent.name);
+					SendTextToBackend(section, (key == null || key == string.Empty) ? gameObject.name : key, component2.text);
 				}
 				if (PreviousText != null)
 				{
