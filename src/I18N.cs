@@ -16,12 +16,12 @@ public class I18N : MonoBehaviour
 	/// <summary>
 	/// Optional suffix joined after the translation with a single space.
 	/// </summary>
-	private string Text;
+	private string suffix;
 
 	/// <summary>
 	/// Optional prefix joined before the translation with a single space.
 	/// </summary>
-	private string PreviousText;
+	private string prefix;
 
 	public void ExternalStart()
 	{
@@ -35,8 +35,8 @@ public class I18N : MonoBehaviour
 	private void Start()
 	{
 		string text = null;
-		Text component = GetComponent<Text>();
-		if (component != null)
+		Text label = GetComponent<Text>();
+		if (label != null)
 		{
 			text = ((key == null || key == string.Empty) ? I18NDictionary.Get(section, gameObject.name) : I18NDictionary.Get(section, key));
 			if (text != null)
@@ -45,51 +45,51 @@ public class I18N : MonoBehaviour
 				// prefix and suffix are still applied.
 				if (text != "null")
 				{
-					component.text = text;
+					label.text = text;
 				}
 			}
 			else
 			{
 				Debug.LogWarning("I18N Error in " + gameObject.name + " Parent: " + transform.parent.name);
 				// The label's current text is sent as the fallback, under the key looked up.
-				SendTextToBackend(section, (key == null || key == string.Empty) ? gameObject.name : key, component.text);
+				SendTextToBackend(section, (key == null || key == string.Empty) ? gameObject.name : key, label.text);
 			}
 			// Because each call builds on the current text, a repeated call after a failed lookup
 			// adds the prefix and suffix a second time.
-			if (PreviousText != null)
+			if (prefix != null)
 			{
-				component.text = PreviousText + " " + component.text;
+				label.text = prefix + " " + label.text;
 			}
-			if (Text != null)
+			if (suffix != null)
 			{
-				component.text = component.text + " " + Text;
+				label.text = label.text + " " + suffix;
 			}
 		}
 		else
 		{
-			TextMeshProUGUI component2 = GetComponent<TextMeshProUGUI>();
-			if (component2 != null)
+			TextMeshProUGUI tmpLabel = GetComponent<TextMeshProUGUI>();
+			if (tmpLabel != null)
 			{
 				text = ((key == null || key == string.Empty) ? I18NDictionary.Get(section, gameObject.name) : I18NDictionary.Get(section, key));
 				if (text != null)
 				{
 					if (text != "null")
 					{
-						component2.text = text;
+						tmpLabel.text = text;
 					}
 				}
 				else
 				{
 					Debug.LogWarning("I18N Error in " + gameObject.name + " Parent: " + transform.parent.name);
-					SendTextToBackend(section, (key == null || key == string.Empty) ? gameObject.name : key, component2.text);
+					SendTextToBackend(section, (key == null || key == string.Empty) ? gameObject.name : key, tmpLabel.text);
 				}
-				if (PreviousText != null)
+				if (prefix != null)
 				{
-					component2.text = PreviousText + " " + component2.text;
+					tmpLabel.text = prefix + " " + tmpLabel.text;
 				}
-				if (Text != null)
+				if (suffix != null)
 				{
-					component2.text = component2.text + " " + Text;
+					tmpLabel.text = tmpLabel.text + " " + suffix;
 				}
 			}
 		}
@@ -104,7 +104,7 @@ public class I18N : MonoBehaviour
 	public void setKey(string key, string text)
 	{
 		this.key = key;
-		Text = text;
+		suffix = text;
 		Start();
 	}
 
@@ -115,8 +115,8 @@ public class I18N : MonoBehaviour
 	public void setKey(string previousText, string key, string text)
 	{
 		this.key = key;
-		PreviousText = previousText;
-		Text = text;
+		prefix = previousText;
+		suffix = text;
 		Start();
 	}
 
