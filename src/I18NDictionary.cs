@@ -51,17 +51,17 @@ public static class I18NDictionary
 
 	private static void FillDictionary(JSONNode texts)
 	{
-		foreach (string key in texts.Keys)
+		foreach (string section in texts.Keys)
 		{
-			if (!dict.ContainsKey(key))
+			if (!dict.ContainsKey(section))
 			{
-				dict.Add(key, new Dictionary<string, string>());
+				dict.Add(section, new Dictionary<string, string>());
 			}
-			foreach (string key2 in texts[key].Keys)
+			foreach (string key in texts[section].Keys)
 			{
 				// Add throws on a key already in the section, so a second call with overlapping
 				// keys would fail halfway through.
-				dict[key].Add(key2, texts[key][key2]);
+				dict[section].Add(key, texts[section][key]);
 			}
 		}
 	}
