@@ -84,13 +84,13 @@ public static class I18NDictionary
 			// The English table is filled only when the chosen language loaded; on the fallback
 			// path it stays unset.
 			dicTranslatorEng = new Dictionary<string, string>();
-			TextAsset textAsset2 = (TextAsset)Resources.Load("XMLTranslations/English");
-			XmlDocument xmlDocument2 = new XmlDocument();
-			xmlDocument2.XmlResolver = null;
-			if (textAsset2 != null)
+			TextAsset englishAsset = (TextAsset)Resources.Load("XMLTranslations/English");
+			XmlDocument englishDocument = new XmlDocument();
+			englishDocument.XmlResolver = null;
+			if (englishAsset != null)
 			{
-				xmlDocument2.LoadXml(textAsset2.text);
-				FillDictionaryEng(xmlDocument2);
+				englishDocument.LoadXml(englishAsset.text);
+				FillDictionaryEng(englishDocument);
 				Debug.Log("Load succeed english saveguard");
 			}
 			else
