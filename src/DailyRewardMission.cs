@@ -65,7 +65,7 @@ public class DailyRewardMission {
 	public int GetPlayerId() {
 		if (this.reward.GetTypeReward() == RewardTypes.Player)
 			return this.reward.GetQuantity();
-		// -1 matches DailyRewardsManager.EMPTY_PLAYER_ID and means the reward is not a player.
-		return -1;
+		// EMPTY_PLAYER_ID means the reward is not a player.
+		return DailyRewardsManager.EMPTY_PLAYER_ID;
 	}
 }

@@ -250,7 +250,7 @@ public class DailyRewardOverlayController : MonoBehaviour {
 
 		var playerId = dailyData.GetPlayerRewardID();
 		// hayJugador picks between the full layout with a card and the half layout without one.
-		var hayJugador = (playerId != -1);
+		var hayJugador = (playerId != DailyRewardsManager.EMPTY_PLAYER_ID);
 		
 		this.goRewardsFull.SetActive(hayJugador);
 		this.goRewardsHalf.SetActive(!hayJugador);

@@ -100,9 +100,9 @@ public class DailyRewardsManager {
 		foreach (var mis in missions) {
 			var id = mis.GetPlayerId();
 			// Returns the first player reward in list order; others are ignored.
-			if (id != -1) return id;
+			if (id != EMPTY_PLAYER_ID) return id;
 		}
-		return -1;
+		return EMPTY_PLAYER_ID;
 	}
 
 	/// <summary>
