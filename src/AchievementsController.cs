@@ -132,9 +132,9 @@ public class AchievementsController : MonoBehaviour
         }
     }
 
-    public void ActivateClaimSection(bool b)
+    public void ActivateClaimSection(bool active)
     {
-        claimHeader.SetActive(b);
-        claimSection.SetActive(b);
+        claimHeader.SetActive(active);
+        claimSection.SetActive(active);
     }
 }

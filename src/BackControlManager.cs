@@ -7,9 +7,9 @@ public class BackControlManager : MonoBehaviour
     /// </summary>
     static bool popupActive = false;
 
-    public static void SetPopupActive(bool f)
+    public static void SetPopupActive(bool active)
     {
-        popupActive = f;
+        popupActive = active;
     }
 
     public static bool GetPopupActive()
