@@ -84,12 +84,11 @@ public class AchievementsController : MonoBehaviour
             return;
         }
 
-        AchievementData achv;
         int claimable = 0;
 
         for(int i = 0; i < data.Count; ++i)
         {
-            achv = new AchievementData(data[i]);
+            AchievementData achv = new AchievementData(data[i]);
             Transform parent = null;
 
             switch(achv.status)
