@@ -36,7 +36,6 @@ public class DivisionManager : MonoBehaviour {
 
     public Color GetColor(int userDivision)
     {
-        DivisionManager.ColorDivisionRange divisionFormat;
         foreach (DivisionManager.ColorDivisionRange divisionElement in rangeDivision)
         {
             // A range matches when max <= userDivision <= min, so min is the larger bound: with
@@ -44,8 +43,7 @@ public class DivisionManager : MonoBehaviour {
             if (divisionElement.max <= userDivision && divisionElement.min >= userDivision)
             {
                 
-                divisionFormat = divisionElement;
-                return divisionFormat.color;
+                return divisionElement.color;
                 
             }
         }
