@@ -71,7 +71,7 @@ public static class Config
         matchMakingDivision = int.Parse(data["config_match_making_division"].Value);
 
         probabilidadDobleCoins = int.Parse((string)data["config_videos_prob"]);
-        gemsRewardInTutorial = (data["config_tutorial_reward"].AsInt);
+        gemsRewardInTutorial = data["config_tutorial_reward"].AsInt;
         mostrarRate = int.Parse(data["config_account_allow_display"].Value);
         diasRate = int.Parse(data["config_max_days_without_rate"].Value);
         BUNDLE_FACES_VERSION = int.Parse(data["config_caras_bundle_version"].Value);
@@ -85,7 +85,7 @@ public static class Config
         ConfigTournament(data);
         ConfigureRarityPrices(data);
         AdvertisementManager.ConfigAdvertisement(data);
-        specialMatchConfig = new SpecialMatchConfig((data["config_special_rules"]));
+        specialMatchConfig = new SpecialMatchConfig(data["config_special_rules"]);
         tutorialsInfo = data["config_tutoriales"];
 
         // Runs last, after BUNDLE_FACES_VERSION has been set above.
