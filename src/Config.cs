@@ -124,15 +124,15 @@ public static class Config
     /// </summary>
     private static void InitLists()
     {
-        List<int> listAux = new List<int>();
+        List<int> zeroLevels = new List<int>();
         for (int j = 0; j < 15; j++)
         {
-            listAux.Add(0);
+            zeroLevels.Add(0);
         }
         for (int i = 0; i < 5; i++)
         {
-            preciosSubirNivel.Add(new List<int>(listAux));
-            expNecesaria.Add(new List<int>(listAux));
+            preciosSubirNivel.Add(new List<int>(zeroLevels));
+            expNecesaria.Add(new List<int>(zeroLevels));
         }
     }
     
