@@ -187,9 +187,9 @@ public class FliersController : MonoBehaviour
         // Converts the header's world position into canvas units centred on the canvas; for
         // example, a viewport x of 0.75 on an 800-wide canvas gives 600 - 400 = 200.
         var uiOffset = new Vector2(canvasRect.sizeDelta.x / 2, canvasRect.sizeDelta.y / 2);
-        var ViewportPosition = Camera.main.WorldToViewportPoint(worldObject.transform.position);
+        var viewportPosition = Camera.main.WorldToViewportPoint(worldObject.transform.position);
         var proportionalPosition =
-            new Vector2(ViewportPosition.x * canvasRect.sizeDelta.x, ViewportPosition.y * canvasRect.sizeDelta.y);
+            new Vector2(viewportPosition.x * canvasRect.sizeDelta.x, viewportPosition.y * canvasRect.sizeDelta.y);
         var destination = proportionalPosition - uiOffset;
 
         destination += (Vector2)offSet;
