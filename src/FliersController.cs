@@ -227,32 +227,32 @@ public class FliersController : MonoBehaviour
     }
 
     /// <summary>
-    /// Splits amount a into normalAmount icons worth normalValue each, plus at most one extra icon
-    /// carrying the remainder. For example, a range result of 3 icons at 33 for a = 100 gives an
+    /// Splits amount into normalAmount icons worth normalValue each, plus at most one extra icon
+    /// carrying the remainder. For example, a range result of 3 icons at 33 for amount = 100 gives an
     /// extra icon worth 1.
     /// </summary>
-    public GenerationRules DetermineGenerationRules(int a, FlyerType type)
+    public GenerationRules DetermineGenerationRules(int amount, FlyerType type)
     {
         GenerationRules result = new GenerationRules();
-        RangeResult _res;
-        if (a != 0)
+        RangeResult rangeResult;
+        if (amount != 0)
         {
             if (type == FlyerType.Coins)
-                _res = ranges.EvaluateCoins(a);
+                rangeResult = ranges.EvaluateCoins(amount);
             else if (type == FlyerType.Gems)
-                _res = ranges.EvaluateGems(a);
+                rangeResult = ranges.EvaluateGems(amount);
             else
-                _res = ranges.EvaluateRubies(a);
+                rangeResult = ranges.EvaluateRubies(amount);
         }
         else
         {
             // A zero amount needs no range lookup; it gives no icons.
-            _res.amount = 0;
-            _res.value = 0;
+            rangeResult.amount = 0;
+            rangeResult.value = 0;
         }
 
-        result.normalAmount = _res.amount;
-        result.normalValue = _res.value;
+        result.normalAmount = rangeResult.amount;
+        result.normalValue = rangeResult.value;
         result.extraValue = 0;
         result.extraAmount = 0;
 
@@ -260,15 +260,15 @@ public class FliersController : MonoBehaviour
 
         // An amount that matches no range comes back as 0 icons, so the whole amount goes into the
         // single extra icon.
-        if (a - remainder != 0)
+        if (amount - remainder != 0)
         {
             result.extraAmount = 1;
-            result.extraValue = a - remainder;
+            result.extraValue = amount - remainder;
         }
 
-        if (result.extraAmount * result.extraValue + result.normalAmount * result.normalValue != a)
+        if (result.extraAmount * result.extraValue + result.normalAmount * result.normalValue != amount)
         {
-            Debug.Log("Incorrect currency amount generated with: " + a);
+            Debug.Log("Incorrect currency amount generated with: " + amount);
         }
 
         return result;
