@@ -493,7 +493,6 @@ public class Home : MonoBehaviour
     /// </summary>
     public void ShowRewardMessage(string reward)
     {
-        string[] subArr, arr;
         const string rewardSeparator = ";";
         const string tupleSeparator = "=";
 
@@ -501,29 +500,29 @@ public class Home : MonoBehaviour
         int gems = 0;
         int runes = 0;
 
-        arr = reward.Split(new string[] { rewardSeparator }, StringSplitOptions.RemoveEmptyEntries);
+        string[] entries = reward.Split(new string[] { rewardSeparator }, StringSplitOptions.RemoveEmptyEntries);
 
-        foreach (string tuple in arr)
+        foreach (string tuple in entries)
         {
-            subArr = tuple.Split(new string[] { tupleSeparator }, StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = tuple.Split(new string[] { tupleSeparator }, StringSplitOptions.RemoveEmptyEntries);
 
             // Entries that do not split into exactly two parts are skipped, and unknown types
             // leave every total unchanged.
-            if (subArr.Length != 2)
+            if (parts.Length != 2)
                 continue;
 
-            switch (subArr[0])
+            switch (parts[0])
             {
                 case "1":
                     // int.Parse throws on amounts that are not whole numbers; a repeated type
                     // keeps its last value and does not add up.
-                    gems = int.Parse(subArr[1]);
+                    gems = int.Parse(parts[1]);
                     break;
                 case "2":
-                    coins = int.Parse(subArr[1]);
+                    coins = int.Parse(parts[1]);
                     break;
                 case "3":
-                    runes = int.Parse(subArr[1]);
+                    runes = int.Parse(parts[1]);
                     break;
             }
         }
