@@ -620,7 +620,6 @@ public class Home : MonoBehaviour
         recruitSection.SetActive(false);
         arenaSection.SetActive(false);
         homeSection.SetActive(false);
-        User user = User.instance;
         lineupSection.SetActive(true);
         shopSection.SetActive(false);
         collectionSection.SetActive(false);
@@ -1161,7 +1160,7 @@ public class Home : MonoBehaviour
         {
             SetAmigosOff();
             estadoBotonAmigos = 2;
-            totalAmigos.text = 0.ToString();
+            totalAmigos.text = "0";
         }
     }
 
