@@ -144,8 +144,7 @@ public class HeaderInfoManager : MonoBehaviour {
         if (!string.IsNullOrEmpty(response.error) || responseJSON == null) {
             yield break;
         }
-        int totalHits = 0;
-        totalHits = responseJSON["totalHits"].AsInt;
+        int totalHits = responseJSON["totalHits"].AsInt;
         if (totalHits <= 0) {
             yield break;
         }
