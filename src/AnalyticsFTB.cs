@@ -1247,8 +1247,7 @@ public class AnalyticsFTB : MonoBehaviour
         // Joins type and level with a dash and adds a third part only for a positive rarity: type
         // 3, level 2, rarity 0 gives "3-2", rarity 4 gives "3-2-4", and a negative rarity is
         // dropped like zero.
-        string resp = type + "-" + level + (rarity > 0 ? "-" + rarity : string.Empty);
-        return resp;
+        return type + "-" + level + (rarity > 0 ? "-" + rarity : string.Empty);
     }
     public static void Event_Mission_Finished(int type, int level, int rarity)
     {
