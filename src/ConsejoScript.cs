@@ -23,7 +23,7 @@ public class ConsejoScript : MonoBehaviour
         }
         else
         {
-            consejoObj.gameObject.SetActive(false);
+            consejoObj.SetActive(false);
         }
     }
 }
