@@ -34,8 +34,8 @@ public class DailyBonusViewCoins : DailyBonusView {
 		// today's, and the last one as the final day.
 		this.data = new DailyBonusData(dataRaw);
 		for(int i = 0; i<data.gemsArray.Length; i++){
-			var gema = Instantiate(itemPrefab,this.itemsHolder);
-			gema.Init(data.gemsArray[i],i<data.currentBonusIndex, i==data.currentBonusIndex, i==(data.gemsArray.Length-1),false);
+			var item = Instantiate(itemPrefab,this.itemsHolder);
+			item.Init(data.gemsArray[i],i<data.currentBonusIndex, i==data.currentBonusIndex, i==(data.gemsArray.Length-1),false);
 		}
 
 		gemsImage.sprite = GetImageFromAmount(data.gemsArray[data.currentBonusIndex]);
