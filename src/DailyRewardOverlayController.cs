@@ -76,7 +76,7 @@ public class DailyRewardOverlayController : MonoBehaviour {
 	void Update(){
 		// Escape closes the overlay only when BackControlManager lets this screen handle the back
 		// button.
-		if((Input.GetKeyDown(KeyCode.Escape) && BackControlManager.CanProcessEscapeButton())){
+		if(Input.GetKeyDown(KeyCode.Escape) && BackControlManager.CanProcessEscapeButton()){
 			Hide();
 		}
 		
