@@ -51,17 +51,17 @@ public static class I18NDictionary
 
 	private static void FillDictionary(JSONNode texts)
 	{
-		foreach (string key in texts.Keys)
+		foreach (string section in texts.Keys)
 		{
-			if (!dict.ContainsKey(key))
+			if (!dict.ContainsKey(section))
 			{
-				dict.Add(key, new Dictionary<string, string>());
+				dict.Add(section, new Dictionary<string, string>());
 			}
-			foreach (string key2 in texts[key].Keys)
+			foreach (string key in texts[section].Keys)
 			{
 				// Add throws on a key already in the section, so a second call with overlapping
 				// keys would fail halfway through.
-				dict[key].Add(key2, texts[key][key2]);
+				dict[section].Add(key, texts[section][key]);
 			}
 		}
 	}
@@ -84,13 +84,13 @@ public static class I18NDictionary
 			// The English table is filled only when the chosen language loaded; on the fallback
 			// path it stays unset.
 			dicTranslatorEng = new Dictionary<string, string>();
-			TextAsset textAsset2 = (TextAsset)Resources.Load("XMLTranslations/English");
-			XmlDocument xmlDocument2 = new XmlDocument();
-			xmlDocument2.XmlResolver = null;
-			if (textAsset2 != null)
+			TextAsset englishAsset = (TextAsset)Resources.Load("XMLTranslations/English");
+			XmlDocument englishDocument = new XmlDocument();
+			englishDocument.XmlResolver = null;
+			if (englishAsset != null)
 			{
-				xmlDocument2.LoadXml(textAsset2.text);
-				FillDictionaryEng(xmlDocument2);
+				englishDocument.LoadXml(englishAsset.text);
+				FillDictionaryEng(englishDocument);
 				Debug.Log("Load succeed english saveguard");
 			}
 			else
