@@ -129,8 +129,6 @@ public class Home : MonoBehaviour
         }
     }
 
-    static UnityAction<Scene, LoadSceneMode> adb;
-
     private void Awake()
     {
         instance = this;

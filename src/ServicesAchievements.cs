@@ -9,7 +9,6 @@ using SimpleJSON;
 public static class ServicesAchievements
 {
     static string service = "Logros";
-    static Action<JSONNode> acg = null;
     static int claimedGroup;
 
     public static void ReceiveReward(int id)

@@ -127,7 +127,6 @@ public class ShopManager : MonoBehaviour
 	public LayoutElement secondBlocker;
 
 	private ShopManager.eOfferType activeOfferType;
-	private static Action<PRINOTRAProduct, JSONNode> aei;
 	#endregion
 
 	/// <summary>
