@@ -171,13 +171,14 @@ public class ShopTests : GameRun
         AssertBalancesMatchServer();
         Assert.Equal("2", packs.pendingPacks.text);
 
-        int copies = User.instance.collection.Values.Sum(c => c.counter + 1);
+        int copies = Player.Cards.Values.Sum(c => c.Quantity + 1);
         packs.OpenPack();
         Assert.False(packs.backButton.interactable);
         Assert.True(RunUntil(() => User.instance.pendingPacks == 1, 10));
-        Assert.Equal(copies + 5, User.instance.collection.Values.Sum(c => c.counter + 1));
+        Assert.Equal(copies + 5, Player.Cards.Values.Sum(c => c.Quantity + 1));
         Assert.Equal(Player.Cards.Count, User.instance.collection.Count);
-        Assert.All(Player.Cards.Values, c => Assert.Equal(c.Quantity, User.instance.GetCard(c.Id).counter));
+        // a reward card (rarity 5, one tribe) counts its tribe's cards, not its copies
+        Assert.All(Player.Cards.Values.Where(c => !User.instance.GetCard(c.Id).IsReward), c => Assert.Equal(c.Quantity, User.instance.GetCard(c.Id).counter));
         Assert.Equal(1, PlayerPrefs.GetInt("sobreAbiertos"));
         packs.ActivarBotones(); // the door animation's event
         Assert.True(packs.backButton.interactable);
